@@ -1,0 +1,13 @@
+namespace ELRITRA
+{
+    /// <summary>
+    /// How the onboarding wizard was started.
+    /// </summary>
+    public enum OnBoardingMode
+    {
+        None,
+        FileInitialization,
+        ModalDialogInitialization,
+        ModalDialog
+    }
+}

@@ -1,0 +1,118 @@
+using ELRITRA;
+using LACModel;
+using LACUtilities;
+using NUnit.Framework;
+using System;
+using System.Globalization;
+
+namespace UnitTests
+{
+    [TestFixture]
+    public class VenueTests
+    {
+        private LAC lac;
+
+        [SetUp]
+        public void Init()
+        {
+            lac = UnitTests.InitLac();
+        }
+
+        #region Updating Venue Planes
+
+        [Test(Author = "Legacy Code")]
+        public void Venue_UpdatingVenuePlaneList()
+        {
+            // Clears the dirty flag so opening a project is not held up by an unsaved-changes
+            // prompt.
+            lac.MarkDirty(false);
+            lac.OpenProject(UnitTests.TestFile("Staples Center V20.lac3"), true);
+            Assert.Greater(lac.VenueVM.PlaneList.Count, 1);
+            // The view's plane list must stay in step with the model's plane count after a load.
+            Assert.AreEqual(lac.VenueVM.PlaneList.Count, lac.VenueMdl.NumPlanes);
+        }
+
+        #endregion // Updating Venue Planes
+
+        #region Unit changes
+
+        [Test(Author = "Legacy Code")]
+        public void Venue_UnitChanges()
+        {
+            // CurrentCulture is process-wide state; it is restored at the end so later tests
+            // format numbers normally.
+            var oldCulture = CultureInfo.CurrentCulture;
+
+            lac.MarkDirty(false);
+            // With fr-FR, a parse or format that relies on the current culture would meet ","
+            // decimals, so loading and converting must still give the same coordinates.
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR"); // French culture uses "," instead of "."
+            lac.OpenProject(UnitTests.TestFile("S25 w V20 Susp.lac3"), true);
+            lac.UnitsChange(true);
+            Assert.AreEqual(true, lac.UnitsFeet);
+            TestUnitCommon();
+            TestUnitImperial();
+            lac.UnitsChange(false);
+            Assert.AreEqual(false, lac.UnitsFeet);
+            TestUnitCommon();
+            TestUnitMetric();
+
+            // Part2 : US culture
+            lac.MarkDirty(false);
+            // NewProject between the two runs means the en-US load starts from an empty venue
+            // rather than reusing the fr-FR state.
+            lac.NewProject();
+            lac.MarkDirty(false);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            lac.OpenProject(UnitTests.TestFile("S25 w V20 Susp.lac3"), true);
+            lac.UnitsChange(true);
+            Assert.AreEqual(true, lac.UnitsFeet);
+            TestUnitCommon();
+            TestUnitImperial();
+            lac.UnitsChange(false);
+            Assert.AreEqual(false, lac.UnitsFeet);
+            TestUnitCommon();
+            TestUnitMetric();
+            // Restored only when every assertion passes; a failure above leaves the altered
+            // culture in place.
+            CultureInfo.CurrentCulture = oldCulture;
+        }
+
+        private void TestUnitCommon()
+        {
+            Assert.AreEqual(1, lac.VenueMdl.NumPlanes);
+            // Model values stay in metres whatever the display unit: 30 ft = 9.144 m, 10 ft =
+            // 3.048 m, 90 ft = 27.43 m, 15 ft = 4.57 m.
+            Assert.AreEqual(9.14, (double)lac.VenueMdl.VenuePlanes[0].P1F.X, 0.01);
+            Assert.AreEqual(3.048, (double)lac.VenueMdl.VenuePlanes[0].P1F.Y, 0.01);
+            Assert.AreEqual(27.43, (double)lac.VenueMdl.VenuePlanes[0].P2F.X, 0.01);
+            Assert.AreEqual(4.57, (double)lac.VenueMdl.VenuePlanes[0].P2F.Y, 0.01);
+        }
+
+        private void TestUnitMetric()
+        {
+            // Metric strings are checked only under en-US, since fr-FR would format them with ","
+            // decimals.
+            if (CultureInfo.CurrentCulture.Name == "en-US")
+            {
+                Assert.AreEqual("9.1 m", lac.VenueVM.PlaneList[0].FrontX);
+                Assert.AreEqual("3 m", lac.VenueVM.PlaneList[0].FrontY);
+                Assert.AreEqual("27.4 m", lac.VenueVM.PlaneList[0].RearX);
+                Assert.AreEqual("4.6 m", lac.VenueVM.PlaneList[0].RearY);
+            }
+        }
+
+        private void TestUnitImperial()
+        {
+            // Imperial text is compared the same way under both cultures, since whole feet carry
+            // no decimal separator.
+            Assert.AreEqual("30'", lac.VenueVM.PlaneList[0].FrontX);
+            Assert.AreEqual("10'", lac.VenueVM.PlaneList[0].FrontY);
+            Assert.AreEqual("90'", lac.VenueVM.PlaneList[0].RearX);
+            Assert.AreEqual("15'", lac.VenueVM.PlaneList[0].RearY);
+        }
+        #endregion //Unit changes
+
+    }
+
+}
