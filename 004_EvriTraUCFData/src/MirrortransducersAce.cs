@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Mirrored transducer output with no Name or Headroom, unlike TransducersAce.

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Transducer output; a null position or aim means the value is absent.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Top-level array record; collections start as empty lists so a file that omits them loads

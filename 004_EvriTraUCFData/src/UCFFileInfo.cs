@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// The version starts at "00.00.00" even when no UCFModel constructor sets it.

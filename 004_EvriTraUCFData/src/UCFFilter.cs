@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Shared enable flag; a missing "isEnabled" loads as false.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Root of the file: file info followed by the groups.

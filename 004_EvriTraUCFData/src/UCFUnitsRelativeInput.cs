@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace EvriTra.UCFData
+namespace LACModel.UCFData
 {
     /// <summary>
     /// Relative input for one unit in an array.
