@@ -11,5 +11,7 @@ namespace ELRITRA.SGF
         SGFModel GenerateSGF();
 
         SGFModel ParseSGF(string sgfData);
+
+        string ConvertToJSON(SGFModel sgfModel);
     }
 }

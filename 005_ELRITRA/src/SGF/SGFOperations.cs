@@ -69,7 +69,7 @@ namespace ELRITRA.SGF
         #endregion
 
         #region Computation
-        private string ConvertToJSON(SGFModel sgfModel)
+        public string ConvertToJSON(SGFModel sgfModel)
         {
             string retVal = string.Empty;
 

@@ -2,6 +2,7 @@ using ELRITRA.ViewModel;
 using LACModel;
 using LACModel.SGFData;
 using LACModel.SGFData.CommonEnums;
+using CommonEnums = LACModel.SGFData.CommonEnums;
 using LACUtilities;
 using LACUtilities.Local;
 using System;
@@ -184,9 +185,9 @@ namespace ELRITRA.SGF
             return _lac.OptionsMdl.Temperature;
         }
 
-        private AmplificationType GetAmplificationType()
+        private CommonEnums.AmplificationType GetAmplificationType()
         {
-            return _lac.MappingMdl.ProductType == ProductType.VENUE ? AmplificationType.NA : AmplificationType.BiAmp;
+            return _lac.MappingMdl.ProductType == LACModel.ProductType.VENUE ? CommonEnums.AmplificationType.NA : CommonEnums.AmplificationType.BiAmp;
         }
 
         private IEnumerable<SGFSpeaker> GetSpeakers(int start, int end)
