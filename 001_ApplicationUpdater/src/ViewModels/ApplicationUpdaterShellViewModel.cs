@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
+using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using System.Windows;
 using ApplicationUpdater.ApplicationLogic;
@@ -58,7 +60,7 @@ namespace ApplicationUpdater.ViewModels
             SetView(new UpdateCheckViewModel(_eventAggregator));
         }
 
-        public void Handle(UpdateCheckCompleteMessage e)
+        public async Task HandleAsync(UpdateCheckCompleteMessage e, CancellationToken cancellationToken)
         {
             if (e.UpdateInfo.CurrentVersion >= new Version(e.UpdateInfo.LatestVersionInfo.LatestAvailableVersionString))
             {
@@ -71,7 +73,7 @@ namespace ApplicationUpdater.ViewModels
             SetView(new DownloadViewModel(this._eventAggregator,e.UpdateInfo)); // Start downloading mew version.
         }
 
-        public void Handle(UpdateMessage messageInfo)
+        public async Task HandleAsync(UpdateMessage messageInfo, CancellationToken cancellationToken)
         {
             SetView(new MessageViewModel(messageInfo));
         }

@@ -199,7 +199,7 @@ namespace ApplicationUpdater.ViewModels
             }
             catch (Exception updateError)
             {
-                _eventAggregator.Publish(new UpdateMessage(MessageType.Error, "Error Downloading File.", updateError));
+                _eventAggregator.PublishOnUIThreadAsync(new UpdateMessage(MessageType.Error, "Error Downloading File.", updateError));
             }
         }
 
@@ -219,7 +219,7 @@ namespace ApplicationUpdater.ViewModels
                     File.Delete(this._fileDownloadpath);
                 }
 
-                this._eventAggregator.Publish(new UpdateMessage(MessageType.Error, "Download Aborted", null));
+                this._eventAggregator.PublishOnUIThreadAsync(new UpdateMessage(MessageType.Error, "Download Aborted", null));
                 this.DownloadStatusString = "Download Aborted!";
             }
             else if (args.Error != null)
@@ -229,12 +229,12 @@ namespace ApplicationUpdater.ViewModels
                     File.Delete(this._fileDownloadpath);
                 }
 
-                this._eventAggregator.Publish(new UpdateMessage(MessageType.Error, "Error Downloading File", args.Error));
+                this._eventAggregator.PublishOnUIThreadAsync(new UpdateMessage(MessageType.Error, "Error Downloading File", args.Error));
             }
             else
             {
                 // Download complete messaging.
-                _eventAggregator.Publish(new DownloadCompletedMessage());
+                _eventAggregator.PublishOnUIThreadAsync(new DownloadCompletedMessage());
                 DownloadStatusString = "Download Finished.";
                 OpenFolderText = "Open folder";
                 DownloadButtonText = "Done";

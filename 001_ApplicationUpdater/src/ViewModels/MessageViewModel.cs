@@ -45,7 +45,7 @@ namespace ApplicationUpdater.ViewModels
                     iconUriString = "pack://application:,,,/ApplicationUpdater;component/Styles/Images/FlatUI_Info.png";
                     break;
                 case MessageType.OK:
-                    iconUriString = "pack://application:,,,/ApplicationUpdater;component/Styles/ImagesOK.png";
+                    iconUriString = "pack://application:,,,/ApplicationUpdater;component/Styles/Images/OK.png";
                     break;
                 default:
                     iconUriString = "pack://application:,,,/ApplicationUpdater;component/Styles/Images/Default.png";

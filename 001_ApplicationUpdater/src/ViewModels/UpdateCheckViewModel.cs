@@ -37,11 +37,11 @@ namespace ApplicationUpdater.ViewModels
 
                 VersionInfo versionInfo = await VersionUtilities.GetVersionInfoAsync();
                 var updateInfo = new UpdateInfo(Utility.GetCurrentApplicationVersion(), versionInfo);
-                this._eventAggregator.Publish(new UpdateCheckCompleteMessage(updateInfo));
+                this._eventAggregator.PublishOnUIThreadAsync(new UpdateCheckCompleteMessage(updateInfo));
             }
             catch (Exception updateCheckError)
             {
-                this._eventAggregator.Publish(new UpdateMessage(MessageType.Error,
+                this._eventAggregator.PublishOnUIThreadAsync(new UpdateMessage(MessageType.Error,
                     "Failed to retreive the update. Please try again later.", updateCheckError));
             }
         }
