@@ -14,9 +14,11 @@ namespace Caliburn.Micro
             _useApplication = useApplication;
         }
 
-        /// <summary>Registers the application's assembly, configures, and hooks the application's start-up.</summary>
+        /// <summary>Puts Caliburn.Micro's UI-thread work on the dispatcher, registers the application's assembly,
+        /// configures, and hooks the application's start-up.</summary>
         public void Start()
         {
+            PlatformProvider.Current = new XamlPlatformProvider();
             if (!AssemblySource.Instance.Contains(GetType().Assembly))
             {
                 AssemblySource.Instance.Add(GetType().Assembly);

@@ -30,15 +30,21 @@ namespace Caliburn.Micro
 
             var view = (FrameworkElement)Activator.CreateInstance(viewType);
             view.DataContext = model;
-            if (NameScope.GetNameScope(view) is NameScope names)
+            BindNamedElements(view, model);
+            return view;
+        }
+
+        private static void BindNamedElements(DependencyObject element, object model)
+        {
+            if (element is FrameworkElement named && !string.IsNullOrEmpty(named.Name))
             {
-                foreach (var named in names)
-                {
-                    BindByName(named.Value, named.Key, model);
-                }
+                BindByName(named, named.Name, model);
             }
 
-            return view;
+            foreach (var child in LogicalTreeHelper.GetChildren(element).OfType<DependencyObject>())
+            {
+                BindNamedElements(child, model);
+            }
         }
 
         private static void BindByName(object element, string name, object model)
