@@ -36,9 +36,18 @@ namespace Caliburn.Micro
 
         private static void BindNamedElements(DependencyObject element, object model)
         {
-            if (element is FrameworkElement named && !string.IsNullOrEmpty(named.Name))
+            if (element is FrameworkElement named)
             {
-                BindByName(named, named.Name, model);
+                var ownDataContext = named.ReadLocalValue(FrameworkElement.DataContextProperty);
+                if (ownDataContext != DependencyProperty.UnsetValue && ownDataContext != model)
+                {
+                    return; // a nested view, bound to its own model
+                }
+
+                if (!string.IsNullOrEmpty(named.Name))
+                {
+                    BindByName(named, named.Name, model);
+                }
             }
 
             foreach (var child in LogicalTreeHelper.GetChildren(element).OfType<DependencyObject>())
