@@ -6,8 +6,6 @@ namespace ELRITRA
 {
     using PDFGraphicsUtility;
     using System.Drawing;
-    using static WindowEvents;
-    using static ConversionUtility;
 
     public partial class ConfigVM : VMBase
     {

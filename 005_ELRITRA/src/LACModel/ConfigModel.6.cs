@@ -1,5 +1,4 @@
 using LACUtilities;
-using static LACUtilities.UICommon;
 using ELRITRA;
 using static ELRITRA.RiggingSpeaker;
 using ELRITRAModel;

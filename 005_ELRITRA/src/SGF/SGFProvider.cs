@@ -3,7 +3,7 @@ using LACModel;
 using LACModel.SGFData;
 using LACModel.SGFData.CommonEnums;
 using LACUtilities;
-using LACUtilities.Local;
+using static LACUtilities.Local;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;

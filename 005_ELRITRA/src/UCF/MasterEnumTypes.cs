@@ -1,5 +1,6 @@
 using System;
 using LACModel;
+using LACUtilities;
 
 namespace ELRITRA.UCF
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using LACModel;
 using LACModel.UCFData;
 using LACUtilities;
-using LACUtilities.Local;
+using static LACUtilities.Local;
 using ELRITRA.ViewModel;
 
 

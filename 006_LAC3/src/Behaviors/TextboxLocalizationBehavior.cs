@@ -1,4 +1,4 @@
-using LACUtilities.Local;
+using static LACUtilities.Local;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Input;
