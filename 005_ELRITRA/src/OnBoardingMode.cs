@@ -8,6 +8,9 @@ namespace ELRITRA
         None,
         FileInitialization,
         ModalDialogInitialization,
-        ModalDialog
+        ModalDialog,
+        LegacyDialogInitialization,
+        From,
+        Scheduled
     }
 }

@@ -11,7 +11,18 @@ namespace ELRITRA
             Venue,
             Mapping,
             Config,
-            Startup
+            Startup,
+
+            // Names the WPF front end uses for the same panels.
+            ICON = Startup,
+            VENUE = Venue,
+            GroundRange = Venue,
+            MAPPING = Mapping,
+            Prediction = Mapping,
+            CONFIG = Config,
+            Arrays = Config,
+            Operational = Config,
+            ConfigurationOutput = Config
         }
 
         private PanelModes _curPanelMode;

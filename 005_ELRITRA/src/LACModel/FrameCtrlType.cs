@@ -7,6 +7,9 @@ namespace LACModel
     /// </summary>
     public enum FrameCtrlType
     {
+        // Another name of NoFrame; declared first so that ToString still gives NoFrame.
+        [System.ComponentModel.Description("No Frame")]
+        Frame_None = NoFrame,
         [System.ComponentModel.Description("No Frame")]
         NoFrame = 0,
         [System.ComponentModel.Description("Array Frame (AF)")]
@@ -142,10 +145,23 @@ namespace LACModel
         [System.ComponentModel.Description("910LA BP")]
         SRX_910LA_BP,
 
+        [System.ComponentModel.Description("Level Only")]
+        LevelOnly_,
+        [System.ComponentModel.Description("F0")]
+        F0,
+        [System.ComponentModel.Description("F30")]
+        F30,
+
         /// <summary>
-        /// COUNT marks the number of frame kinds and must stay the last member.
+        /// COUNT marks the number of frame kinds and must stay the last value; Max is its other name.
         /// </summary>
         [System.ComponentModel.Description("COUNT")]
-        COUNT 
+        COUNT,
+
+        // Other names of A12Frame and COUNT; declared here so that ToString still gives those.
+        [System.ComponentModel.Description("A12 AF")]
+        LL_50HZ_WFE = A12Frame,
+        [System.ComponentModel.Description("COUNT")]
+        Max = COUNT
     }
 }

@@ -29,6 +29,7 @@ namespace ELRITRA.FrameConfiguration.Enumerations
         /// Shown as "Back" through the description, while code uses Rear.
         /// </summary>
         [Description("Back")] Rear,
-        Front
+        Front,
+        None
     }
 }
