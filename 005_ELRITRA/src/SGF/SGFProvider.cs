@@ -4,7 +4,7 @@ using LACModel.SGFData;
 using LACModel.SGFData.CommonEnums;
 using CommonEnums = LACModel.SGFData.CommonEnums;
 using LACUtilities;
-using LACUtilities.Local;
+using static LACUtilities.Local;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
