@@ -38,7 +38,6 @@ namespace ELRITRA
 		private bool bMess;
 		const string Form01 = "F01";
 		readonly float MIN_SUB_COVERAGE;
-		private BGWargs _prm;
 		bool dz;
 		public System.Windows.Forms.TextBox tbMess;
 		public System.Windows.Forms.TextBox tbMessM;

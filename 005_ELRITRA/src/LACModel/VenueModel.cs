@@ -195,5 +195,25 @@ namespace LACModel
         {
             foreach (var probe in FreqProbes) probe.Clear();
         }
+
+        /// <summary>
+        /// The planes as they were when the last calculation started (CopyPlanes), so a
+        /// calculation running in the background is not disturbed by edits made meanwhile.
+        /// </summary>
+        public VenuePlaneModel[] CalcPlanes { get; private set; } = new VenuePlaneModel[0];
+
+        public void CopyPlanes()
+        {
+            var copies = new VenuePlaneModel[NumPlanes];
+            for (int i = 0; i < NumPlanes; i++)
+            {
+                var src = VenuePlanes[i];
+                var copy = new VenuePlaneModel { ColorArgb = src.ColorArgb, PlaneType = src.PlaneType, IsHidden = src.IsHidden, IsStandingHt = src.IsStandingHt };
+                copy.P1F.Set(src.P1F.Get());
+                copy.P2F.Set(src.P2F.Get());
+                copies[i] = copy;
+            }
+            CalcPlanes = copies;
+        }
     }
 }
