@@ -1,4 +1,4 @@
-namespace LACModel
+namespace ELRITRA
 {
     /// <summary>
     /// What the native acoustic engine (LACprima.dll) is given about the speakers. Path is where
