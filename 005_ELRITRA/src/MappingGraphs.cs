@@ -19,8 +19,15 @@ namespace ELRITRA
 			_vm = vm;
 			_lac = lac;
 			InitializeComponent();
+			// The view model draws every panel: the room graph or the SPL map, the axis labels
+			// around them, the SPL-over-distance graph with its labels, and the legend.
 			PanelRoom.Paint += vm.MappingPanel_Paint;
 			GLwin.Draw += vm.GLwin_Draw;
+			panelText.Paint += vm.PanelText_Paint;
+			splOverDistancePanelRoom.Paint += vm.SplOverDistancePanelRoom_Paint;
+			splOverDistancePanelText.Paint += vm.SplOverDistancePanelText_Paint;
+			panelLegend.Paint += vm.PanelLegend_Paint;
+			panelLegendText.Paint += vm.PanelLegendText_Paint;
 		}
 
 		private void HsbHorShift_Scroll(object sender, ScrollEventArgs e)
