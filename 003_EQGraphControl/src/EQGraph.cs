@@ -1315,7 +1315,7 @@ namespace EQGraphControl
 			Pen centerlinePen = new Pen(_centerlineColor);
 
 			// draw the multiplier grid lines
-			double freq = 0;
+			double freq = 0, gain;
 
 			if (_showGrid)
 			{
@@ -1353,7 +1353,7 @@ namespace EQGraphControl
 				}
 
 				// draw the dB grid lines
-				double gain = _minGain < 0 ? 0 : _minGain;
+				gain = _minGain < 0 ? 0 : _minGain;
 				while (gain <= _maxGain)
 				{
 					int y = _marginTop + (int)System.Math.Round(ConvertGainToY(gain));
