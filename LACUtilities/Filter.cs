@@ -17,7 +17,8 @@ namespace LACUtilities
         LowShelf,
         LowAndHighPass,
         ParametricEQ,
-        HPBt12
+        HPBt12,
+        LPSh1
     }
 
     /// <summary>
