@@ -10,8 +10,7 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Media.Imaging;
 
-using global::Gma.QrCodeNet.Encoding;
-using global::Gma.QrCodeNet.Encoding.Windows.Render;
+using QRCoder;
 using ELRITRA.ViewModel;
 using LACModel;
 using LACUtilities;
@@ -132,16 +131,19 @@ namespace ELRITRA
 
         public BitmapImage BuildQRCodeImage(string dataString)
         {
-            var qrEncoder = new QrEncoder(ErrorCorrectionLevel.L);
             // Encoding to ISO-8859-1 and back replaces any character outside Latin-1 with a
             // fallback, so the text fed to the encoder matches what a Latin-1 reader will decode.
-            var encodeQrCode = qrEncoder.Encode( LATIN_ENCODING.GetString( LATIN_ENCODING.GetBytes(dataString) ) );
+            var encodeQrCode = new QRCodeGenerator().CreateQrCode( LATIN_ENCODING.GetString( LATIN_ENCODING.GetBytes(dataString) ), QRCodeGenerator.ECCLevel.L );
 
-            var renderer = new GraphicsRenderer(new FixedModuleSize(10, QuietZoneModules.Two), ColorUtility.Instance.GetFixedBrush("BlackColor"), ColorUtility.Instance.GetFixedBrush("WhiteColor"));
+            // QRCoder's quiet zone is four modules: the code is drawn without it, 10 pixels a
+            // module, and framed with a quiet zone of two modules.
+            var code = new QRCode(encodeQrCode).GetGraphic(10, ColorUtility.Instance.GetFixedColor("BlackColor"), ColorUtility.Instance.GetFixedColor("WhiteColor"), false);
+            var bitmap = new System.Drawing.Bitmap(code.Width + 40, code.Height + 40);
+            using (var gr = System.Drawing.Graphics.FromImage(bitmap)) { gr.Clear(ColorUtility.Instance.GetFixedColor("WhiteColor")); gr.DrawImageUnscaled(code, 20, 20); }
             // The stream is left open because BitmapImage reads from StreamSource. With the
             // default cache option it may load lazily, after this method returns.
             MemoryStream ms = new MemoryStream();
-            renderer.WriteToStream(encodeQrCode.Matrix, ImageFormat.Bmp, ms);
+            bitmap.Save(ms, ImageFormat.Bmp);
 
             BitmapImage img = new BitmapImage();
             img.BeginInit();

@@ -9,8 +9,6 @@ using ComboBox = System.Windows.Forms.ComboBox;
 using ListBox = System.Windows.Forms.ListBox;
 using ProgressBar = System.Windows.Forms.ProgressBar;
 using TextBox = System.Windows.Forms.TextBox;
-using Gma.QrCodeNet.Encoding.Windows.Render;
-using Gma.QrCodeNet.Encoding;
 using System.Net.NetworkInformation;
 using EQGraphHookup;
 using EQGraphControl;

@@ -24,11 +24,13 @@ namespace ELRITRA
     {
         private static readonly Printout PrOut = new Printout();
 
-        private static XFont fontAriel10B = new XFont("Ariel", 10, XFontStyle.Bold);
-        private static XFont fontAriel9B = new XFont("Ariel", 9, XFontStyle.Bold);
-        private static XFont fontAriel7 = new XFont("Ariel", 7, XFontStyle.Regular);
-        private static XFont fontAriel8 = new XFont("Ariel", 8, XFontStyle.Regular);
-        private static XFont fontAriel8B = new XFont("Ariel", 8, XFontStyle.Bold);
+        // PDFsharp needs its font resolver before the first XFont is made.
+        private static readonly PdfSharp.Fonts.IFontResolver fontResolver = PdfFontResolver.Install();
+        private static XFont fontAriel10B = new XFont("Ariel", 10, XFontStyleEx.Bold);
+        private static XFont fontAriel9B = new XFont("Ariel", 9, XFontStyleEx.Bold);
+        private static XFont fontAriel7 = new XFont("Ariel", 7, XFontStyleEx.Regular);
+        private static XFont fontAriel8 = new XFont("Ariel", 8, XFontStyleEx.Regular);
+        private static XFont fontAriel8B = new XFont("Ariel", 8, XFontStyleEx.Bold);
 
         private readonly PrintoutGSoE PrOut2 = new PrintoutGSoE();
 
@@ -984,10 +986,10 @@ namespace ELRITRA
 
             Scl = Scl * (1126.0f / PrOut.Size.Width);
 
-            XFont fontAriel10B = new XFont("Ariel", 10, XFontStyle.Bold);
-            XFont fontAriel7 = new XFont("Ariel", 7, XFontStyle.Regular);
-            XFont fontAriel8 = new XFont("Ariel", 8, XFontStyle.Regular);
-            XFont fontAriel8B = new XFont("Ariel", 8, XFontStyle.Bold);
+            XFont fontAriel10B = new XFont("Ariel", 10, XFontStyleEx.Bold);
+            XFont fontAriel7 = new XFont("Ariel", 7, XFontStyleEx.Regular);
+            XFont fontAriel8 = new XFont("Ariel", 8, XFontStyleEx.Regular);
+            XFont fontAriel8B = new XFont("Ariel", 8, XFontStyleEx.Bold);
 
             foreach (Attribute attr in Assembly.GetExecutingAssembly().GetCustomAttributes(true))
             {
@@ -1371,7 +1373,7 @@ namespace ELRITRA
                             {
                                 if ((q >= overlaped[k]) && (q <= overlaped2[k]))
                                 {
-                                    XFont fontAriel10B = new XFont("Ariel", 10, XFontStyle.Bold);
+                                    XFont fontAriel10B = new XFont("Ariel", 10, XFontStyleEx.Bold);
                                     XStringFormat format = new XStringFormat()
                                     {
                                         LineAlignment = XLineAlignment.Center,
