@@ -1,3 +1,5 @@
+using LACUtilities;
+
 namespace ELRITRA
 {
 	partial class MappingGraphs
