@@ -519,7 +519,7 @@ namespace ELRITRA
             }
             // Options are saved on every close that gets this far, whether or not the project was
             // saved.
-            SaveProperties(OptionsMdl);
+            OptionsModelLogic.SaveProperties(OptionsMdl);
             _bRedraw = false;
 
             if (eqgraph != null)
