@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 using LACModel;
 using LACUtilities;
-using PanelVM;
+using static ELRITRA.PanelVM;
 
 namespace ELRITRA
 {

@@ -5,7 +5,6 @@ using static System.Math;
 using LACUtilities;
 using LACModel;
 using EQGraphControl;
-using static LACModel.Style;
 
 
 namespace ELRITRA

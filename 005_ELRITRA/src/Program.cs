@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
-using Data = LACModel.Data;
+using Data = ELRITRA.Data;
 using LACUtilities;
 using LACModel;
 

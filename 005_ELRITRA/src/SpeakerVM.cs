@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using LACModel;
 using LACUtilities;
-using Const = LACModel.Const;
 using ELRITRA.ViewModel;
 using System.Windows.Controls;
 

@@ -10,7 +10,6 @@ using LACUtilities.Physics;
 using ELRITRA;
 
 
-using static ELRITRA.ElriTraChecks;
 
 
 

@@ -1,6 +1,5 @@
 using LACUtilities;
 using ELRITRA;
-using static ELRITRA.RiggingSpeaker;
 using ELRITRAModel;
 using System;
 using System.Windows;
@@ -713,7 +712,7 @@ namespace LACModel
 
             switch (RiggingTop)
             {
-                case RiggingSpeaker.Rigging.AF_VERT_KICK:
+                case Rigging.AF_VERT_KICK:
                     // THX and THY hold the transformed top-frame points. Each rigging picks a
                     // fixed index into them, so the indices must stay in step with how those
                     // arrays are filled.
@@ -721,17 +720,17 @@ namespace LACModel
                     YcableR = THY[10];
                     break;
 
-                case RiggingSpeaker.Rigging.APA1_VERTICAL:
+                case Rigging.APA1_VERTICAL:
                     XcableR = THX[5];
                     YcableR = THY[5];
                     break;
 
-                case RiggingSpeaker.Rigging.VERTICAL:
+                case Rigging.VERTICAL:
                     XcableR = THX[8];
                     YcableR = THY[8];
                     break;
 
-                case RiggingSpeaker.Rigging.A12_A12:
+                case Rigging.A12_A12:
                     if (FrameOrientation == FrameOrientationType.Normal)
                     {
                         // ExtBarLocation 0 is the rear location. At the rear the cable moves back
@@ -759,8 +758,8 @@ namespace LACModel
                     YcableR = -Xc * _apa1Sin + Yc * _apa1Cos;
                     break;    
 
-                case RiggingSpeaker.Rigging.AF_A12_EBARFRONT:
-                case RiggingSpeaker.Rigging.AF_A12_EBARREAR:
+                case Rigging.AF_A12_EBARFRONT:
+                case Rigging.AF_A12_EBARREAR:
                     // Xc stays 0 only if neither of these riggings applies, which the case labels
                     // rule out.
                     if (RiggingTop == Rigging.AF_A12_EBARREAR)
@@ -777,7 +776,7 @@ namespace LACModel
                     YcableR = -Xc * _apa1Sin + Yc * _apa1Cos;
                     break;
 
-                case RiggingSpeaker.Rigging.AF_A12_EBARFRONT_REV:
+                case Rigging.AF_A12_EBARFRONT_REV:
                     Xc = Data.A12_CableFrontX1 - (ExtBarPos - 1) * ELRITRA.Data.getValueForDimension(BoxTypes.A12, ELRITRA.BoxDimension_.EXT_BAR_SHIFT);
                     Yc = Data.A12_CableY1 + Data.A12_AF_Rev;
 
@@ -785,28 +784,28 @@ namespace LACModel
                     YcableR = -Xc * _apa1Sin + Yc * _apa1Cos;
                     break;
 
-                case RiggingSpeaker.Rigging.VERT20_HICONT_FRONT:
-                case RiggingSpeaker.Rigging.VERT20_STD_FRONT:
+                case Rigging.VERT20_HICONT_FRONT:
+                case Rigging.VERT20_STD_FRONT:
                     XcableR = THX[13];
                     YcableR = THY[13];
                     break;
 
-                case RiggingSpeaker.Rigging.VERT20_HICONT:
-                case RiggingSpeaker.Rigging.VERT20_STD:
+                case Rigging.VERT20_HICONT:
+                case Rigging.VERT20_STD:
                     // The cable sits cableOffset (about 63.5 mm) from the point, measured along
                     // the frame's tilted vertical.
                     XcableR = THX[13] - cableOffset * _apa1Sin;
                     YcableR = THY[13] - cableOffset * _apa1Cos;
                     break;
 
-                case RiggingSpeaker.Rigging.A8_A12_Sub:
-                case RiggingSpeaker.Rigging.A8_A12_SubEarOrientedVert:
+                case Rigging.A8_A12_Sub:
+                case Rigging.A8_A12_SubEarOrientedVert:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         Xc = Data.A8_CableX1 + (ExtBarPos - 1) * ELRITRA.Data.getValueForDimension(BoxTypes.A8, ELRITRA.BoxDimension_.EXT_BAR_SHIFT);
                         Yc = Data.A8_CableY1;
 
-                        if (RiggingTop == RiggingSpeaker.Rigging.A8_A12_SubEarOrientedVert)
+                        if (RiggingTop == Rigging.A8_A12_SubEarOrientedVert)
                             Yc -= Data.A8_ExtBarYoffs;
 
                         XcableR = Xc * _apa1Cos + Yc * _apa1Sin;
@@ -819,7 +818,7 @@ namespace LACModel
                     }
                     break;
 
-                case RiggingSpeaker.Rigging.A8_BS_Sub:
+                case Rigging.A8_BS_Sub:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         XcableR = THX[21];
@@ -832,7 +831,7 @@ namespace LACModel
                     }
                     break;
 
-                case RiggingSpeaker.Rigging.A12_APA1:
+                case Rigging.A12_APA1:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         XcableR = THX[29];
@@ -845,7 +844,7 @@ namespace LACModel
                     }
                     break;
 
-                case RiggingSpeaker.Rigging.A8_S25_Frame2:
+                case Rigging.A8_S25_Frame2:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         float off_a8 = ELRITRA.Data.getValueForDimension(BoxTypes.S25, ELRITRA.BoxDimension_.EXT_BAR_SHIFT);
@@ -861,7 +860,7 @@ namespace LACModel
                         YcableR = THY[0];
                     }
                     break;
-                case RiggingSpeaker.Rigging.A8_S25:
+                case Rigging.A8_S25:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         // The shift is read from SRX936S dimensions, not A8 dimensions.
@@ -879,7 +878,7 @@ namespace LACModel
                 }
                     break;
 
-                case RiggingSpeaker.Rigging.BS4_A12_Sub:
+                case Rigging.BS4_A12_Sub:
                     if (ExtBarLocation == 0)//Rear location
                     {
                         XcableR = THX[13] - cableOffset * _apa1Sin;
@@ -891,29 +890,29 @@ namespace LACModel
                         YcableR = THY[13];
                     }
                     break;
-                case RiggingSpeaker.Rigging.BSUB:
+                case Rigging.BSUB:
                     XcableR = THX[10];
                     YcableR = THY[10];
                     break;
-                case RiggingSpeaker.Rigging.BS3:
+                case Rigging.BS3:
                     XcableR = THX[10];
                     YcableR = THY[10];
                     break;
-                case RiggingSpeaker.Rigging.BS3_Sub:
+                case Rigging.BS3_Sub:
                     XcableR = THX[12] - cableOffset * _apa1Sin;
                     YcableR = THY[12] - cableOffset * _apa1Cos;
                     break;
-                case RiggingSpeaker.Rigging.BS3_BSUB:
+                case Rigging.BS3_BSUB:
                     XcableR = THX[10] - cableOffset * _apa1Sin;
                     YcableR = THY[10] - cableOffset * _apa1Cos;
                     break;
 
-                case RiggingSpeaker.Rigging.BS15:
+                case Rigging.BS15:
                     XcableR = THX[10];
                     YcableR = THY[10];
                     break;
 
-                case RiggingSpeaker.Rigging.BS15_Sub:
+                case Rigging.BS15_Sub:
                     XcableR = THX[10] - cableOffset * _apa1Sin;
                     YcableR = THY[10] - cableOffset * _apa1Cos;
                     break;
