@@ -520,7 +520,8 @@ namespace ELRITRA
 
             var type = typeof(FrameCtrlType);
             var enumVals = type.GetEnumValues();
-            // Two enum members that share a Description would make Add throw in the constructor.
+            // Names that share a value (FrameCtrlType.Max and COUNT, for example) come once per
+            // name; they carry the same Description, so the entry is simply written again.
             foreach(FrameCtrlType value in enumVals)
             {
                 var mi = type.GetField(value.ToString());
@@ -532,7 +533,7 @@ namespace ELRITRA
                     // The key is the Description text shown in the UI and the value is the enum
                     // number. Enum members without a Description cannot be resolved and are left
                     // out.
-                    mapping.Add(description.Description, Convert.ToString((int)value, CultureInfo.InvariantCulture));
+                    mapping[description.Description] = Convert.ToString((int)value, CultureInfo.InvariantCulture);
                 }
             }
 

@@ -11,10 +11,8 @@ using EQGraphControl;
 using LACModel;
 using LACUtilities;
 
-using ELRITRA.View;
 using System.Windows.Interop;
 using System.IO.Compression;
-using ELRITRA.View.Utility;
 
 namespace ELRITRA
 {

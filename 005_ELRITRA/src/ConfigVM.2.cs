@@ -9,8 +9,6 @@ using System.Windows.Interop;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
-using EQGraphDll;
-using JaysBits;
 
 namespace ELRITRA
 {

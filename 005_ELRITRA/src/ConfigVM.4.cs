@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using LACModel;
 using LACUtilities;
-using LAC3DGraph;
 
 namespace ELRITRA
 {

@@ -1,10 +1,8 @@
 using LACUtilities;
 using LACModel;
-using JsonSerializers.EQJsonParsing;
 
 namespace ELRITRA
 {
-    using PDFGraphicsUtility;
     using System.Drawing;
 
     public partial class ConfigVM : VMBase

@@ -1,14 +1,9 @@
-using ELRITRA.Core;
-using ELRITRA.Constants;
-using LACUtilities.FormsUtilities;
 using LACUtilities;
 using LACModel;
 using System;
 using System.Windows.Forms;
-using LACControls;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using EV_Controls;
 using System.Drawing.Text;
 using Util = LACUtilities.ModelUtilities;
 

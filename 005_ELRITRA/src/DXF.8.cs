@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using static LACModel.SetupModel;
 
 namespace ELRITRA
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LACModel;
-using LACModel.Utils;
 using LACUtilities;
-using LACUtilities.LACLogging;
 using System.Windows.Media.Media3D;
-using LACUtilities.LACLogging.LACExceptions;
 
 namespace ELRITRA
 {

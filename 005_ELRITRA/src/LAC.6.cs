@@ -6,12 +6,9 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ELRITRA.ViewModel.Config;
 using LACModel;
-using ELRITRA.ViewModel.EQGraph;
 using LACUtilities;
 using ELRITRA.ViewModel;
-using LacGlobals;
 
 namespace ELRITRA
 {

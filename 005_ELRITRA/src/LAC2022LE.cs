@@ -12,20 +12,10 @@ using TextBox = System.Windows.Forms.TextBox;
 using Gma.QrCodeNet.Encoding.Windows.Render;
 using Gma.QrCodeNet.Encoding;
 using System.Net.NetworkInformation;
-using EQGraphHookup;
 using EQGraphControl;
-using EQGraph;
 using System.Security.Cryptography;
-using LACViewModels;
 using System.Dynamic;
 using Newtonsoft.Json;
-using Utilities;
-using ELRITRA.ViewModels;
-using ELRITRA.Helpers;
-using ELRITRA.Managers;
-using ELRITRA.EventArg;
-using ELRITRA.Classes;
-using ELRITRA.Model;
 
 namespace ELRITRA
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LACModel;
-using ABformula;
 using LACUtilities;
 using System.Collections.Generic;
 using System.Linq;

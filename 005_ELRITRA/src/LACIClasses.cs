@@ -10,8 +10,6 @@ using System.IO;
 
 namespace ELRITRA
 {
-    using EQGraphs;
-    using LACIMem;
     using LACModel;
     using LACUtilities;
 

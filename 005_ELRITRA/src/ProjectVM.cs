@@ -2,14 +2,10 @@ using System.ComponentModel;
 using System.IO.Pipes;
 using System.Runtime.Serialization.Json;
 using System.Windows;
-using LAC.UI;
-using LAC.Utilities;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ELRITRA.Properties;
-using LAC.Service;
-using LAC;
 
 namespace ELRITRA
 {

@@ -1,4 +1,3 @@
-using ELRITRA.WebServReference;
 using System.ServiceModel;
 using System.Text;
 

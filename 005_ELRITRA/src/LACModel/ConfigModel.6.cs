@@ -1,12 +1,9 @@
 using LACUtilities;
 using ELRITRA;
-using ELRITRAModel;
 using System;
 using System.Windows;
 using static ELRITRA.RiggingSpeakerModel;
 using System.Drawing;
-using static ELRITRA.UICommon;
-using static ELRITRA.ConfigModel;
 
 namespace LACModel
 {
