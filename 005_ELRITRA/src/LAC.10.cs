@@ -682,6 +682,11 @@ namespace ELRITRA
 		{
 			IncreaseBoxes = 0,
 			DecreaseBoxes = 1,
+
+			// Other names of the same two values.
+			Increment = IncreaseBoxes,
+			eChangeBoxesInc = IncreaseBoxes,
+			eChangeBoxesDec = DecreaseBoxes,
 		}
 
 		/// <summary>
