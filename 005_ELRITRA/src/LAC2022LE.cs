@@ -10,20 +10,10 @@ using ListBox = System.Windows.Forms.ListBox;
 using ProgressBar = System.Windows.Forms.ProgressBar;
 using TextBox = System.Windows.Forms.TextBox;
 using System.Net.NetworkInformation;
-using EQGraphHookup;
 using EQGraphControl;
-using EQGraph;
 using System.Security.Cryptography;
-using LACViewModels;
 using System.Dynamic;
 using Newtonsoft.Json;
-using Utilities;
-using ELRITRA.ViewModels;
-using ELRITRA.Helpers;
-using ELRITRA.Managers;
-using ELRITRA.EventArg;
-using ELRITRA.Classes;
-using ELRITRA.Model;
 
 namespace ELRITRA
 {
