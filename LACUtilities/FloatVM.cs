@@ -22,7 +22,6 @@ namespace LACUtilities
     public interface IText
     {
         string Units { get; }
-        string Text { get; set; }
     }
 
     /// <summary>A field that takes scroll-bar steps.</summary>

@@ -21,12 +21,12 @@ namespace LACUtilities
 
         public static float parseUIFloat(this string text)
         {
-            return float.Parse(text.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureNumberProvider);
+            return float.Parse(text.Trim(), NumberStyles.Float, CultureNumberProvider);
         }
 
         public static int parseUIInt(this string text)
         {
-            return int.Parse(text.Trim(), NumberStyles.Integer | NumberStyles.AllowThousands, CultureNumberProvider);
+            return int.Parse(text.Trim(), NumberStyles.Integer, CultureNumberProvider);
         }
 
         /// <summary>Parses an integer written by a program (database, file), not by the user.</summary>
@@ -64,7 +64,7 @@ namespace LACUtilities
         public static double NumberWithoutUnits(this string text)
         {
             double d;
-            return double.TryParse(text.NumberStringWithoutUnits(), NumberStyles.Float | NumberStyles.AllowThousands, CultureNumberProvider, out d) ? d : double.NaN;
+            return double.TryParse(text.NumberStringWithoutUnits(), NumberStyles.Float, CultureNumberProvider, out d) ? d : double.NaN;
         }
     }
 }
