@@ -34,7 +34,8 @@ namespace LACUtilities
     }
 
     /// <summary>
-    /// ICommand over two delegates. Without a predicate the command can always run.
+    /// ICommand over two delegates. Without a predicate the command can always run. WPF
+    /// subscribers are also asked again whenever WPF requeries its commands.
     /// </summary>
     public class RelayCommand : ICommand
     {
@@ -49,12 +50,26 @@ namespace LACUtilities
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        private EventHandler _canExecuteChanged;
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { _canExecuteChanged += value; Requery(value, true); }
+            remove { _canExecuteChanged -= value; Requery(value, false); }
+        }
+
+        // Kept apart so that PresentationCore is loaded only when WPF subscribes.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Requery(EventHandler handler, bool add)
+        {
+            if (add) CommandManager.RequerySuggested += handler;
+            else CommandManager.RequerySuggested -= handler;
+        }
 
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
 
         public void Execute(object parameter) => _execute(parameter);
 
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+        public void RaiseCanExecuteChanged() => _canExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }

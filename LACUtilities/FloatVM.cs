@@ -130,6 +130,12 @@ namespace LACUtilities
             }
         }
 
+        /// <summary>Shows text in place of the number (for example "Invalid CoG").</summary>
+        public void SetText(string text)
+        {
+            Text = text;
+        }
+
         public string UserText
         {
             get { return Text; }

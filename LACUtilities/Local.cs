@@ -45,6 +45,21 @@ namespace LACUtilities
             return value.ToString(CultureNumberProvider);
         }
 
+        /// <summary>
+        /// value in format for the UI, without a sign on zero ("-0.00" is shown "0.00") and with
+        /// 0 in place of NaN or an infinity.
+        /// </summary>
+        public static string GetNoNonSenseNumericValue(this double value, string format)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value))
+                value = 0;
+            string text = value.ToString(format, CultureNumberProvider);
+            double shown;
+            if (double.TryParse(text, NumberStyles.Float, CultureNumberProvider, out shown) && shown == 0)
+                text = 0.0.ToString(format, CultureNumberProvider);
+            return text;
+        }
+
         private static readonly Regex LeadingNumber = new Regex(@"^\s*[-+]?(\d[\d.,]*|[.,]\d[\d.,]*)([eE][-+]?\d+)?");
 
         /// <summary>
@@ -61,10 +76,10 @@ namespace LACUtilities
         }
 
         /// <summary>The number at the start of the text in the UI culture, or NaN if there is none.</summary>
-        public static double NumberWithoutUnits(this string text)
+        public static float NumberWithoutUnits(this string text)
         {
-            double d;
-            return double.TryParse(text.NumberStringWithoutUnits(), NumberStyles.Float, CultureNumberProvider, out d) ? d : double.NaN;
+            float f;
+            return float.TryParse(text.NumberStringWithoutUnits(), NumberStyles.Float, CultureNumberProvider, out f) ? f : float.NaN;
         }
     }
 }

@@ -136,7 +136,6 @@ namespace LACUtilities
     {
         private readonly Action _action;
         private bool _enabled = true;
-        private bool _checked;
 
         public ButtonVM(Action action)
         {
@@ -156,12 +155,6 @@ namespace LACUtilities
                 OnPropertyChanged();
                 Command.RaiseCanExecuteChanged();
             }
-        }
-
-        public bool Checked
-        {
-            get { return _checked; }
-            set { if (_checked == value) return; _checked = value; OnPropertyChanged(); }
         }
     }
 }
