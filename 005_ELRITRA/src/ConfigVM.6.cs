@@ -1,6 +1,5 @@
 using ELRITRA.Core;
 using ELRITRA.Constants;
-using LACUtilities.FormsUtilities;
 using LACUtilities;
 using LACModel;
 using System;

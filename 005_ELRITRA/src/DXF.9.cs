@@ -4,9 +4,7 @@ using System.Linq;
 using LACModel;
 using LACModel.Utils;
 using LACUtilities;
-using LACUtilities.LACLogging;
 using System.Windows.Media.Media3D;
-using LACUtilities.LACLogging.LACExceptions;
 
 namespace ELRITRA
 {

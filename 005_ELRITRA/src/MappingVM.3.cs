@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using LACModel;
 using LACUtilities;
 using System;

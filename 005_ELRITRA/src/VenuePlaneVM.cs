@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using System;
 using System.Linq;
 using System.Drawing;
