@@ -199,10 +199,13 @@ namespace LACUtilities
             Text = Value.ToString(format, Local.CultureNumberProvider) + Units;
         }
 
-        /// <summary>Text with one decimal, plus the units: 1.25 with " m" gives "1.3 m".</summary>
+        /// <summary>
+        /// Text with at most one decimal, plus the units: 1.26 with " m" gives "1.3 m", 2 gives
+        /// "2 m".
+        /// </summary>
         public void ConstructPrec1Text()
         {
-            ConstructText("0.0");
+            ConstructText("0.#");
         }
     }
 

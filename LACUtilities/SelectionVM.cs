@@ -9,7 +9,8 @@ namespace LACUtilities
     /// <summary>
     /// A drop-down list of strings with one selection, in the manner of a WinForms ComboBox.
     /// Index is the position of Value in Options, or -1. Value may hold a text that is not one of
-    /// the options (Index is then -1). Every change of Index raises IndexChanged once.
+    /// the options (Index is then -1); setting Index to -1 clears it. Every change of Index
+    /// raises IndexChanged once.
     /// </summary>
     public class BaseSelectionVM : BaseVM
     {
@@ -119,9 +120,13 @@ namespace LACUtilities
             if (_replacing)
                 return;
             OnPropertyChanged("Options");
-            // The options were edited in place: the selection follows its text, as a ComboBox
-            // selection follows its item.
-            Select(Options.IndexOf(_value), Options.Contains(_value) ? _value : string.Empty);
+            // The options were edited in place. Replacing the selected entry selects the new
+            // text at the same place; otherwise the selection follows its text (and keeps it,
+            // with Index -1, while the text is not offered).
+            if (e.Action == NotifyCollectionChangedAction.Replace && e.NewStartingIndex == _index)
+                Select(_index, Options[_index]);
+            else
+                Select(Options.IndexOf(_value), _value);
         }
     }
 

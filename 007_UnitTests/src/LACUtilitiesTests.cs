@@ -59,7 +59,7 @@ namespace UnitTests
         [Test]
         public void FloatVM_RejectedLeaveKeepsModelAndRefreshesText()
         {
-            var model = new Model { Length = 2f };
+            var model = new Model { Length = 2.26f };
             var length = new FloatVM(new ValueType<Model, float>(model, x => x.Length)) { Units = " m" };
             length.ConstructPrec1Text();
             string passed = null;
@@ -70,8 +70,8 @@ namespace UnitTests
             length.UserText = "-5 m";
 
             Assert.AreEqual("-5 m", passed);
-            Assert.AreEqual(2f, model.Length);
-            Assert.AreEqual("2.0 m", length.UserText);
+            Assert.AreEqual(2.26f, model.Length);
+            Assert.AreEqual("2.3 m", length.UserText);
             Assert.AreEqual(1, raised);
         }
 
