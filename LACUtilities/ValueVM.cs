@@ -136,6 +136,7 @@ namespace LACUtilities
     {
         private readonly Action _action;
         private bool _enabled = true;
+        private bool _checked;
 
         public ButtonVM(Action action)
         {
@@ -155,6 +156,13 @@ namespace LACUtilities
                 OnPropertyChanged();
                 Command.RaiseCanExecuteChanged();
             }
+        }
+
+        /// <summary>The pressed state of a toggle button.</summary>
+        public bool Checked
+        {
+            get { return _checked; }
+            set { if (_checked == value) return; _checked = value; OnPropertyChanged(); }
         }
     }
 }
