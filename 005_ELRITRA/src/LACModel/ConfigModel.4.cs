@@ -6,7 +6,6 @@ using System.Windows.Threading;
 
 
 using LACUtilities;
-using LACUtilities.Physics;
 using ELRITRA;
 
 

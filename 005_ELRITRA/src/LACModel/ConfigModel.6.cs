@@ -1,12 +1,10 @@
 using LACUtilities;
 using ELRITRA;
-using ELRITRAModel;
 using System;
 using System.Windows;
 using static ELRITRA.RiggingSpeakerModel;
 using System.Drawing;
-using static ELRITRA.UICommon;
-using static ELRITRA.ConfigModel;
+using static LACModel.ConfigModel;
 
 namespace LACModel
 {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ELRITRA;
 using LACUtilities;
+using Util = LACUtilities.ModelUtilities;
 
 namespace LACModel
 {
@@ -2782,7 +2783,7 @@ namespace LACModel
 				{
 					pointSpan = Math.Abs(FrontRigPointaxisX1 - RearRigPointaxisX1);
 				}
-				if (FrameTop == FrameSelection.None)
+				if (FrameTop == FrameCtrlType.NoFrame)
 				{
 					_lac.ConfigVM.AttachmentPointSpan.Text = string.Empty;
 					PointLoadMessage.Value = string.Empty;
