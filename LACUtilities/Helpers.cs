@@ -135,6 +135,11 @@ namespace LACUtilities
             return (float)Math.Sqrt(dx * dx + dy * dy);
         }
 
+        public static float Distance(float x1, float y1, float x2, float y2)
+        {
+            return Distance(new PointF(x1, y1), new PointF(x2, y2));
+        }
+
         /// <summary>
         /// Crossing of the line through p1, p2 with the line through p3, p4. t1 is the position
         /// along p1-p2 (0 at p1, 1 at p2), t2 along p3-p4. Returns true when the two segments
