@@ -37,8 +37,8 @@ namespace LACUtilities
 
     public static class FilterUtility
     {
-        public const float DefaultQ = 4.0f;
-        public const float DefaultSlope = 4.0f;
+        private const float DefaultQ = 4.0f;
+        private const float DefaultSlope = 4.0f;
 
         /// <summary>
         /// The factory setting of filter slot index: off, 0 dB, Q 4. Slots 0 (array size), 3 (air

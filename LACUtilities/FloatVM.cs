@@ -233,7 +233,6 @@ namespace LACUtilities
         private int _value;
         private int _minimum;
         private int _maximum = 100;
-        private int _smallChange = 1;
         private int _largeChange = 10;
         private bool _enabled = true;
 
@@ -276,12 +275,6 @@ namespace LACUtilities
                 OnPropertyChanged();
                 Value = _value;
             }
-        }
-
-        public int SmallChange
-        {
-            get { return _smallChange; }
-            set { if (_smallChange == value) return; _smallChange = value; OnPropertyChanged(); }
         }
 
         public int LargeChange

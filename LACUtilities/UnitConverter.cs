@@ -19,7 +19,7 @@ namespace LACUtilities
             this.units = units;
         }
 
-        public bool IsImperial => units != null && units.IsImperial;
+        protected bool IsImperial => units != null && units.IsImperial;
 
         public abstract float MetricToImperial(float value);
 
@@ -40,7 +40,7 @@ namespace LACUtilities
     /// <summary>Metres and feet (3.281 ft per metre), shown as " m" and "'".</summary>
     public class DistanceConverter : UnitConverter
     {
-        public const float FeetPerMeter = 3.281f;
+        private const float FeetPerMeter = 3.281f;
 
         public DistanceConverter(IUnits units) : base(units) { }
 
@@ -56,7 +56,7 @@ namespace LACUtilities
     /// <summary>Kilograms and pounds (2.2046 lb per kg), shown as " kg" and " lbs".</summary>
     public class WeightConverter : UnitConverter
     {
-        public const float PoundsPerKilogram = 2.2046f;
+        private const float PoundsPerKilogram = 2.2046f;
 
         public WeightConverter(IUnits units) : base(units) { }
 
