@@ -6,7 +6,6 @@ using static System.Math;
 using LACUtilities;
 using LACModel;
 using EQGraphControl;
-using static LACModel.Style;
 
 
 namespace ELRITRA

@@ -9,7 +9,6 @@ using LACUtilities;
 using ELRITRA;
 
 
-using static ELRITRA.ElriTraChecks;
 
 
 
