@@ -144,13 +144,14 @@ namespace LACModel
         public float LastSpkY { get { return NumBoxes > 0 ? LastBox.YBotOfBox : 0; } }
 
         /// <summary>
-        /// Hung from above: flown arrays and flown subs. Everything else stands on the floor.
+        /// Hung from above: flown arrays, compact clusters and flown subs. Everything else stands
+        /// on the floor.
         /// </summary>
         public bool IsFlown
         {
             get
             {
-                return _clusterType == ClusterType.Flown || _clusterType == ClusterType.FlownSubs
+                return _clusterType == ClusterType.Flown || _clusterType == ClusterType.FlownSubs || _clusterType == ClusterType.Compact
                     || _clusterType == ClusterType.Flown_Pod || _clusterType == ClusterType.FlownHoriz;
             }
         }
