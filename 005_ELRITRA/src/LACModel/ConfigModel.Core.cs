@@ -169,8 +169,8 @@ namespace LACModel
         public readonly float[] YbAdFr3 = new float[ArrayModel.MaxBoxes];
         public readonly float[] XbAdFr4 = new float[ArrayModel.MaxBoxes];
         public readonly float[] YbAdFr4 = new float[ArrayModel.MaxBoxes];
-        public readonly float[] XbAdFrPl = new float[16];
-        public readonly float[] YbAdFrPl = new float[16];
+        public readonly float[] XbAdFrPl = new float[10];
+        public readonly float[] YbAdFrPl = new float[10];
 
         /// <summary>Centre of gravity of the accessory fitted to every box.</summary>
         private readonly float[] AdgravityX = new float[ArrayModel.MaxBoxes];

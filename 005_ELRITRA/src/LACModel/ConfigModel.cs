@@ -156,7 +156,7 @@ namespace LACModel
 
                         // Accessory frames are placed from the previous box's bottom corner, so
                         // this relies on a previous box existing.
-                        if (ArrayMdl.Speakers[iBox].Accessory.Value > 0 && ArrayMdl.ClusterType != ClusterType.Horizontal)
+                        if (ArrayMdl.Speakers[iBox].Accessory.Value > 0 && ArrayMdl.ClusterType != ClusterType.GroundStack)
                         {//box accessory only for Vert
                             float cos1, sin1;
                             // L is the offset of the first accessory corner along the previous
@@ -301,7 +301,7 @@ namespace LACModel
                 // For a horizontal cluster the bottom distances are the input and the top ones are
                 // derived; otherwise the top distances are the input. Either way the two pairs
                 // differ by LastSpkX/LastSpkY.
-                if (ClusterType == ClusterType.Horizontal)
+                if (ClusterType == ClusterType.GroundStack)
                 {
                     ArrayMdl.HorDistTop = ArrayMdl.HorDistBot - ArrayMdl.LastSpkX;
                     ArrayMdl.VerDistTop = ArrayMdl.VerDistBot - ArrayMdl.LastSpkY;
@@ -341,7 +341,7 @@ namespace LACModel
                     }
 
                 }
-                else if (ClusterType == ClusterType.Horizontal)
+                else if (ClusterType == ClusterType.GroundStack)
                 {
                     ArrayHeight = Math.Abs(ArrayMdl._arrayMaxY - ArrayMdl._arrayMinY);
                     YDmax = ArrayMdl._arrayMaxY;
@@ -383,7 +383,7 @@ namespace LACModel
                         XDmin = ArrayMdl._arrayMinX;
                     }
                 }
-                else if (ClusterType == ClusterType.Horizontal && RiggingBot > Rigging.Default)
+                else if (ClusterType == ClusterType.GroundStack && RiggingBot > Rigging.Default)
                 {
                     XDmax = GroundFrameXMAX;
                     if (XDmax < ArrayMdl._arrayMaxX)

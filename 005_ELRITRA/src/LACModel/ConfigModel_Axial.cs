@@ -42,7 +42,7 @@ namespace LACModel
 				// The CG lies CGDepth / cos(CGAngle) from the top corner, on a line at (pointing
 				// angle − CGAngle). With CGAngle 0 this is CGDepth straight back along the
 				// pointing direction.
-				if (speakerM.Orientation || (ClusterType == ClusterType.Horizontal && ArrayMdl.HorizontalGSoEBoxes))
+				if (speakerM.Orientation || (ClusterType == ClusterType.GroundStack && ArrayMdl.HorizontalGSoEBoxes))
 				{
 					speakerM.XGravityX = speakerM.XTopOfBox - (float)(ELRITRA.RiggingSpeakerModel.CGDepth(speakerM, Data) / Math.Cos((double)ELRITRA.RiggingSpeakerModel.CGAngleRad(speakerM, Data)) * Math.Cos((double)(speakerM.ActualPointingAngle - ELRITRA.RiggingSpeakerModel.CGAngleRad(speakerM, Data))));
 					speakerM.XGravityY = speakerM.YTopOfBox + (float)(ELRITRA.RiggingSpeakerModel.CGDepth(speakerM, Data) / Math.Cos((double)ELRITRA.RiggingSpeakerModel.CGAngleRad(speakerM, Data)) * Math.Sin((double)(speakerM.ActualPointingAngle - ELRITRA.RiggingSpeakerModel.CGAngleRad(speakerM, Data))));
@@ -848,7 +848,7 @@ namespace LACModel
 			float bottomHoleY = bottomOffsetY;
 			// Flown horizontal arrays measure the bottom holes one hole height below the bottom
 			// attachment, mirroring the top.
-			if (ClusterType == ClusterType.FlownHoriz && RiggingBot != Rigging.NoRigging)
+			if (ClusterType == ClusterType.Flown && RiggingBot != Rigging.NoRigging)
 			{
 				bottomHoleX -= Data.Hole1Height * ApaSin;
 				bottomHoleY -= Data.Hole1Height * ApaCos;
@@ -1294,7 +1294,7 @@ namespace LACModel
 			}
 			else if (RiggingBot == Rigging.SubFrame)
 			{
-				if (ClusterType == ClusterType.FlownHoriz)
+				if (ClusterType == ClusterType.Flown)
 				{
 					BottomFrameCGX = bottomHoleX - ELRITRA.RiggingSpeakerModel.SFFrameCG(ArrayMdl.LastBox, Data) * ApaCos;
 					BottomFrameCGY = bottomHoleY + ELRITRA.RiggingSpeakerModel.SFFrameCG(ArrayMdl.LastBox, Data) * ApaSin;
@@ -1309,7 +1309,7 @@ namespace LACModel
 			}
 			else if (RiggingBot == Rigging.ArrayFrame)
 			{
-				if (ClusterType == ClusterType.FlownHoriz)
+				if (ClusterType == ClusterType.Flown)
 				{
 					BottomFrameCGX = bottomHoleX - ELRITRA.RiggingSpeakerModel.AFFrameCG(ArrayMdl.LastBox, Data) * ApaCos;
 					BottomFrameCGY = bottomHoleY + ELRITRA.RiggingSpeakerModel.AFFrameCG(ArrayMdl.LastBox, Data) * ApaSin;
@@ -1545,7 +1545,7 @@ namespace LACModel
 				{
 					if (RiggingTop != Rigging.NoRigging)
 					{
-						if (ClusterType == ClusterType.FlownHoriz)
+						if (ClusterType == ClusterType.Flown)
 						{
 							if (RiggingTop == Rigging.SingleAngledTF)
 							{
@@ -1616,7 +1616,7 @@ namespace LACModel
 				{
 					if (RiggingTop != Rigging.NoRigging)
 					{
-						if (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz)
+						if (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack)
 						{
 							if (RiggingTop == Rigging.SingleAngledTS)
 							{
@@ -1673,7 +1673,7 @@ namespace LACModel
 				{
 					if (RiggingTop != Rigging.NoRigging)
 					{
-						if (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz)
+						if (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack)
 						{
 							if (RiggingTop == Rigging.SeriesAFlat)
 							{
@@ -1724,7 +1724,7 @@ namespace LACModel
 				{
 					// A DF reads the box above it (i − 1), so it cannot sit on box 0. Its angle is
 					// that box's angle plus 5° when flown, else this box's minus 5°.
-					accessoryAngle = ((ClusterType == ClusterType.FlownHoriz) ? (ArrayMdl.Speakers[i - 1].ActualPointingAngle + 5f / Data.RadToDeg) : (ArrayMdl.Speakers[i].ActualPointingAngle - 5f / Data.RadToDeg));
+					accessoryAngle = ((ClusterType == ClusterType.Flown) ? (ArrayMdl.Speakers[i - 1].ActualPointingAngle + 5f / Data.RadToDeg) : (ArrayMdl.Speakers[i].ActualPointingAngle - 5f / Data.RadToDeg));
 					float dfDepth = Data.V20_DFCGDepth;
 					float dfHeight = Data.V20_DFCGHeight;
 					AdgravityX[i] = ArrayMdl.Speakers[i - 1].XBotOfBox - (float)(dfDepth * Math.Cos((double)accessoryAngle));
@@ -2297,12 +2297,12 @@ namespace LACModel
 			// Brackets, the A12 fly bar and base plates use the full cluster total; otherwise
 			// boxes, frames, DFs and cable.
 			TotalWeight = ((RiggingBot == Rigging.Bracket28 || RiggingBot == Rigging.Bracket25Q || RiggingBot == Rigging.A12_Axial_FlyBar || hasBasePlate) ? TotalClusterWeight : (arrayWeight + CableWeight));
-			if (ClusterType == ClusterType.Horizontal)
+			if (ClusterType == ClusterType.GroundStack)
 			{
 				// Horizontal clusters report the boxes alone.
 				TotalWeight = ELRITRA.RiggingArrayModel.ArrayWt(ArrayMdl, Data);
 			}
-			if (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz)
+			if (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack)
 			{
 				float frontDistance = Math.Abs(frontX - _cgXaxis1);
 				float rearDistance = Math.Abs(_cgXaxis1 - rearX);
@@ -2829,7 +2829,7 @@ namespace LACModel
 						CheckSinglePointLoad();
 					}
 				}
-				else if ((ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz) && RiggingTop > Rigging.NoRigging)
+				else if ((ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack) && RiggingTop > Rigging.NoRigging)
 				{
 					if (RiggingBot == Rigging.NoRigging || RiggingBot == Rigging.Bracket28 || RiggingBot == Rigging.Bracket25InL || RiggingBot == Rigging.Bracket25Q)
 					{
@@ -2842,23 +2842,23 @@ namespace LACModel
 				}
 				if (MessageReporter.ErrMessage.Length == 0)
 				{
-					if ((ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz || RiggingTop > Rigging.NoRigging) && RiggingBot > Rigging.NoRigging)
+					if ((ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack || RiggingTop > Rigging.NoRigging) && RiggingBot > Rigging.NoRigging)
 					{
 						CheckHingeLoad();
 					}
 				}
-				else if (bOutFile && (RiggingTop == Rigging.Series15ExtBarArrayFr || RiggingTop == Rigging.Series15ExtBarArraySide) && (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz || RiggingTop > Rigging.NoRigging) && RiggingBot > Rigging.NoRigging)
+				else if (bOutFile && (RiggingTop == Rigging.Series15ExtBarArrayFr || RiggingTop == Rigging.Series15ExtBarArraySide) && (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack || RiggingTop > Rigging.NoRigging) && RiggingBot > Rigging.NoRigging)
 				{
 					CheckHingeLoad();
 				}
 				if (MessageReporter.ErrMessage.Length == 0)
 				{
-					if (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz)
+					if (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack)
 					{
 						CheckFrameLoading();
 					}
 				}
-				else if (bOutFile && (RiggingTop == Rigging.Series15ExtBarArrayFr || RiggingTop == Rigging.Series15ExtBarArraySide || LACUtilities.Helper.IsOneOf(ArrayMdl.FirstBox.Type, BoxTypes.BoxA6, BoxTypes.B15_SubBase) || LACUtilities.Helper.IsOneOf(ArrayMdl.FirstBox.Type, BoxTypes.Box906LA, BoxTypes.Box906LAxl)) && (ClusterType == ClusterType.FlownHoriz || ClusterType == ClusterType.FloorStackHoriz))
+				else if (bOutFile && (RiggingTop == Rigging.Series15ExtBarArrayFr || RiggingTop == Rigging.Series15ExtBarArraySide || LACUtilities.Helper.IsOneOf(ArrayMdl.FirstBox.Type, BoxTypes.BoxA6, BoxTypes.B15_SubBase) || LACUtilities.Helper.IsOneOf(ArrayMdl.FirstBox.Type, BoxTypes.Box906LA, BoxTypes.Box906LAxl)) && (ClusterType == ClusterType.Flown || ClusterType == ClusterType.GroundStack))
 				{
 					CheckFrameLoading();
 				}
