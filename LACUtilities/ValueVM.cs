@@ -158,6 +158,7 @@ namespace LACUtilities
             }
         }
 
+        /// <summary>The pressed state of a toggle button.</summary>
         public bool Checked
         {
             get { return _checked; }
