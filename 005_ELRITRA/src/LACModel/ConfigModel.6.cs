@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using static ELRITRA.RiggingSpeakerModel;
 using System.Drawing;
-using static LACModel.ConfigModel;
 
 namespace LACModel
 {
