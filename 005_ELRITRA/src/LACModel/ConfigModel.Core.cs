@@ -149,10 +149,10 @@ namespace LACModel
         #endregion
 
         #region Boxes and accessories
-        private readonly float[] _boxTopX = new float[ArrayModel.MaxBoxes];
-        private readonly float[] _boxTopY = new float[ArrayModel.MaxBoxes];
-        private readonly float[] _boxBottomX = new float[ArrayModel.MaxBoxes];
-        private readonly float[] _boxBottomY = new float[ArrayModel.MaxBoxes];
+        public readonly float[] _boxTopX = new float[ArrayModel.MaxBoxes];
+        public readonly float[] _boxTopY = new float[ArrayModel.MaxBoxes];
+        public readonly float[] _boxBottomX = new float[ArrayModel.MaxBoxes];
+        public readonly float[] _boxBottomY = new float[ArrayModel.MaxBoxes];
 
         /// <summary>Rear top (3) and rear bottom (4) corner of every box.</summary>
         public readonly float[] _xb3 = new float[ArrayModel.MaxBoxes];
@@ -249,7 +249,7 @@ namespace LACModel
         public float TotalWeight;
 
         /// <summary>Moment sums of the array, then its centre of gravity.</summary>
-        private float _cgXaxis1, _cgYaxis1;
+        public float _cgXaxis1, _cgYaxis1;
         public float CGXaxisBoxes;
         public float CGXYaxisX1, CGXYaxisY1, CGXYaxisX2, CGXYaxisY2;
 
