@@ -348,14 +348,6 @@ namespace ELRITRA
         /// <summary>Orientation and polarity of the boxes around the subs, before the boxes are laid out.</summary>
         public void FRcheck() => ArrayMdl.FRModelCheck();
 
-        /// <summary>The accessory angle of the specification nearest to angle (degrees); false when the accessory has none.</summary>
-        bool getNearestAccessoryAngleFromSpecs(AccessoryType accessory, float angle, ref float nearest)
-        {
-            if (!Data.AccessoryConfigurationCollection.TryGetValue(accessory, out var conf) || conf.PossibleAngles == null || !conf.PossibleAngles.Any()) return false;
-            nearest = conf.PossibleAngles.OrderBy(a => Math.Abs(a - angle)).First();
-            return true;
-        }
-
         /// <summary>A box joins a group only if it has the type of the group's boxes.</summary>
         bool isGroupChangeFeasible(int boxIndex, int groupIndex)
         {
@@ -736,7 +728,8 @@ namespace ELRITRA
             }
             else if (bSLock)
             {
-                VenueMdl.RangeFinderPt = new PointF(snapX1 / UnitsCF, snapY1 / UnitsCF);
+                VenueMdl.RangeFinderPt.X = snapX1 / UnitsCF;
+                VenueMdl.RangeFinderPt.Y = snapY1 / UnitsCF;
             }
             RefreshPanel(nType);
         }
