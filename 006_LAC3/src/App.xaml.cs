@@ -20,7 +20,7 @@ namespace LAC3
         private void Application_Exit(object sender, ExitEventArgs e)
         {
             // Exit can run without a main window instance, so it is checked first.
-            MainWindow main = MainWindow.Instance;
+            MainWindow main = LAC3.MainWindow.Instance;
             if (main != null) main.AttemptShutdown();
         }
 
@@ -109,7 +109,7 @@ namespace LAC3
 
         public static void winforms_MouseDown()
         {
-            MainWindow main = MainWindow.Instance;
+            MainWindow main = LAC3.MainWindow.Instance;
             if (main == null) return;
 
             //close options menu when clicking off of it

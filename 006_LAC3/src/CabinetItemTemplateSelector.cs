@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using LACModel;
-using ELRITRA = JBLLACIIdll;
-using JBLLACii = JBLLACIIdll.Properties.Settings;
 using LACUtilities;
 
 namespace LAC3

@@ -1,4 +1,3 @@
-using LAC;
 using LACUtilities;
 using Microsoft.Win32;
 

@@ -1,4 +1,3 @@
-using LAC;
 using LACUtilities;
 using System;
 using System.Diagnostics;

@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using LAC3.EditPipeline;
-using LAC3.MVVM;
-using ELRITRA = JBLLACIIdll;
-using JBLLACii = JBLLACIIdll.Properties.Settings;
 using LACModel;
 
 namespace LAC3

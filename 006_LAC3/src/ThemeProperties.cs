@@ -2,7 +2,6 @@ using System.Windows;
 using LACUtilities;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using JBLLACIIdll_v2;
 using System.Windows.Controls;
 
 namespace LAC3

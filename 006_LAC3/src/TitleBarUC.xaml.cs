@@ -1,5 +1,4 @@
 using System;
-using JBLLACIIdll_v2;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,9 +3,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
-using ELRITRA = JBLLACIIdll;
-using JBLLACii = JBLLACIIdll.Properties.Settings;
-using MvvmFoundation.Common;
 using LACModel;
 
 namespace LAC3

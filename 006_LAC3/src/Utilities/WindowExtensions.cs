@@ -14,7 +14,7 @@ namespace LAC3.Utilities
         /// The search starts at the parent, so the child itself is never returned. It returns null
         /// when no ancestor matches.
         /// </summary>
-        public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
         {
             if (child == null) return null;
 
@@ -95,7 +95,7 @@ namespace LAC3.Utilities
         /// <param name="hostedPanel"></param>
         /// <param name="outerPanel"></param>
         /// <param name="innerPanel"></param>
-        public static void ConnectHeights(Panel hostedPanel, DoubleBufferPanel outerPanel, DoubleBufferPanel innerPanel) 
+        public static void ConnectHeights(this Panel hostedPanel, DoubleBufferPanel outerPanel, DoubleBufferPanel innerPanel) 
         {
             // The gap is captured once, e.g. outer 300 and inner 260 give 40; a host of 500 then
             // makes outer 500 and inner 460. Later direct changes to the inner panel are not
@@ -120,7 +120,7 @@ namespace LAC3.Utilities
         /// <summary>
         /// Same as ConnectHeights, with the width gap captured and kept as well.
         /// </summary>
-        public static void ConnectSize(Panel hostedPanel, DoubleBufferPanel outerPanel, DoubleBufferPanel innerPanel) {
+        public static void ConnectSize(this Panel hostedPanel, DoubleBufferPanel outerPanel, DoubleBufferPanel innerPanel) {
             int yDifference =  (outerPanel.Height - innerPanel.Height);
             int xDifference =  (outerPanel.Width - innerPanel.Width);
             outerPanel.Height = hostedPanel.Height;
