@@ -12,20 +12,11 @@ namespace ELRITRA
             ApplyTheme();
         }
 
-        /// <summary>
-        /// The option names its theme; a name with "Dark" or "Light" picks that theme, any other
-        /// (such as a system default) follows Windows.
-        /// </summary>
+        /// <summary>The theme chosen in the engine's options.</summary>
         partial void ReadUserTheme()
         {
             if (_lac == null || _lac.OptionsMdl == null) return;
-            string name = _lac.OptionsMdl.Theme.ToString();
-            if (name.IndexOf("Dark", System.StringComparison.OrdinalIgnoreCase) >= 0)
-                _userDark = true;
-            else if (name.IndexOf("Light", System.StringComparison.OrdinalIgnoreCase) >= 0)
-                _userDark = false;
-            else
-                _userDark = null;
+            _userDark = _lac.OptionsMdl.Theme == LACModel.UserInterfaceTheme.Dark;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ELRITRA
         private Icon _darkIcon;
         private bool _initialized;
         private bool _windowsUsesLightTheme = true;
-        /// <summary>The user's choice: true dark, false light, null follow Windows.</summary>
+        /// <summary>The user's choice: true dark, false light; null (no engine yet) follows Windows.</summary>
         private bool? _userDark;
 
         private ApplicationThemeSettings()
