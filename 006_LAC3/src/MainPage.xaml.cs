@@ -354,7 +354,7 @@ namespace LAC3
 
                     // The floating title bar stays hidden until this callback runs, and then its
                     // result decides whether the bar is shown.
-                    Utilities.FullScreenUtility.Instance.SetFullScreenMode((Window)theWindow, delegate (bool result)
+                    Utilities.FullScreenUtility.Instance.SetFullScreenMode(theWindow, delegate (bool result)
                     {
                         this.ShowFloatingTitleBar = result;
                     });

@@ -962,6 +962,18 @@ namespace LAC3
             CheckEnable(3, false);
         }
 
+        /// <summary>The array's angles (flown) or delays (ground stack) are recalculated.</summary>
+        private void CalcAngleBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Lac.CalcAnglesOrDelays();
+        }
+
+        /// <summary>Runs the SPL prediction: box positions, rigging, polar plot and colour map.</summary>
+        private void Calculate_Click(object sender, RoutedEventArgs e)
+        {
+            Lac.Calculate_Click();
+        }
+
         private void DDASPL_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.GetDDASPL(ViewModel.Xdim, ViewModel.Zdim);
