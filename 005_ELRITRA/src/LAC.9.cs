@@ -11,8 +11,6 @@ using ELRITRA.Properties;
 using LACModel;
 using LACUtilities;
 using static ELRITRA.ArrayModelLogic;
-using static ELRITRA.CheckFiles;
-using static ELRITRA.ConfigModelLogic;
 using static ELRITRA.OptionsModelLogic;
 using static ELRITRA.VenueVM;
 
