@@ -563,9 +563,7 @@ namespace ELRITRA
         public void CalcFR()
         {
             if (GetCompFR == null || ArrayMdl.NumBoxes == 0) return;
-            SetSpData(SpData.IPValue);
-            SetRoom();
-            SetSpPosition0();
+            DLLInit(false);
             var sum = new double[FREQUENCY_SIZE];
             int count = 0;
             for (int i = 0; i < 8; i++)
@@ -590,9 +588,7 @@ namespace ELRITRA
         public void PolarCalc()
         {
             if (GetCompFR1 == null || ArrayMdl.NumBoxes == 0) return;
-            SetSpData(SpData.IPValue);
-            SetRoom();
-            SetSpPosition0();
+            DLLInit(false);
             var last = ArrayMdl.Speakers[ArrayMdl.NumBoxes - 1];
             float cx = ArrayMdl.HorDistTop + last.XBotOfBox / 2, cy = ArrayMdl.VerDistTop + last.YBotOfBox / 2;
             int lo = bFreqAver ? 0 : iFr0, hi = bFreqAver ? FREQUENCY_SIZE - 1 : iFr0;
