@@ -25,9 +25,9 @@ namespace ELRITRA
 
         #region Project
         /// <summary>
-        /// Resets the project. true starts a new project (the venue, probes and EQ are reset and
-        /// the project details filled in); false only clears what a file about to be read sets.
-        /// The project is clean afterwards.
+        /// Resets the project. true starts a new project under the current options (probes and
+        /// responses cleared, project details filled in, texts in the options' units); false only
+        /// clears what a file about to be read sets. The project is clean afterwards.
         /// </summary>
         public void ProjectInit(bool bNewProject)
         {
@@ -53,6 +53,8 @@ namespace ELRITRA
                     for (int k = 0; k < FREQUENCY_SIZE; k++) _levFR[i, k] = 0;
                 GSFrAng = 0;
                 RaiseInitializeProjectdetails(true);
+                // The options just read (or kept) set the units every text of the project shows.
+                UnitsChange(OptionsMdl.IsImperial);
             }
             _bRedraw = rdr;
             MarkDirty(false);
@@ -91,12 +93,11 @@ namespace ELRITRA
         /// <summary>Builds the cluster for its type after a file was read, without the new-project defaults.</summary>
         private void setUpCluster(ClusterType clusterType, bool bNew)
         {
-            ArrayMdl.ClusterType = clusterType;
-            ArrayVM.StackType = clusterType;
-            if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
-            else if (ArrayMdl.ClusterType == ClusterType.GroundStack) SetGroundStack(bNew);
-            else if (ArrayMdl.ClusterType == ClusterType.FlownSubs) SetFlownSubs(bNew);
-            else if (ArrayMdl.ClusterType == ClusterType.GroundStackOnEnd) SetGroundStackOnEnd(bNew);
+            ArrayVM.OnPropertyChanged(nameof(ArrayVM.StackType));
+            if (clusterType == ClusterType.GroundStack) SetGroundStack(bNew);
+            else if (clusterType == ClusterType.FlownSubs) SetFlownSubs(bNew);
+            else if (clusterType == ClusterType.GroundStackOnEnd) SetGroundStackOnEnd(bNew);
+            else if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
         }
 
         /// <summary>Asks for a text file and writes the venue geometry into it (GCF syntax).</summary>
@@ -140,7 +141,6 @@ namespace ELRITRA
         /// <summary>Switches to a flown array; with bNew the array restarts from its default angle.</summary>
         public void SetFlown(LAC lac, bool bNew, MappingVM mappingVM, ArrayVM arrayVM, VenueVM venueVM, ConfigVM configVM, bool bRedraw)
         {
-            lac.ArrayMdl.ClusterType = ClusterType.Flown;
             arrayVM.StackType = ClusterType.Flown;
             if (bNew)
             {
@@ -154,7 +154,6 @@ namespace ELRITRA
         /// <summary>Switches to a ground-stacked array: the frame angle restarts at 0 within its limits.</summary>
         public void SetGroundStack(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.GroundStack;
             ArrayVM.StackType = ClusterType.GroundStack;
             if (bNew)
             {
@@ -169,7 +168,6 @@ namespace ELRITRA
         /// <summary>Switches to flown subwoofers: the subs hang level, so the array angle is 0.</summary>
         public void SetFlownSubs(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.FlownSubs;
             ArrayVM.StackType = ClusterType.FlownSubs;
             if (bNew) ArrayMdl.Angle = 0;
             ArrangeCluster(_bRedraw);
@@ -178,7 +176,6 @@ namespace ELRITRA
         /// <summary>Switches to ground subs on end: containers of subs spaced along the floor.</summary>
         public void SetGroundStackOnEnd(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.GroundStackOnEnd;
             ArrayVM.StackType = ClusterType.GroundStackOnEnd;
             if (bNew)
             {
@@ -240,13 +237,12 @@ namespace ELRITRA
             BoxesInit();
         }
 
-        /// <summary>Index of the first box with an enabled base-plate accessory, or -1.</summary>
+        /// <summary>Index of the first box whose enabled accessory is a base (mapped to the bottom frame), or -1.</summary>
         public int GetIndexOfBasePlate()
         {
             for (int i = 0; i < ArrayMdl.NumBoxes; i++)
             {
-                var acc = ArrayMdl.Speakers[i].Accessory;
-                if (acc.IsEnabled && acc.Value.ToString().IndexOf("BasePlate", StringComparison.OrdinalIgnoreCase) >= 0) return i;
+                if (ArrayMdl.Speakers[i].Accessory.IsEnabled && ArrayVM.Speakers[i].AccessoryVM.IsMappedToBottomFrame) return i;
             }
             return -1;
         }
@@ -480,7 +476,7 @@ namespace ELRITRA
             SetSpPosition0();
         }
 
-        /// <summary>Air temperature and humidity, and the venue planes that can shadow the boxes.</summary>
+        /// <summary>Air temperature and humidity, and the venue's surfaces (floor lines) that can shadow the boxes.</summary>
         public void SetRoom()
         {
             float humid = Convert.ToSingle(OptionsMdl.Humidity), temp = Convert.ToSingle(OptionsMdl.Temperature);
@@ -489,8 +485,8 @@ namespace ELRITRA
             SetNumberOfPlanes(planes.Count);
             for (int j = 0; j < planes.Count; j++)
             {
-                var p = VenueVM.PlaneList[planes[j]];
-                SetPlane(j, ArrayMdl.HorDistTop - p.P1L.X, p.P1L.Y - ArrayMdl.VerDistTop, ArrayMdl.HorDistTop - p.P2L.X, p.P2L.Y - ArrayMdl.VerDistTop);
+                var p = VenueMdl.VenuePlanes[planes[j]];
+                SetPlane(j, ArrayMdl.HorDistTop - p.P1F.X, p.P1F.Y - ArrayMdl.VerDistTop, ArrayMdl.HorDistTop - p.P2F.X, p.P2F.Y - ArrayMdl.VerDistTop);
             }
         }
 
