@@ -65,18 +65,18 @@ namespace ELRITRA
             InitializeProjectDetails?.Invoke(initializing);
         }
 
-        /// <summary>Copies the engine state that is not held in the models into the file object before reading.</summary>
+        /// <summary>
+        /// Makes the data a file has just been read into ready for processing: the filters read
+        /// into the file's filter table (Flts0) become the boxes' filters, from which
+        /// ProcessFileData builds the EQ curves.
+        /// </summary>
         private void PrepareFileData(FileIO fileio)
         {
-            fileio.FltsArray = Flts0;
-            fileio.nDspPreset = nDspPreset;
-            fileio.nSubDspPreset = nSubDspPreset;
-            fileio.panRoomR = panRoomR;
-            fileio.panRoomG = panRoomG;
-            fileio.panRoomB = panRoomB;
-            fileio.ListPlaneR = ListPlaneR;
-            fileio.ListPlaneG = ListPlaneG;
-            fileio.ListPlaneB = ListPlaneB;
+            filter[,] loaded = fileio.FltsArray ?? Flts0;
+            int rows = Math.Min(loaded.GetLength(0), Flts.GetLength(0)), cols = Math.Min(loaded.GetLength(1), Flts.GetLength(1));
+            for (int i = 0; i < rows; i++)
+                for (int k = 0; k < cols; k++) Flts[i, k] = loaded[i, k];
+            LACdataReady = true;
         }
 
         /// <summary>Sets the angle of every loaded accessory from the file on its view model.</summary>
