@@ -738,9 +738,9 @@ namespace ELRITRA
                                 };
                                 for (int l = 0; l < 4; l++)
                                 {
-                                    if (base.FrequencyCheckbox[l].Value)
+                                    if (this.FrequencyCheckbox[l].Value)
                                     {
-                                        using (Pen pen = new Pen(base.FrequencyCheckbox[l].Color))
+                                        using (Pen pen = new Pen(this.FrequencyCheckbox[l].Color))
                                         {
                                             pen.Width = 2f;
                                             pen.LineJoin = LineJoin.Bevel;
@@ -771,8 +771,8 @@ namespace ELRITRA
             {
                 brush = ColorUtility.Instance.GetFixedBrush("BlackColor");
             }
-            this.Freq1to4[0] = base.FrequencyCheckbox[0].Value;
-            this.Freq1to4[1] = base.FrequencyCheckbox[1].Value;
+            this.Freq1to4[0] = this.FrequencyCheckbox[0].Value;
+            this.Freq1to4[1] = this.FrequencyCheckbox[1].Value;
             this.SPLODFreq1.Enabled = this.Freq1to4[0];
             this.SPLODFreq2.Enabled = this.Freq1to4[1];
             // num and gmaxX start at the opposite extremes (max and min) so the loop narrows them
@@ -924,12 +924,12 @@ namespace ELRITRA
 
         private void BgWorkerAtten_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            base.UpdateProgressBar(e);
+            this.UpdateProgressBar(e);
         }
 
         private void BgWorkerAttenOD_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            base.UpdateProgressBar(e);
+            this.UpdateProgressBar(e);
         }
 
         private void BgWorkerAtten_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -1053,10 +1053,10 @@ namespace ELRITRA
         public void CalcIsoCover()
         {
             this.bDataISO = false;
-            this.Freq1to4[0] = base.FrequencyCheckbox[0].Value;
-            this.Freq1to4[1] = base.FrequencyCheckbox[1].Value;
-            this.Freq1to4[2] = base.FrequencyCheckbox[2].Value;
-            this.Freq1to4[3] = base.FrequencyCheckbox[3].Value;
+            this.Freq1to4[0] = this.FrequencyCheckbox[0].Value;
+            this.Freq1to4[1] = this.FrequencyCheckbox[1].Value;
+            this.Freq1to4[2] = this.FrequencyCheckbox[2].Value;
+            this.Freq1to4[3] = this.FrequencyCheckbox[3].Value;
             this.FreqInd1to4[0] = this.Frequencies[0].Index;
             this.FreqInd1to4[1] = this.Frequencies[1].Index;
             this.FreqInd1to4[2] = this.Frequencies[2].Index;
@@ -1106,7 +1106,7 @@ namespace ELRITRA
 
         private void BgWorkerIso_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            base.UpdateProgressBar(e);
+            this.UpdateProgressBar(e);
         }
     }
 }

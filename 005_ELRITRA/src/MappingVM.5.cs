@@ -9,8 +9,6 @@ using LACUtilities;
 using Microsoft.Win32;
 using ELRITRA.ViewModel;
 using LACModel;
-using LACModel.Graphics;
-using LACModel.Helpers;
 using static ELRITRA.LAC;
 using System.Timers;
 
