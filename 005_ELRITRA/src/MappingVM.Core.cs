@@ -664,7 +664,7 @@ namespace ELRITRA
 				{
 					double a = -_lac.BoxAngles[b] / 57.29578f;
 					float x = ArrayMdl.HorDistTop + _lac.BoxPoints[b].X, y = ArrayMdl.VerDistTop + _lac.BoxPoints[b].Y;
-					pts.Add(ToPanel(x + (float)(R1sm[b, f] * Math.Cos(a)), y + (float)(R1sm[b, f] * Math.Sin(a))));
+					pts.Add(ToPanel(x + (float)(R1sm[b, f] / UnitsCF * Math.Cos(a)), y + (float)(R1sm[b, f] / UnitsCF * Math.Sin(a))));
 				}
 				if (pts.Count > 1)
 					using (var pen = new Pen(FreqColor[f], 2f))
@@ -899,16 +899,6 @@ namespace ELRITRA
 			else if (h < 180) { g = 1; b = x; }
 			else { g = x; b = 1; }
 			return Color.FromArgb((int)(r * 255), (int)(g * 255), (int)(b * 255));
-		}
-
-		/// <summary>The level at a point of the venue (metres) read from the map's nearest computed cell; 0 off the map.</summary>
-		public float MapLevelAt(PointF venuePt)
-		{
-			if (SPL == null || Step0X <= 0 || Step0Z <= 0) return 0f;
-			int i = (int)Math.Round((venuePt.X * UnitsCF - PanelScale.GraphMinX) / Step0X);
-			int j = (int)Math.Round((venuePt.Y * UnitsCF - PanelScale.GraphMinY) / Step0Z);
-			if (i < 0 || j < 0 || i >= Xdim || j >= Zdim || !_lac.bCalc[i, j]) return 0f;
-			return SPL[i, j];
 		}
 
 		/// <summary>

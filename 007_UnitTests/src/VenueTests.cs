@@ -32,6 +32,41 @@ namespace UnitTests
             Assert.AreEqual(lac.VenueVM.PlaneList.Count, lac.VenueMdl.NumPlanes);
         }
 
+        [Test]
+        public void Venue_AddAndDeletePlane()
+        {
+            int n = lac.VenueMdl.NumPlanes;
+            var last = lac.VenueMdl.VenuePlanes[n - 1];
+            lac.VenueVM.AddPlane();
+            // The new plane goes after the last one, starts at its rear corner and is selected.
+            Assert.AreEqual(n + 1, lac.VenueMdl.NumPlanes);
+            Assert.AreEqual(n + 1, lac.VenueVM.PlaneList.Count);
+            Assert.AreEqual(n, lac.VenueVM.SelectedPlaneIndex);
+            Assert.AreEqual(last.P2F.Get(), lac.VenueMdl.VenuePlanes[n].P1F.Get());
+
+            var added = lac.VenueMdl.VenuePlanes[n].P2F.Get();
+            lac.VenueVM.DeletePlane(n - 1);
+            // The later plane moves up into the deleted one's place.
+            Assert.AreEqual(n, lac.VenueMdl.NumPlanes);
+            Assert.AreEqual(n, lac.VenueVM.PlaneList.Count);
+            Assert.AreEqual(added, lac.VenueMdl.VenuePlanes[n - 1].P2F.Get());
+        }
+
+        [Test]
+        public void Venue_PlaneLimits()
+        {
+            while (lac.VenueMdl.NumPlanes < VenueModel.MaxPlanes)
+                lac.VenueVM.AddPlane();
+            lac.VenueVM.AddPlane();
+            Assert.AreEqual(VenueModel.MaxPlanes, lac.VenueVM.PlaneList.Count);
+
+            while (lac.VenueMdl.NumPlanes > 1)
+                lac.VenueVM.DeletePlane(0);
+            // The last plane stays.
+            lac.VenueVM.DeletePlane(0);
+            Assert.AreEqual(1, lac.VenueVM.PlaneList.Count);
+        }
+
         #endregion // Updating Venue Planes
 
         #region Unit changes
