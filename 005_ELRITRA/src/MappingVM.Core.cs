@@ -43,7 +43,18 @@ namespace ELRITRA
 		public ScrollableInteger AttZoomCtrl { get; set; }
 		public ItemCollection<SignalType> SignalTypeCollection { get; set; }
 		public ItemCollection<ProductType> ProductType { get; set; }
-		public LACUtilities.ItemSelectionVM MappingType { get; set; }
+		/// <summary>The mapping-type list, in the order of MappingModel.MappingType; it starts at the model's graph.</summary>
+		public LACUtilities.ItemSelectionVM MappingType
+		{
+			get { return _mappingTypeList; }
+			set
+			{
+				_mappingTypeList = value;
+				value.SetOptions("Ray", "SPL", "Isobars", "Loss", "SPL over Distance");
+				value.Index = (int)_model.MappingGraphType;
+			}
+		}
+		LACUtilities.ItemSelectionVM _mappingTypeList;
 		public LACUtilities.ItemSelectionVM SpeakerTypes { get; set; }
 		public LACUtilities.ItemSelectionVM GSOrientation { get; set; }
 		public LACUtilities.ItemSelectionVM SpacingOptions { get; set; }
@@ -79,9 +90,12 @@ namespace ELRITRA
 			set
 			{
 				if (_model.MappingGraphType == value) return;
-				_model.MappingGraphType = value;
-				if ((int)value <= (int)MappingModel.MappingType.Frequency && MappingType != null)
+				// A graph of the mapping-type list goes through the list, whose change handlers
+				// set the model and tell the page.
+				if (MappingType != null && (int)value < MappingType.Options.Count)
 					MappingType.Index = (int)value;
+				if (_model.MappingGraphType == value) return;
+				_model.MappingGraphType = value;
 				OnPropertyChanged();
 			}
 		}
@@ -400,7 +414,8 @@ namespace ELRITRA
 		/// </summary>
 		public void FlownSubResetDelays(bool testGlobalDelays)
 		{
-			if (!_lac.ArrayMdl.IsFlown || !_lac.DoRecalc) return;
+			// Settings made while the page is built (before LAC holds it) change no delays.
+			if (_lac.MappingVM != this || !_lac.ArrayMdl.IsFlown || !_lac.DoRecalc) return;
 			if (testGlobalDelays || _IsFlownSubwooferApplyDeyals)
 				_lac.ResetDelays();
 			_IsFlownSubwooferApplyDeyals = testGlobalDelays;
@@ -424,14 +439,16 @@ namespace ELRITRA
 			_lac.DataChanged();
 		}
 
+		// The counts are checked and laid out by their Leave (and Scroll) handlers; a change of
+		// the shown value only redraws the room.
 		void NumOfSubwooferContainersValueChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == "Value") NumberOfSubwooferContainers.Leave?.Invoke(NumberOfSubwooferContainers.Value);
+			if (e.PropertyName == "Value") MappingPanel.PanelRoom.Refresh();
 		}
 
 		void NumOfSubsPerContainerValueChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == "Value") NumberOfSubsPerContainer.Leave?.Invoke(NumberOfSubsPerContainer.Value);
+			if (e.PropertyName == "Value") MappingPanel.PanelRoom.Refresh();
 		}
 
 		/// <summary>Every sub container takes the first one's count of subwoofers.</summary>

@@ -39,9 +39,9 @@ namespace ELRITRA
 		const string Form01 = "F01";
 		readonly float MIN_SUB_COVERAGE;
 		bool dz;
-		public System.Windows.Forms.TextBox tbMess;
-		public System.Windows.Forms.TextBox tbMessM;
-		public System.Windows.Forms.TextBox tbMessM_OD;
+		public System.Windows.Forms.TextBox tbMess = new System.Windows.Forms.TextBox();
+		public System.Windows.Forms.TextBox tbMessM = new System.Windows.Forms.TextBox();
+		public System.Windows.Forms.TextBox tbMessM_OD = new System.Windows.Forms.TextBox();
 		private Graphics grMess;
 		const string Form02 = "F02";
 		public const string CenterToCenter = "Center to Center";
