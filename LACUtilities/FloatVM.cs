@@ -130,6 +130,12 @@ namespace LACUtilities
             }
         }
 
+        /// <summary>Shows text in place of the number (for example "Invalid CoG").</summary>
+        public void SetText(string text)
+        {
+            Text = text;
+        }
+
         public string UserText
         {
             get { return Text; }
@@ -193,10 +199,13 @@ namespace LACUtilities
             Text = Value.ToString(format, Local.CultureNumberProvider) + Units;
         }
 
-        /// <summary>Text with one decimal, plus the units: 1.25 with " m" gives "1.3 m".</summary>
+        /// <summary>
+        /// Text with at most one decimal, plus the units: 1.26 with " m" gives "1.3 m", 2 gives
+        /// "2 m".
+        /// </summary>
         public void ConstructPrec1Text()
         {
-            ConstructText("0.0");
+            ConstructText("0.#");
         }
     }
 
@@ -224,7 +233,6 @@ namespace LACUtilities
         private int _value;
         private int _minimum;
         private int _maximum = 100;
-        private int _smallChange = 1;
         private int _largeChange = 10;
         private bool _enabled = true;
 
@@ -267,12 +275,6 @@ namespace LACUtilities
                 OnPropertyChanged();
                 Value = _value;
             }
-        }
-
-        public int SmallChange
-        {
-            get { return _smallChange; }
-            set { if (_smallChange == value) return; _smallChange = value; OnPropertyChanged(); }
         }
 
         public int LargeChange
