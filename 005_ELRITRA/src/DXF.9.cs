@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LACModel;
-using LACModel.Utils;
 using LACUtilities;
 using System.Windows.Media.Media3D;
 
