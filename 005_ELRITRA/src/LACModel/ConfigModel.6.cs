@@ -4,6 +4,7 @@ using System;
 using System.Windows;
 using static ELRITRA.RiggingSpeakerModel;
 using System.Drawing;
+using static LACModel.ConfigModel;
 
 namespace LACModel
 {
