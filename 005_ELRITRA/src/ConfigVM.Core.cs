@@ -493,7 +493,7 @@ namespace ELRITRA
         #endregion
 
         #region Painting
-        private void PanelConfig_Paint(object sender, PaintEventArgs e)
+        public void PanelConfig_Paint(object sender, PaintEventArgs e)
         {
             if (ArrayMdl.NumBoxes == 0)
                 return;
@@ -505,7 +505,7 @@ namespace ELRITRA
 
         private void PanelTopFrame_Paint(object sender, PaintEventArgs e)
         {
-            if (ArrayMdl.NumBoxes == 0 || !ArrayMdl.IsFlown)
+            if (ArrayMdl.NumBoxes == 0)
                 return;
             using (var strForm = new StringFormat())
             {
