@@ -104,7 +104,19 @@ namespace ELRITRA
         {
             var data = BuildQRCodeData();
 
-            return BuildQRCodeImage(data);
+            // The WPF image is made here, outside the interface: Mono cannot load a class whose
+            // interface methods name PresentationCore types. The stream is left open because
+            // BitmapImage reads from StreamSource. With the default cache option it may load
+            // lazily, after this method returns.
+            MemoryStream ms = new MemoryStream();
+            BuildQRCodeImage(data).Save(ms, ImageFormat.Bmp);
+
+            BitmapImage img = new BitmapImage();
+            img.BeginInit();
+            img.StreamSource = ms;
+            img.EndInit();
+
+            return img;
         }
 
         public string BuildQRCodeData()
@@ -129,7 +141,7 @@ namespace ELRITRA
             return FormString(stringfiedData.Select(c=>c.Value));
         }
 
-        public BitmapImage BuildQRCodeImage(string dataString)
+        public System.Drawing.Bitmap BuildQRCodeImage(string dataString)
         {
             // Encoding to ISO-8859-1 and back replaces any character outside Latin-1 with a
             // fallback, so the text fed to the encoder matches what a Latin-1 reader will decode.
@@ -140,17 +152,8 @@ namespace ELRITRA
             var code = new QRCode(encodeQrCode).GetGraphic(10, ColorUtility.Instance.GetFixedColor("BlackColor"), ColorUtility.Instance.GetFixedColor("WhiteColor"), false);
             var bitmap = new System.Drawing.Bitmap(code.Width + 40, code.Height + 40);
             using (var gr = System.Drawing.Graphics.FromImage(bitmap)) { gr.Clear(ColorUtility.Instance.GetFixedColor("WhiteColor")); gr.DrawImageUnscaled(code, 20, 20); }
-            // The stream is left open because BitmapImage reads from StreamSource. With the
-            // default cache option it may load lazily, after this method returns.
-            MemoryStream ms = new MemoryStream();
-            bitmap.Save(ms, ImageFormat.Bmp);
 
-            BitmapImage img = new BitmapImage();
-            img.BeginInit();
-            img.StreamSource = ms;
-            img.EndInit();
-
-            return img;
+            return bitmap;
         }
 
         #endregion Public Functions

@@ -25,7 +25,7 @@ namespace ELRITRA
         public ArrayVM ArrayVM { get; private set; }
         private OptionsModel _optionsMdl;
         internal IClipboardManager _clipboard;
-        private IQrCodeBuilder _qrCodeBuilder;
+        private ConfigQrCodeBuilder _qrCodeBuilder;
 
         /// <summary>Frame, bar and plate figures, shared with the model.</summary>
         public Data Data => Model.Data;
@@ -472,7 +472,7 @@ namespace ELRITRA
                     return null;
                 try
                 {
-                    return _qrCodeBuilder.BuildQRCodeImage(_qrCodeBuilder.BuildQRCodeData());
+                    return _qrCodeBuilder.Build();
                 }
                 catch (Exception)
                 {

@@ -1,4 +1,4 @@
-using System.Windows.Media.Imaging;
+using System.Drawing;
 
 namespace ELRITRA
 {
@@ -7,7 +7,7 @@ namespace ELRITRA
     /// </summary>
     public interface IQrCodeBuilder
     {
-        BitmapImage BuildQRCodeImage(string dataString);
+        Bitmap BuildQRCodeImage(string dataString);
         string BuildQRCodeData();
     }
 }
