@@ -64,6 +64,9 @@ namespace ELRITRA
 
         public string BoxAngle { get { return _speaker.BoxAngleString.Text; } }
 
+        /// <summary>The actual sight angle of the cabinet, degrees.</summary>
+        public double BoxActual { get { return _speaker.BoxActual; } }
+
         /// <summary>
         /// The angle as configured (the pin-position column of the report).
         /// </summary>

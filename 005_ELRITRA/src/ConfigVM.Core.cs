@@ -133,9 +133,9 @@ namespace ELRITRA
         public float RearLimitUserUnits => Model.RearLimit * Lac.WtConv;
         public float TotalLimitUserUnits => Model.TotalLimit * Lac.WtConv;
 
-        /// <summary>Loads on the front and rear gauge (load cell), kg.</summary>
-        public float GetFrontGaugeValue() => Model.FrontLoadMetric;
-        public float GetRearGaugeValue() => Model.RearLoadMetric;
+        /// <summary>Loads on the front and rear gauge (load cell), in user weight units like TotalLoad.</summary>
+        public float GetFrontGaugeValue() => FrontLoad;
+        public float GetRearGaugeValue() => RearLoad;
 
         /// <summary>The cable weight is drawn and listed only when a flown array carries some.</summary>
         public bool ShowCableWeightLegends => ArrayMdl.IsFlown && Model.CableWeight > 0;

@@ -80,11 +80,11 @@ namespace LACModel
         }
 
         /// <summary>
-        /// Weights are shown in pounds when the units are imperial.
+        /// Factor from a weight in the user's unit to pounds: 1, or 2.2046 lbs per kg.
         /// </summary>
-        public bool WeightInImperial
+        public float WeightInImperial
         {
-            get { return IsImperial; }
+            get { return IsImperial ? 1f : weightConverter.MetricToImperial(1f); }
         }
 
         /// <summary>
