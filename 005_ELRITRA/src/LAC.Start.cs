@@ -79,13 +79,18 @@ namespace ELRITRA
             LACdataReady = true;
         }
 
-        /// <summary>Sets the angle of every loaded accessory from the file on its view model.</summary>
+        /// <summary>The accessories read from a file go onto their boxes; the sight angles follow.</summary>
         private void ProcessAccessoryData(FileIO fileio)
         {
-            for (int i = 0; i < ArrayMdl.NumBoxes; i++)
+            if (fileio.AccessoriesIO == null) return;
+            for (int i = 0; i < fileio.AccessoriesIO.Count && i < ArrayMdl.NumBoxes; i++)
             {
-                if (!ArrayMdl.Speakers[i].Accessory.IsEnabled) continue;
-                ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(ArrayMdl.Speakers[i].Accessory.AngleValue);
+                AccessoryIO read = fileio.AccessoriesIO[i];
+                var accessory = ArrayMdl.Speakers[i].Accessory;
+                accessory.Value = read.Type;
+                accessory.AngleValue = read.Angle;
+                accessory.IsEnabled = read.IsEnabled;
+                if (read.IsEnabled) ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(read.Angle);
             }
             SetSightAngles();
         }
