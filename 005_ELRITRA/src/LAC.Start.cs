@@ -290,7 +290,6 @@ namespace ELRITRA
             for (int i = ArrayMdl.IndexOfFirstBox; ArrayMdl.IsWithinBoundary(i); i += ArrayMdl.TraverseOneBox)
             {
                 SpeakerModel box = ArrayMdl.Speakers[i];
-                if (box.Type == BoxTypes.UNDEFINED) break;
                 if (!first) incl += box.Accessory.IsEnabled ? box.Accessory.AngleValue : box.AngDeg;
                 first = false;
                 box.InclinationAngle = incl;

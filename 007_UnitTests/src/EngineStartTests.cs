@@ -1,34 +1,51 @@
 using System.Drawing;
 using ELRITRA;
+using LACModel;
 using NUnit.Framework;
 
 namespace UnitTests
 {
     /// <summary>
-    /// The engine as the program starts it (InitLac: new LAC, LACinit, LAC_Load): the array laid
-    /// out and handed to the acoustic engine, whose levels follow the cabinets' settings.
+    /// The engine as the program starts it (InitLac: new LAC, LACinit, LAC_Load), given an array
+    /// of six cabinets 3 degrees apart: the array is laid out and handed to the acoustic engine,
+    /// whose levels follow the cabinets' settings.
     /// </summary>
     [TestFixture]
     public class EngineStartTests
     {
-        [Test]
-        public void Start_lays_out_the_array_from_its_top()
+        private LAC lac;
+
+        [SetUp]
+        public void Init()
         {
-            LAC lac = UnitTests.InitLac();
-            Assert.Greater(lac.ArrayMdl.NumBoxes, 1);
-            // Each box hangs from the front bottom corner of the box above it.
+            lac = UnitTests.InitLac();
+            lac.CheckNumCabsChg(6);
+            for (int i = 0; i < 6; i++)
+            {
+                lac.SetBoxType(i, BoxTypes.VTX_A12, false);
+                lac.ArrayMdl.Speakers[i].AngPin = 3;
+                lac.SetAngle(i, BoxTypes.VTX_A12, BoxTypes.VTX_A12, true);
+            }
+            lac.BoxesInit();
+        }
+
+        [Test]
+        public void Boxes_hang_from_the_box_above_and_aim_lower()
+        {
             for (int i = 1; i < lac.ArrayMdl.NumBoxes; i++)
             {
-                Assert.AreEqual(lac.ArrayMdl.Speakers[i - 1].XBotOfBox, lac.ArrayMdl.Speakers[i].XTopOfBox, 1e-4);
-                Assert.AreEqual(lac.ArrayMdl.Speakers[i - 1].YBotOfBox, lac.ArrayMdl.Speakers[i].YTopOfBox, 1e-4);
-                Assert.Less(lac.ArrayMdl.Speakers[i].YTopOfBox, lac.ArrayMdl.Speakers[i - 1].YTopOfBox);
+                var above = lac.ArrayMdl.Speakers[i - 1];
+                var box = lac.ArrayMdl.Speakers[i];
+                Assert.AreEqual(above.XBotOfBox, box.XTopOfBox, 1e-4);
+                Assert.AreEqual(above.YBotOfBox, box.YTopOfBox, 1e-4);
+                Assert.Less(box.YBotOfBox, box.YTopOfBox);
+                Assert.AreEqual(above.InclinationAngle + box.AngDeg, box.InclinationAngle, 1e-4);
             }
         }
 
         [Test]
         public void Attenuating_every_cabinet_lowers_a_probe_by_as_much()
         {
-            LAC lac = UnitTests.InitLac();
             var probe = lac.VenueMdl.FreqProbes[0];
             probe.plane = 0;
             probe.pos = new PointF(10, 0);
