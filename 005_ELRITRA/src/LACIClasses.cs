@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +11,6 @@ using System.IO;
 
 namespace ELRITRA
 {
-    using EQGraphs;
-    using LACIMem;
     using LACModel;
     using LACUtilities;
 

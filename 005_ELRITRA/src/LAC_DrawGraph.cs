@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -5,7 +6,6 @@ using static System.Math;
 using LACUtilities;
 using LACModel;
 using EQGraphControl;
-using static LACModel.Style;
 
 
 namespace ELRITRA

@@ -6,11 +6,9 @@ using System.Windows.Threading;
 
 
 using LACUtilities;
-using LACUtilities.Physics;
 using ELRITRA;
 
 
-using static ELRITRA.ElriTraChecks;
 
 
 
