@@ -76,7 +76,7 @@ namespace LACModel
         /// </summary>
         public float UnitsCF
         {
-            get { return IsImperial ? DistanceConverter.FeetPerMeter : 1.0f; }
+            get { return distanceConverter.ToUserUnits(1.0f); }
         }
 
         /// <summary>
