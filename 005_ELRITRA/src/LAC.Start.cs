@@ -105,20 +105,20 @@ namespace ELRITRA
             else if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
         }
 
-        /// <summary>Asks for a text file and writes the venue geometry into it (GCF syntax).</summary>
+        /// <summary>Asks for a file and writes the venue geometry into it (GCF syntax).</summary>
         public void ExportVenueToFile()
         {
-            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*", FileName = "Venue" })
+            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt", FileName = "Venue" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ExportVenueToFile(dlg.FileName);
             }
         }
 
-        /// <summary>Asks for a text file in GCF syntax and replaces the venue planes with it.</summary>
+        /// <summary>Asks for a file in GCF syntax and replaces the venue planes with it.</summary>
         public void ImportVenueFromFile()
         {
-            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*" })
+            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt|All files (*.*)|*.*" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ImportVenueFromFile(dlg.FileName);
