@@ -25,4 +25,12 @@ namespace ELRITRA
         public const int CTLCOLORSTATIC = 0x0138;
         public const int PARENTNOTIFY = 0x0210;
     }
+
+    /// <summary>
+    /// Common control notification codes (NM_*) of the Win32 API, as in CommCtrl.h.
+    /// </summary>
+    internal enum NM
+    {
+        NM_CUSTOMDRAW = -12
+    }
 }
