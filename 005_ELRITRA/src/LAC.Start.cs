@@ -79,13 +79,18 @@ namespace ELRITRA
             LACdataReady = true;
         }
 
-        /// <summary>Sets the angle of every loaded accessory from the file on its view model.</summary>
+        /// <summary>The accessories read from a file go onto their boxes; the sight angles follow.</summary>
         private void ProcessAccessoryData(FileIO fileio)
         {
-            for (int i = 0; i < ArrayMdl.NumBoxes; i++)
+            if (fileio.AccessoriesIO == null) return;
+            for (int i = 0; i < fileio.AccessoriesIO.Count && i < ArrayMdl.NumBoxes; i++)
             {
-                if (!ArrayMdl.Speakers[i].Accessory.IsEnabled) continue;
-                ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(ArrayMdl.Speakers[i].Accessory.AngleValue);
+                AccessoryIO read = fileio.AccessoriesIO[i];
+                var accessory = ArrayMdl.Speakers[i].Accessory;
+                accessory.Value = read.Type;
+                accessory.AngleValue = read.Angle;
+                accessory.IsEnabled = read.IsEnabled;
+                if (read.IsEnabled) ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(read.Angle);
             }
             SetSightAngles();
         }
@@ -100,20 +105,20 @@ namespace ELRITRA
             else if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
         }
 
-        /// <summary>Asks for a text file and writes the venue geometry into it (GCF syntax).</summary>
+        /// <summary>Asks for a file and writes the venue geometry into it (GCF syntax).</summary>
         public void ExportVenueToFile()
         {
-            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*", FileName = "Venue" })
+            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt", FileName = "Venue" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ExportVenueToFile(dlg.FileName);
             }
         }
 
-        /// <summary>Asks for a text file in GCF syntax and replaces the venue planes with it.</summary>
+        /// <summary>Asks for a file in GCF syntax and replaces the venue planes with it.</summary>
         public void ImportVenueFromFile()
         {
-            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*" })
+            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt|All files (*.*)|*.*" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ImportVenueFromFile(dlg.FileName);
@@ -285,7 +290,6 @@ namespace ELRITRA
             for (int i = ArrayMdl.IndexOfFirstBox; ArrayMdl.IsWithinBoundary(i); i += ArrayMdl.TraverseOneBox)
             {
                 SpeakerModel box = ArrayMdl.Speakers[i];
-                if (box.Type == BoxTypes.UNDEFINED) break;
                 if (!first) incl += box.Accessory.IsEnabled ? box.Accessory.AngleValue : box.AngDeg;
                 first = false;
                 box.InclinationAngle = incl;
