@@ -997,36 +997,57 @@ namespace ELRITRA
 			}
 		}
 
-		int _legendFr = -1;
+		int _legendFr;
 
-		/// <summary>The band the map shows goes into the legend, which paints the map's colours with their levels.</summary>
+		/// <summary>The band the map shows goes to the legend's text.</summary>
 		void DrawFreq(int iFr)
 		{
-			if (_legendFr == -1)
-			{
-				MappingPanel.panelLegend.Paint += PanelLegend_Paint;
-				MappingPanel.panelLegendText.Paint += PanelLegend_Paint;
-			}
+			if (_legendFr == iFr) return;
 			_legendFr = iFr;
+			MappingPanel.panelLegendText.Invalidate();
 		}
 
-		void PanelLegend_Paint(object sender, PaintEventArgs e)
+		public void PanelText_Paint(object sender, PaintEventArgs e)
 		{
-			var panel = (Control)sender;
-			var gr = e.Graphics;
-			if (!bSPLdraw || Pmax <= 0f) return;
-			float h = (panel.Height - 20f) / R3.Length;
-			using (var font = new Font("Arial", 8f))
+			_lac.DrawTextM(e.Graphics, false, 0f, 0f, MappingPanel.PanelRoom, MappingPanel.panelText, false);
+		}
+
+		public void SplOverDistancePanelRoom_Paint(object sender, PaintEventArgs e)
+		{
+			e.Graphics.Clear(MappingPanel.splOverDistancePanelRoom.BackColor);
+			_lac.DrawGrid_OD(e.Graphics);
+			DrawMappingGraph_OD(e.Graphics);
+		}
+
+		public void SplOverDistancePanelText_Paint(object sender, PaintEventArgs e)
+		{
+			_lac.DrawTextM_OD(e.Graphics, 0f, 0f, MappingPanel.splOverDistancePanelRoom, MappingPanel.splOverDistancePanelText, false);
+		}
+
+		/// <summary>The map's colours down the legend bar, loudest at the top.</summary>
+		public void PanelLegend_Paint(object sender, PaintEventArgs e)
+		{
+			if (!bSPLdraw) return;
+			var bar = MappingPanel.panelLegend;
+			float h = (float)bar.Height / R3.Length;
+			for (int c = 0; c < R3.Length; c++)
+				using (var fill = new SolidBrush(Color.FromArgb((int)(R3[c] * 255), (int)(G3[c] * 255), (int)(B3[c] * 255))))
+					e.Graphics.FillRectangle(fill, 0, c * h, bar.Width, h);
+		}
+
+		/// <summary>The band over the legend bar and, beside it, the level (dB SPL) at each colour's top.</summary>
+		public void PanelLegendText_Paint(object sender, PaintEventArgs e)
+		{
+			if (!bSPLdraw) return;
+			var bar = MappingPanel.panelLegend;
+			float h = (float)bar.Height / R3.Length;
+			using (var font = new Font("Arial", 7f))
 			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
 			{
-				string band = _lac.bFreqAver ? "Average" : Frequencies[0].Options[Math.Max(0, _legendFr)] + " Hz";
-				gr.DrawString(band, font, brush, 2, 2);
+				string band = _lac.bFreqAver ? "Average" : Frequencies[0].Options[Math.Max(0, Math.Min(28, _legendFr))] + " Hz";
+				e.Graphics.DrawString(band, font, brush, 0, 0);
 				for (int c = 0; c < R3.Length; c++)
-				{
-					using (var fill = new SolidBrush(Color.FromArgb((int)(R3[c] * 255), (int)(G3[c] * 255), (int)(B3[c] * 255))))
-						gr.FillRectangle(fill, 2, 18 + c * h, 14, h);
-					gr.DrawString((Pmax - c * DbPerColour).ToString("0"), font, brush, 18, 18 + c * h - 4);
-				}
+					e.Graphics.DrawString((Pmax - c * DbPerColour).ToString("0"), font, brush, bar.Right + 2, bar.Top + c * h - 4);
 			}
 		}
 

@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;

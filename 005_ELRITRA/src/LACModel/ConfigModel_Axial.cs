@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using ELRITRA;
 using LACUtilities;
-using Util = LACUtilities.ModelUtilities;
 
 namespace LACModel
 {
