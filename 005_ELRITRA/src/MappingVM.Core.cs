@@ -399,7 +399,7 @@ namespace ELRITRA
 			FlownSubwooferCoverageAngle.ConstructText();
 		}
 
-		void InitializeFlownSubwoofer()
+		public void InitializeFlownSubwoofer()
 		{
 			if (FlownSubwooferCoverageAngle.Value <= 0) FlownSubwooferCoverageAngle.Value = 45;
 			FlownSubwooferCoverageAngle.ConstructText();
@@ -464,7 +464,7 @@ namespace ELRITRA
 			ColMapCalc(true);
 		}
 
-		void InitializeProductType()
+		public void InitializeProductType()
 		{
 			ProductType.SetOptions(Enum.GetValues(typeof(ProductType)).Cast<ProductType>(), _model.ProductType);
 			OnPropertyChanged("ProductType");
@@ -958,7 +958,7 @@ namespace ELRITRA
 			return max;
 		}
 
-		/// <summary>Direct-sound level at a seat in the DDA's cell grid (nx by nz cells over the graph).</summary>
+		/// <summary>The DDA button: the map over the whole mesh (nx by nz cells), worked out at once.</summary>
 		public void GetDDASPL(int nx, int nz)
 		{
 			if (nx <= 0 || nz <= 0 || _lac.GetCompFR1 == null) return;

@@ -28,7 +28,7 @@ namespace UnitTests
         [Test]
         public void Mapping_SPLFallsWithDistanceAlongAPlane()
         {
-            Assert.Greater(lac.ArrayMdl.NumBoxes, 0);
+            lac.CheckNumCabsChg(8);
             lac.ArrayMdl.HorDistTop = 0f;
             lac.ArrayMdl.VerDistTop = 4f;
             lac.VenueMdl.NumPlanes = 1;
@@ -41,8 +41,9 @@ namespace UnitTests
             lac.MappingVM.ColMapCalc(_direct: true);
 
             var plane = lac.VenueVM.PlaneList[0];
-            float near = MapLevel(plane.P1L.X + 3f, plane.P1L.Y);
-            float far = MapLevel(plane.P2L.X - 3f, plane.P2L.Y);
+            // Half a metre over the listening line: seats below it are shadowed by the plane.
+            float near = MapLevel(plane.P1L.X + 3f, plane.P1L.Y + 0.5f);
+            float far = MapLevel(plane.P2L.X - 3f, plane.P2L.Y + 0.5f);
             Assert.Greater(far, 0f);
             Assert.Greater(near, far + 6f);
         }
