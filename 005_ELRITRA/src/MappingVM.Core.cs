@@ -496,18 +496,75 @@ namespace ELRITRA
 			_lac.AcousticRestart(true);
 		}
 
-		/// <summary>One settings entry (presets, amplification, circuit mode) per box type of the array.</summary>
+		/// <summary>
+		/// One settings entry (presets, amplification, circuit mode) per box type of the array; a
+		/// change of a setting marks the project changed, a preset change restarts the
+		/// acoustics, and a circuit-mode change regroups the boxes.
+		/// </summary>
 		public void EvaluateSpeakerSettings(bool reset)
 		{
 			var types = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).Select(i => _lac.ArrayMdl.Speakers[i].Type).Distinct().ToList();
 			if (!reset && SpeakerSettings.Select(s => s.BoxType).SequenceEqual(types)) return;
+			foreach (var old in SpeakerSettings)
+				old.Deactivate(_lac.DataChanged, PresetChanged, EvaluateCircuting);
 			SpeakerSettings.Clear();
 			foreach (var type in types)
 			{
 				var presets = new Tuple<IEnumerable<string>, string>(new[] { "Default" }, "Default");
-				SpeakerSettings.Add(new SpeakerSettingsVM(_model.GetCurrentSystemType(), type, presets,
-					Enum.GetValues(typeof(AmplificationModeEnum)).Cast<AmplificationModeEnum>(), new Tuple<CircuitModeType, bool>(default(CircuitModeType), false)));
+				var settings = new SpeakerSettingsVM(_model.GetCurrentSystemType(), type, presets,
+					Enum.GetValues(typeof(AmplificationModeEnum)).Cast<AmplificationModeEnum>(),
+					new Tuple<CircuitModeType, bool>(CircuitModeType.Single8Ohm, SpeakerModel.IsSpeakerBox(type)));
+				settings.Activate(_lac.DataChanged, PresetChanged, EvaluateCircuting);
+				SpeakerSettings.Add(settings);
 			}
+		}
+
+		public void InitializeSpeakerSettings()
+		{
+			EvaluateSpeakerSettings(true);
+		}
+
+		void PresetChanged()
+		{
+			_lac.AcousticRestart(true);
+		}
+
+		/// <summary>Boxes per amplifier circuit of a circuit mode (two 8-ohm boxes make one 4-ohm load).</summary>
+		static int BoxesPerCircuit(CircuitModeType mode)
+		{
+			switch (mode)
+			{
+				case CircuitModeType.Two_Box:
+				case CircuitModeType.Single4Ohm: return 2;
+				case CircuitModeType.Three_Box: return 3;
+				default: return 1;
+			}
+		}
+
+		/// <summary>
+		/// The speakers' circuit modes into cabinet groups: from the top, each run of boxes of one
+		/// type is grouped by its type's boxes per circuit. reset drops every group first;
+		/// otherwise only boxes in no group are grouped. The circuits follow.
+		/// </summary>
+		public void EvaluateCircuting(bool reset)
+		{
+			if (reset) _lac.ColGroups.Clear();
+			int n = _lac.ArrayMdl.NumBoxes;
+			for (int i = 0; i < n;)
+			{
+				var type = _lac.ArrayMdl.Speakers[i].Type;
+				var settings = SpeakerSettings.FirstOrDefault(s => s.BoxType == type);
+				int per = settings == null ? 1 : BoxesPerCircuit(settings.CircuitMode.ModelValue);
+				int run = 1;
+				while (run < per && i + run < n && _lac.ArrayMdl.Speakers[i + run].Type == type && _lac.GetGroupIndex(i + run) < 0)
+					run++;
+				if (run > 1 && _lac.GetGroupIndex(i) < 0)
+					_lac.ColGroups.Add(new System.Collections.ObjectModel.Collection<int>(Enumerable.Range(i + 1, run).ToList()));
+				i += run;
+			}
+			_lac.RefreshGroups();
+			EvaluateCircuitsFilterInfo();
+			_lac.DataChanged();
 		}
 
 		/// <summary>After regrouping the cabinets, the groups' EQ takes that of their first box.</summary>

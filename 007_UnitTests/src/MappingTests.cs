@@ -47,5 +47,18 @@ namespace UnitTests
             Assert.Greater(far, 0f);
             Assert.Greater(near, far + 6f);
         }
+
+        [Test]
+        public void Mapping_CircuitModeGroupsBoxes()
+        {
+            lac.CheckNumCabsChg(8);
+            lac.MappingVM.EvaluateSpeakerSettings(true);
+            // Two 8-ohm boxes make one 4-ohm circuit: eight boxes of one type give four circuits.
+            foreach (var settings in lac.MappingVM.SpeakerSettings)
+                settings.CircuitMode.ModelValue = LACModel.CircuitModeType.Single4Ohm;
+            lac.MappingVM.EvaluateCircuting(true);
+            Assert.AreEqual(4, lac.ColGroups.Count);
+            Assert.AreEqual(4, lac.MappingVM.CircuitFilterInfo.Count);
+        }
     }
 }
