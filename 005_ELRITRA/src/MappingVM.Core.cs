@@ -1064,9 +1064,11 @@ namespace ELRITRA
 			MappingPanel.panelLegendText.Invalidate();
 		}
 
+		// On screen the axis texts sit at the room's left edge and its bottom margin in the text panel.
 		public void PanelText_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM(e.Graphics, false, 0f, 0f, MappingPanel.PanelRoom, MappingPanel.panelText, false);
+			var room = MappingPanel.PanelRoom;
+			_lac.DrawTextM(e.Graphics, false, room.Left, MappingPanel.panelText.Height - room.Bottom, room, MappingPanel.panelText, false);
 		}
 
 		public void SplOverDistancePanelRoom_Paint(object sender, PaintEventArgs e)
@@ -1078,7 +1080,8 @@ namespace ELRITRA
 
 		public void SplOverDistancePanelText_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM_OD(e.Graphics, 0f, 0f, MappingPanel.splOverDistancePanelRoom, MappingPanel.splOverDistancePanelText, false);
+			var room = MappingPanel.splOverDistancePanelRoom;
+			_lac.DrawTextM_OD(e.Graphics, room.Left, MappingPanel.splOverDistancePanelText.Height - room.Bottom, room, MappingPanel.splOverDistancePanelText, false);
 		}
 
 		/// <summary>The map's colours down the legend bar, loudest at the top.</summary>

@@ -236,8 +236,10 @@ namespace ELRITRA
 			to.IsStandingHt = from.IsStandingHt;
 		}
 
+		// The maps worked out over the old planes are stale.
 		private void PlanesChanged()
 		{
+			_lac.MappingVM?.ClearIsoSPLFlags(false);
 			if (_lac.MappingVM != null && _lac.MappingVM.InSPLMode)
 				_lac.AcousticRestart(true);
 			panelTextV.Refresh();
@@ -319,9 +321,10 @@ namespace ELRITRA
 			DrawVenueGraph(e.Graphics);
 		}
 
+		// The axis texts sit at the room's left edge and its bottom margin in the text panel.
 		private void PanelTextV_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM(e.Graphics, true, 0f, 0f, panelRoomV, panelTextV, false);
+			_lac.DrawTextM(e.Graphics, true, panelRoomV.Left, panelTextV.Height - panelRoomV.Bottom, panelRoomV, panelTextV, false);
 		}
 
 		/// <summary>
