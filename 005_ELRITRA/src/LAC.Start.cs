@@ -25,9 +25,9 @@ namespace ELRITRA
 
         #region Project
         /// <summary>
-        /// Resets the project. true starts a new project (the venue, probes and EQ are reset and
-        /// the project details filled in); false only clears what a file about to be read sets.
-        /// The project is clean afterwards.
+        /// Resets the project. true starts a new project under the current options (probes and
+        /// responses cleared, project details filled in, texts in the options' units); false only
+        /// clears what a file about to be read sets. The project is clean afterwards.
         /// </summary>
         public void ProjectInit(bool bNewProject)
         {
@@ -53,6 +53,8 @@ namespace ELRITRA
                     for (int k = 0; k < FREQUENCY_SIZE; k++) _levFR[i, k] = 0;
                 GSFrAng = 0;
                 RaiseInitializeProjectdetails(true);
+                // The options just read (or kept) set the units every text of the project shows.
+                UnitsChange(OptionsMdl.IsImperial);
             }
             _bRedraw = rdr;
             MarkDirty(false);
@@ -63,27 +65,32 @@ namespace ELRITRA
             InitializeProjectDetails?.Invoke(initializing);
         }
 
-        /// <summary>Copies the engine state that is not held in the models into the file object before reading.</summary>
+        /// <summary>
+        /// Makes the data a file has just been read into ready for processing: the filters read
+        /// into the file's filter table (Flts0) become the boxes' filters, from which
+        /// ProcessFileData builds the EQ curves.
+        /// </summary>
         private void PrepareFileData(FileIO fileio)
         {
-            fileio.FltsArray = Flts0;
-            fileio.nDspPreset = nDspPreset;
-            fileio.nSubDspPreset = nSubDspPreset;
-            fileio.panRoomR = panRoomR;
-            fileio.panRoomG = panRoomG;
-            fileio.panRoomB = panRoomB;
-            fileio.ListPlaneR = ListPlaneR;
-            fileio.ListPlaneG = ListPlaneG;
-            fileio.ListPlaneB = ListPlaneB;
+            filter[,] loaded = fileio.FltsArray ?? Flts0;
+            int rows = Math.Min(loaded.GetLength(0), Flts.GetLength(0)), cols = Math.Min(loaded.GetLength(1), Flts.GetLength(1));
+            for (int i = 0; i < rows; i++)
+                for (int k = 0; k < cols; k++) Flts[i, k] = loaded[i, k];
+            LACdataReady = true;
         }
 
-        /// <summary>Sets the angle of every loaded accessory from the file on its view model.</summary>
+        /// <summary>The accessories read from a file go onto their boxes; the sight angles follow.</summary>
         private void ProcessAccessoryData(FileIO fileio)
         {
-            for (int i = 0; i < ArrayMdl.NumBoxes; i++)
+            if (fileio.AccessoriesIO == null) return;
+            for (int i = 0; i < fileio.AccessoriesIO.Count && i < ArrayMdl.NumBoxes; i++)
             {
-                if (!ArrayMdl.Speakers[i].Accessory.IsEnabled) continue;
-                ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(ArrayMdl.Speakers[i].Accessory.AngleValue);
+                AccessoryIO read = fileio.AccessoriesIO[i];
+                var accessory = ArrayMdl.Speakers[i].Accessory;
+                accessory.Value = read.Type;
+                accessory.AngleValue = read.Angle;
+                accessory.IsEnabled = read.IsEnabled;
+                if (read.IsEnabled) ArrayVM.Speakers[i].AccessoryVM.SetAccessoryAngle(read.Angle);
             }
             SetSightAngles();
         }
@@ -91,28 +98,27 @@ namespace ELRITRA
         /// <summary>Builds the cluster for its type after a file was read, without the new-project defaults.</summary>
         private void setUpCluster(ClusterType clusterType, bool bNew)
         {
-            ArrayMdl.ClusterType = clusterType;
-            ArrayVM.StackType = clusterType;
-            if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
-            else if (ArrayMdl.ClusterType == ClusterType.GroundStack) SetGroundStack(bNew);
-            else if (ArrayMdl.ClusterType == ClusterType.FlownSubs) SetFlownSubs(bNew);
-            else if (ArrayMdl.ClusterType == ClusterType.GroundStackOnEnd) SetGroundStackOnEnd(bNew);
+            ArrayVM.OnPropertyChanged(nameof(ArrayVM.StackType));
+            if (clusterType == ClusterType.GroundStack) SetGroundStack(bNew);
+            else if (clusterType == ClusterType.FlownSubs) SetFlownSubs(bNew);
+            else if (clusterType == ClusterType.GroundStackOnEnd) SetGroundStackOnEnd(bNew);
+            else if (ArrayMdl.IsFlown) SetFlown(this, bNew, MappingVM, ArrayVM, VenueVM, ConfigVM, _bRedraw);
         }
 
-        /// <summary>Asks for a text file and writes the venue geometry into it (GCF syntax).</summary>
+        /// <summary>Asks for a file and writes the venue geometry into it (GCF syntax).</summary>
         public void ExportVenueToFile()
         {
-            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*", FileName = "Venue" })
+            using (var dlg = new SaveFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt", FileName = "Venue" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ExportVenueToFile(dlg.FileName);
             }
         }
 
-        /// <summary>Asks for a text file in GCF syntax and replaces the venue planes with it.</summary>
+        /// <summary>Asks for a file in GCF syntax and replaces the venue planes with it.</summary>
         public void ImportVenueFromFile()
         {
-            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.txt)|*.txt|All files (*.*)|*.*" })
+            using (var dlg = new OpenFileDialog { Filter = "Venue geometry (*.gcf)|*.gcf|Text files (*.txt)|*.txt|All files (*.*)|*.*" })
             {
                 if (dlg.ShowDialog() != DialogResult.OK) return;
                 new VenueFile(this).ImportVenueFromFile(dlg.FileName);
@@ -140,7 +146,6 @@ namespace ELRITRA
         /// <summary>Switches to a flown array; with bNew the array restarts from its default angle.</summary>
         public void SetFlown(LAC lac, bool bNew, MappingVM mappingVM, ArrayVM arrayVM, VenueVM venueVM, ConfigVM configVM, bool bRedraw)
         {
-            lac.ArrayMdl.ClusterType = ClusterType.Flown;
             arrayVM.StackType = ClusterType.Flown;
             if (bNew)
             {
@@ -154,7 +159,6 @@ namespace ELRITRA
         /// <summary>Switches to a ground-stacked array: the frame angle restarts at 0 within its limits.</summary>
         public void SetGroundStack(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.GroundStack;
             ArrayVM.StackType = ClusterType.GroundStack;
             if (bNew)
             {
@@ -169,7 +173,6 @@ namespace ELRITRA
         /// <summary>Switches to flown subwoofers: the subs hang level, so the array angle is 0.</summary>
         public void SetFlownSubs(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.FlownSubs;
             ArrayVM.StackType = ClusterType.FlownSubs;
             if (bNew) ArrayMdl.Angle = 0;
             ArrangeCluster(_bRedraw);
@@ -178,7 +181,6 @@ namespace ELRITRA
         /// <summary>Switches to ground subs on end: containers of subs spaced along the floor.</summary>
         public void SetGroundStackOnEnd(bool bNew)
         {
-            ArrayMdl.ClusterType = ClusterType.GroundStackOnEnd;
             ArrayVM.StackType = ClusterType.GroundStackOnEnd;
             if (bNew)
             {
@@ -240,13 +242,12 @@ namespace ELRITRA
             BoxesInit();
         }
 
-        /// <summary>Index of the first box with an enabled base-plate accessory, or -1.</summary>
+        /// <summary>Index of the first box whose enabled accessory is a base (mapped to the bottom frame), or -1.</summary>
         public int GetIndexOfBasePlate()
         {
             for (int i = 0; i < ArrayMdl.NumBoxes; i++)
             {
-                var acc = ArrayMdl.Speakers[i].Accessory;
-                if (acc.IsEnabled && acc.Value.ToString().IndexOf("BasePlate", StringComparison.OrdinalIgnoreCase) >= 0) return i;
+                if (ArrayMdl.Speakers[i].Accessory.IsEnabled && ArrayVM.Speakers[i].AccessoryVM.IsMappedToBottomFrame) return i;
             }
             return -1;
         }
@@ -289,7 +290,6 @@ namespace ELRITRA
             for (int i = ArrayMdl.IndexOfFirstBox; ArrayMdl.IsWithinBoundary(i); i += ArrayMdl.TraverseOneBox)
             {
                 SpeakerModel box = ArrayMdl.Speakers[i];
-                if (box.Type == BoxTypes.UNDEFINED) break;
                 if (!first) incl += box.Accessory.IsEnabled ? box.Accessory.AngleValue : box.AngDeg;
                 first = false;
                 box.InclinationAngle = incl;
@@ -480,7 +480,7 @@ namespace ELRITRA
             SetSpPosition0();
         }
 
-        /// <summary>Air temperature and humidity, and the venue planes that can shadow the boxes.</summary>
+        /// <summary>Air temperature and humidity, and the venue's surfaces (floor lines) that can shadow the boxes.</summary>
         public void SetRoom()
         {
             float humid = Convert.ToSingle(OptionsMdl.Humidity), temp = Convert.ToSingle(OptionsMdl.Temperature);
@@ -489,8 +489,8 @@ namespace ELRITRA
             SetNumberOfPlanes(planes.Count);
             for (int j = 0; j < planes.Count; j++)
             {
-                var p = VenueVM.PlaneList[planes[j]];
-                SetPlane(j, ArrayMdl.HorDistTop - p.P1L.X, p.P1L.Y - ArrayMdl.VerDistTop, ArrayMdl.HorDistTop - p.P2L.X, p.P2L.Y - ArrayMdl.VerDistTop);
+                var p = VenueMdl.VenuePlanes[planes[j]];
+                SetPlane(j, ArrayMdl.HorDistTop - p.P1F.X, p.P1F.Y - ArrayMdl.VerDistTop, ArrayMdl.HorDistTop - p.P2F.X, p.P2F.Y - ArrayMdl.VerDistTop);
             }
         }
 
@@ -563,9 +563,7 @@ namespace ELRITRA
         public void CalcFR()
         {
             if (GetCompFR == null || ArrayMdl.NumBoxes == 0) return;
-            SetSpData(SpData.IPValue);
-            SetRoom();
-            SetSpPosition0();
+            DLLInit(false);
             var sum = new double[FREQUENCY_SIZE];
             int count = 0;
             for (int i = 0; i < 8; i++)
@@ -590,9 +588,7 @@ namespace ELRITRA
         public void PolarCalc()
         {
             if (GetCompFR1 == null || ArrayMdl.NumBoxes == 0) return;
-            SetSpData(SpData.IPValue);
-            SetRoom();
-            SetSpPosition0();
+            DLLInit(false);
             var last = ArrayMdl.Speakers[ArrayMdl.NumBoxes - 1];
             float cx = ArrayMdl.HorDistTop + last.XBotOfBox / 2, cy = ArrayMdl.VerDistTop + last.YBotOfBox / 2;
             int lo = bFreqAver ? 0 : iFr0, hi = bFreqAver ? FREQUENCY_SIZE - 1 : iFr0;
