@@ -687,7 +687,7 @@ namespace ELRITRA
 			DrawMappingGraph(e.Graphics);
 		}
 
-		/// <summary>The room graph of the mapping page: the loss strips or the isobars over the room, with the array.</summary>
+		/// <summary>The room graph of the mapping page: the array and the planes, the loss strips or the isobars, and the probes.</summary>
 		public void DrawMappingGraph(Graphics gr)
 		{
 			if (MappingGraphType == MappingModel.GraphType.SPLOverDistance)
@@ -695,12 +695,12 @@ namespace ELRITRA
 				DrawMappingGraph_OD(gr);
 				return;
 			}
-			DrawPlanesGr(gr);
-			if (MappingGraphType == MappingModel.GraphType.Atten) DrawAtten(gr);
-			else if (MappingGraphType == MappingModel.GraphType.Iso) DrawIsoGr(gr);
 			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
 			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			_lac.DrawBoxes(gr, false, ColorUtility.Instance.GetDrawingColor("BoxColor"), MappingPanel.PanelRoom.Height, xmin, ymin);
+			_lac.DrawBoxesAndPlanes(gr, false, xmin, ymin);
+			if (MappingGraphType == MappingModel.GraphType.Atten) DrawAtten(gr);
+			else if (MappingGraphType == MappingModel.GraphType.Iso) DrawIsoGr(gr);
+			if (ShowProbes) _lac.DrawFreqProbes2(gr, false, xmin, ymin);
 		}
 
 		public void DrawMappingGraph_OD(Graphics gr)
@@ -713,17 +713,6 @@ namespace ELRITRA
 			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
 			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
 			return new PointF((x * UnitsCF - xmin) * PanelScale.Xint, MappingPanel.PanelRoom.Height - (y * UnitsCF - ymin) * PanelScale.Yint);
-		}
-
-		void DrawPlanesGr(Graphics gr)
-		{
-			for (int i = 0; i < VenueMdl.NumPlanes; i++)
-			{
-				var plane = VenueMdl.VenuePlanes[i];
-				if (!plane.IsUsed || plane.IsHidden) continue;
-				using (var pen = new Pen(Color.FromArgb(plane.ColorArgb), 3f))
-					gr.DrawLine(pen, ToPanel(plane.P1F.X, plane.P1F.Y), ToPanel(plane.P2F.X, plane.P2F.Y));
-			}
 		}
 
 		/// <summary>The isobars: each box's reach along its aim (R1sm) joined into one line per ticked frequency.</summary>

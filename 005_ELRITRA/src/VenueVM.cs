@@ -328,36 +328,32 @@ namespace ELRITRA
 		}
 
 		/// <summary>
-		/// The venue over the grid: the planes in their colours (the selected or hovered one red
-		/// and wider, virtual ones dashed) with their numbers, the array, and the range finder.
+		/// The venue over the grid: the array (when shown), the planes and the probes; then the
+		/// selected or hovered plane in red with the planes' numbers, and the range finder when
+		/// corners are given from it.
 		/// </summary>
 		public void DrawVenueGraph(Graphics gr)
 		{
 			if (PanelScale.BoundingWidth == 0f) PanelScale.CalcAutoSize();
+			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
+			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
+			_lac.DrawBoxesAndPlanes(gr, true, xmin, ymin);
+			_lac.DrawFreqProbes2(gr, true, xmin, ymin);
 			using (var font = new Font("Arial", 8f))
 			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
+			using (var pen = new Pen(Color.Red, 4f))
 			{
 				for (int i = 0; i < _model.NumPlanes && i < PlaneList.Count; i++)
 				{
 					var plane = _model.VenuePlanes[i];
 					if (plane.IsHidden || !plane.IsUsed) continue;
 					var vm = PlaneList[i];
-					bool hot = i == _selectedPlaneIndex || vm.IsHilited || vm.OnFrontHandle || vm.OnRearHandle || vm.OnMoveHandle;
-					using (var pen = new Pen(hot ? Color.Red : Color.FromArgb(plane.ColorArgb), hot ? 4f : 3f))
-					{
-						if (plane.IsVirtual) pen.DashPattern = new[] { 3f, 2f };
-						PointF a = ToPanel(plane.P1F.X, plane.P1F.Y), b = ToPanel(plane.P2F.X, plane.P2F.Y);
+					PointF a = ToPanel(plane.P1F.X, plane.P1F.Y), b = ToPanel(plane.P2F.X, plane.P2F.Y);
+					if (i == _selectedPlaneIndex || vm.IsHilited || vm.OnFrontHandle || vm.OnRearHandle || vm.OnMoveHandle)
 						gr.DrawLine(pen, a, b);
-						if (ShowPlaneLabels)
-							gr.DrawString(vm.Number.ToString(), font, brush, (a.X + b.X) / 2, (a.Y + b.Y) / 2 - font.GetHeight(gr) - 2);
-					}
+					if (ShowPlaneLabels)
+						gr.DrawString(vm.Number.ToString(), font, brush, (a.X + b.X) / 2, (a.Y + b.Y) / 2 - font.GetHeight(gr) - 2);
 				}
-			}
-			if (ShowArray)
-			{
-				float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-				float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-				_lac.DrawBoxes(gr, true, ColorUtility.Instance.GetDrawingColor("BoxColor"), panelRoomV.Height, xmin, ymin);
 			}
 			if (!_model.IsDisplayCoordinates)
 			{
