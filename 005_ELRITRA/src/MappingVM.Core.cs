@@ -911,7 +911,8 @@ namespace ELRITRA
 
 		/// <summary>
 		/// Colours of the computed cells: the loudest (Pmax) red, every DbPerColour dB lower the
-		/// next colour of the legend, down to blue; cells not worked out stay white.
+		/// next colour of the legend, down to blue; cells not worked out, and those no box
+		/// reaches (shadowed), stay white.
 		/// </summary>
 		void ColourMesh()
 		{
@@ -921,14 +922,14 @@ namespace ELRITRA
 			for (int i = 0; i < Xdim; i++)
 				for (int j = 0; j < Zdim; j++)
 				{
-					if (!_lac.bCalc[i, j]) continue;
+					if (!_lac.bCalc[i, j] || SPL[i, j] <= 0f) continue;
 					Pmax = Math.Max(Pmax, SPL[i, j]);
 					Pmin = Math.Min(Pmin, SPL[i, j]);
 				}
 			for (int i = 0; i < Xdim; i++)
 				for (int j = 0; j < Zdim; j++)
 				{
-					if (!_lac.bCalc[i, j])
+					if (!_lac.bCalc[i, j] || SPL[i, j] <= 0f)
 					{
 						Rp[i, j] = Gp[i, j] = Bp[i, j] = 1f;
 						continue;
