@@ -185,7 +185,7 @@ namespace ELRITRA
 			ProgressValue = e.ProgressPercentage;
 		}
 
-		/// <summary>A ticked checkbox (or chosen radio button) of a frequency shows it in its colour; the radio buttons are exclusive.</summary>
+		/// <summary>A frequency's checkbox and radio button show its colour; one radio button is chosen at a time.</summary>
 		void UpdateFrequencyDisplay(BoolVM[] group, object sender)
 		{
 			var box = sender as BoolVM;
@@ -196,7 +196,7 @@ namespace ELRITRA
 					if (other != box && other.Value) other.Value = false;
 			}
 			int i = Array.IndexOf(group, box);
-			if (i >= 0) box.Color = box.Value ? FreqColor[i] : FreqColor[1];
+			if (i >= 0) box.Color = FreqColor[i];
 		}
 
 		public void UpdateAllFrequencyDisplay()
