@@ -408,17 +408,23 @@ namespace ELRITRA
 		public bool FlownSubwooferSingleFreq => FlownSubwooferCalcMethod.Value == "Single Frequency";
 
 		/// <summary>
-		/// The flown subwoofers' delays after a change of their settings (or, with
-		/// testGlobalDelays, of the array): the delays are worked out again unless the user has
-		/// set them by hand, and the acoustics follow.
+		/// After a change of the flown-subwoofer settings or of the array (testGlobalDelays), the
+		/// flown subs' delays go back to 0 until they are worked out again; after a delay typed by
+		/// hand (false) they stay. The acoustics follow either way.
 		/// </summary>
 		public void FlownSubResetDelays(bool testGlobalDelays)
 		{
 			// Settings made while the page is built (before LAC holds it) change no delays.
 			if (_lac.MappingVM != this || !_lac.ArrayMdl.IsFlown || !_lac.DoRecalc) return;
-			if (testGlobalDelays || _IsFlownSubwooferApplyDeyals)
-				_lac.ResetDelays();
-			_IsFlownSubwooferApplyDeyals = testGlobalDelays;
+			if (testGlobalDelays)
+			{
+				for (int i = 0; i < _lac.ArrayMdl.NumBoxes && i < _lac.ArrayVM.Speakers.Length; i++)
+				{
+					if (!_lac.ArrayMdl.Speakers[i].IsSub) continue;
+					_lac.ArrayVM.Speakers[i].FlownSubDelay.Value = 0f;
+					_lac.ArrayVM.Speakers[i].RefreshFlownSubDelay();
+				}
+			}
 			_lac.AcousticRestart(true);
 		}
 
