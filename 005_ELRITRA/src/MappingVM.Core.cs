@@ -436,10 +436,30 @@ namespace ELRITRA
 			_lac.AcousticRestart(true);
 		}
 
+		/// <summary>
+		/// Centre-to-centre spacing needs room for half of both neighbouring stacks of vertical
+		/// subs; where the spacing is too small the switch is refused and edge-to-edge stays.
+		/// </summary>
 		void SpacingOptions_IndexChanged(object sender, EventArgs e)
 		{
 			bool ctoc = SpacingOptions.Index == 0;
 			if (_model.SubSpacingCtoC == ctoc) return;
+			var gsoe = _lac.MappingGSoEMdl;
+			int n = gsoe.NumSubsPerContainer;
+			if (ctoc && !_lac.ArrayMdl.HorizontalGSoEBoxes)
+			{
+				for (int j = 1; j < gsoe.NumContainers && (j + 1) * n <= _lac.ArrayMdl.NumBoxes; j++)
+				{
+					float h1 = RiggingSpeakerModel.BoxHeight(_lac.ArrayMdl.Speakers[(j - 1) * n], _lac.ConfigVM.Data, false);
+					float h2 = RiggingSpeakerModel.BoxHeight(_lac.ArrayMdl.Speakers[j * n], _lac.ConfigVM.Data, false);
+					if ((h1 + h2) * n / 2 > gsoe.ContDistance)
+					{
+						BaseMessageBox.Show(CtoCspacing1 + CtoCspacing2, "WARNING", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						SpacingOptions.Index = 1;
+						return;
+					}
+				}
+			}
 			_model.SubSpacingCtoC = ctoc;
 			OnPropertyChanged("SubSpacingCtoC");
 			_lac.DataChanged();
