@@ -1,3 +1,4 @@
+using Util = LACUtilities.ModelUtilities;
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -235,8 +236,10 @@ namespace ELRITRA
 			to.IsStandingHt = from.IsStandingHt;
 		}
 
+		// The maps worked out over the old planes are stale.
 		private void PlanesChanged()
 		{
+			_lac.MappingVM?.ClearIsoSPLFlags(false);
 			if (_lac.MappingVM != null && _lac.MappingVM.InSPLMode)
 				_lac.AcousticRestart(true);
 			panelTextV.Refresh();
@@ -318,42 +321,39 @@ namespace ELRITRA
 			DrawVenueGraph(e.Graphics);
 		}
 
+		// The axis texts sit at the room's left edge and its bottom margin in the text panel.
 		private void PanelTextV_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM(e.Graphics, true, 0f, 0f, panelRoomV, panelTextV, false);
+			_lac.DrawTextM(e.Graphics, true, panelRoomV.Left, panelTextV.Height - panelRoomV.Bottom, panelRoomV, panelTextV, false);
 		}
 
 		/// <summary>
-		/// The venue over the grid: the planes in their colours (the selected or hovered one red
-		/// and wider, virtual ones dashed) with their numbers, the array, and the range finder.
+		/// The venue over the grid: the array (when shown), the planes and the probes; then the
+		/// selected or hovered plane in red with the planes' numbers, and the range finder when
+		/// corners are given from it.
 		/// </summary>
 		public void DrawVenueGraph(Graphics gr)
 		{
 			if (PanelScale.BoundingWidth == 0f) PanelScale.CalcAutoSize();
+			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
+			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
+			_lac.DrawBoxesAndPlanes(gr, true, xmin, ymin);
+			_lac.DrawFreqProbes2(gr, true, xmin, ymin);
 			using (var font = new Font("Arial", 8f))
 			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
+			using (var pen = new Pen(Color.Red, 4f))
 			{
 				for (int i = 0; i < _model.NumPlanes && i < PlaneList.Count; i++)
 				{
 					var plane = _model.VenuePlanes[i];
 					if (plane.IsHidden || !plane.IsUsed) continue;
 					var vm = PlaneList[i];
-					bool hot = i == _selectedPlaneIndex || vm.IsHilited || vm.OnFrontHandle || vm.OnRearHandle || vm.OnMoveHandle;
-					using (var pen = new Pen(hot ? Color.Red : Color.FromArgb(plane.ColorArgb), hot ? 4f : 3f))
-					{
-						if (plane.IsVirtual) pen.DashPattern = new[] { 3f, 2f };
-						PointF a = ToPanel(plane.P1F.X, plane.P1F.Y), b = ToPanel(plane.P2F.X, plane.P2F.Y);
+					PointF a = ToPanel(plane.P1F.X, plane.P1F.Y), b = ToPanel(plane.P2F.X, plane.P2F.Y);
+					if (i == _selectedPlaneIndex || vm.IsHilited || vm.OnFrontHandle || vm.OnRearHandle || vm.OnMoveHandle)
 						gr.DrawLine(pen, a, b);
-						if (ShowPlaneLabels)
-							gr.DrawString(vm.Number.ToString(), font, brush, (a.X + b.X) / 2, (a.Y + b.Y) / 2 - font.GetHeight(gr) - 2);
-					}
+					if (ShowPlaneLabels)
+						gr.DrawString(vm.Number.ToString(), font, brush, (a.X + b.X) / 2, (a.Y + b.Y) / 2 - font.GetHeight(gr) - 2);
 				}
-			}
-			if (ShowArray)
-			{
-				float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-				float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-				_lac.DrawBoxes(gr, true, ColorUtility.Instance.GetDrawingColor("BoxColor"), panelRoomV.Height, xmin, ymin);
 			}
 			if (!_model.IsDisplayCoordinates)
 			{
