@@ -224,7 +224,7 @@ namespace LACUtilities
     /// <summary>
     /// A list of values of T shown as texts (an enum value's Description, or its name), with the
     /// selected value kept in the model (or here when there is none). It is enabled while it
-    /// has options.
+    /// offers a choice (more than one option).
     /// </summary>
     public class ItemCollection<T> : BaseVM
     {
@@ -283,7 +283,7 @@ namespace LACUtilities
             set { if (value >= 0 && value < _values.Count) ModelValue = _values[value]; }
         }
 
-        public bool IsEnabled => _values.Count > 0;
+        public bool IsEnabled => _values.Count > 1;
 
         public bool IsVisible
         {
@@ -292,17 +292,16 @@ namespace LACUtilities
         }
 
         /// <summary>
-        /// Offers options; a model value that is not among them is replaced by defaultValue.
+        /// Offers options (defaultValue alone when there are none) and selects defaultValue.
         /// </summary>
         public void SetOptions(IEnumerable<T> options, T defaultValue)
         {
             _values.Clear();
-            _values.AddRange(options);
+            _values.AddRange(options ?? new[] { defaultValue });
             Options.Clear();
             foreach (var v in _values)
                 Options.Add(v is Enum e ? e.GetDescription() : Convert.ToString(v));
-            if (!_values.Contains(ModelValue))
-                ModelValue = defaultValue;
+            ModelValue = defaultValue;
             Refresh();
         }
 
