@@ -110,7 +110,7 @@ namespace ELRITRA
         /// <summary>A flown array with cabinets.</summary>
         public bool IsSuspended => ArrayMdl.IsFlown && ArrayMdl.NumBoxes > 0;
 
-        /// <summary>The newer calculation path covers the riggings whose model computes the CoG correction itself.</summary>
+        /// <summary>The newer calculation path covers the systems with a suspension mode (the VTX systems of the frame seed data).</summary>
         private bool isNewCalcSupported() => Model.SuspensionMode != SuspensionMode.None;
 
         /// <summary>Name of the pick point for single and side-by-side suspension.</summary>
