@@ -139,6 +139,7 @@ namespace LACModel
         public bool IsSub { get { return IsSubBox(Type); } }
         public bool IsREAR { get { return IsREARBox(Type); } }
         public bool IsSpeaker { get { return IsSpeakerBox(Type); } }
+        public bool IsV20 { get { return Type == BoxTypes.VTX_V20 || Type == BoxTypes.V20; } }
 
         /// <summary>
         /// A full-range box (one that goes on top of the subs in a mixed array).
