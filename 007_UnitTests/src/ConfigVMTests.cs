@@ -218,6 +218,23 @@ namespace UnitTests
         }
 
         /// <summary>
+        /// A VTX system takes the top frames of its family: Init selects the V25 array frame and
+        /// fills the pickers with that frame's rig points, front 1 to 8 and rear 2 to 9.
+        /// </summary>
+        [Test]
+        public void Test_Init_V25_II_FrameAndRigPoints()
+        {
+            ConfigVM.Init(SystemTypes.V25_II_SA_EU);
+
+            Assert.AreEqual(FrameCtrlType.V25Frame, ConfigVM.ArrayFrameTop.ModelValue);
+            Assert.AreEqual(Rigging.V25_Gnd, ConfigVM.Model.RiggingTop);
+            Assert.AreEqual(8, ConfigVM.FrontAttachPoint.Options.Count);
+            Assert.AreEqual("1", ConfigVM.FrontAttachPoint.Options[0]);
+            Assert.AreEqual(8, ConfigVM.RearAttachPoint.Options.Count);
+            Assert.AreEqual("2", ConfigVM.RearAttachPoint.Options[0]);
+        }
+
+        /// <summary>
         /// Switching this type from its default Tension to Compression and then recomputing the
         /// points must give the same one-option, disabled points as the compression-only type.
         /// </summary>
