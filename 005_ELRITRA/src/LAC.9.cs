@@ -11,8 +11,6 @@ using ELRITRA.Properties;
 using LACModel;
 using LACUtilities;
 using static ELRITRA.ArrayModelLogic;
-using static ELRITRA.CheckFiles;
-using static ELRITRA.ConfigModelLogic;
 using static ELRITRA.OptionsModelLogic;
 using static ELRITRA.VenueVM;
 
@@ -519,7 +517,7 @@ namespace ELRITRA
             }
             // Options are saved on every close that gets this far, whether or not the project was
             // saved.
-            SaveProperties(OptionsMdl);
+            OptionsModelLogic.SaveProperties(OptionsMdl);
             _bRedraw = false;
 
             if (eqgraph != null)
