@@ -27,7 +27,9 @@ namespace LACUtilities
         {
             foreach (PropertyInfo p in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (p.GetIndexParameters().Length == 0)
+                // Only an indexer (named Item) has its signature read: under Mono that read fails
+                // for a property of a WPF type.
+                if (p.Name != "Item" || p.GetIndexParameters().Length == 0)
                     OnPropertyChanged(p.Name);
             }
         }

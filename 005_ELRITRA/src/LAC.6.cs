@@ -304,10 +304,6 @@ namespace ELRITRA
                 // Setup and FltsArray must be set before FileIO.OpenProject reads the stream.
                 FileIOLogic.Setup(FileIO, this);
                 FileIO.FltsArray = Flts0;
-                if (ArrayVM.StackType == ClusterType.eContainer)
-                {
-                    MappingVM.SubSpacingCtoC = FileIO.SubSpacingCtoC;
-                }
                 // A failed read or failed essentials clears FileChange and BusyOp. _bRedraw stays
                 // false on this early return.
                 if (!FileIO.OpenProject(fs, fname) || !SetEssentialsFromFile())
@@ -315,6 +311,10 @@ namespace ELRITRA
                     FileChange = false;
                     BusyOp = false;
                     return false;
+                }
+                if (ArrayVM.StackType == ClusterType.eContainer)
+                {
+                    MappingVM.SubSpacingCtoC = FileIO.SubSpacingCtoC;
                 }
                 // The cluster must be built for the loaded type before the settings below are
                 // applied to it.
@@ -326,6 +326,22 @@ namespace ELRITRA
                 MappingVM.Probes[8].Enabled = MappingVM.Probes.Take(8).Count(p => p.Checked) > 1;
                 MappingVM.Probes[8].Checked = VenueMdl.ShowProbeAvg;
                 ConfigVM.Configuration_scroll(FileIO.nScale, false);
+                // The configuration SaveProject wrote. The selectors bound to the config model
+                // follow it; the top and bottom frames are those of the saved riggings.
+                ConfigMdl.SuspensionMode = FileIO.SuspensionMode;
+                ConfigMdl.SuspensionPoint = FileIO.SuspensionPoint;
+                ConfigMdl.FrameOrientation = FileIO.FrameOrientation;
+                ConfigMdl.PullBackOption = FileIO.PullBackOption;
+                ConfigMdl.RiggingTop = FileIO.RiggingTop;
+                ConfigMdl.FrameTop = ConfigVM.GetFrameForRiggingType(FileIO.RiggingTop);
+                ConfigMdl.RiggingBot = FileIO.RigBot;
+                ConfigMdl.FrameBottom = ConfigVM.GetFrameForRiggingType(FileIO.RigBot);
+                ConfigMdl.CableWeight = FileIO.CableW;
+                ConfigVM.bRevTopFrNo = FileIO.bRevTop;
+                ConfigMdl.ExtBarPos = FileIO.nExtBar + 1;
+                ConfigVM.ExtBarPos.Index = FileIO.nExtBar;
+                ConfigVM.FrontAttachPoint.Index = FileIO.nFrontPoint;
+                ConfigVM.RearAttachPoint.Index = FileIO.nRearPoint;
                 MappingGSoEMdl.CoverAngle = FileIO.CoverAngle;
                 MappingGSoEMdl.numSubStacks = FileIO.nCont;
                 MappingGSoEMdl.nSubsNum = FileIO.nSubs;

@@ -37,6 +37,8 @@ namespace ELRITRA
 
             DoRecalc = true;
 
+            // The plane list follows the planes read, as after ReadGCF.
+            this.VenueVM.UpdatePlanes();
             foreach (var plane in VenueVM.PlaneList)
             {
                 plane.RaiseAllProperties();

@@ -232,7 +232,6 @@ namespace LACModel
             MappingMdl.nR = nR;
             MappingMdl.nG = nG;
             MappingMdl.nB = nB;
-            MappingMdl.SubSpacingCtoC = SubSpacingCtoC;
             ArrayMdl.Angle = SA;
             ArrayMdl.HorizontalGSoEBoxes = HorizontalGSoEBoxes;
             for (int i = 0; i < NumBoxes; i++)
