@@ -185,7 +185,7 @@ namespace ELRITRA
 			ProgressValue = e.ProgressPercentage;
 		}
 
-		/// <summary>A ticked checkbox (or chosen radio button) of a frequency shows it in its colour; the radio buttons are exclusive.</summary>
+		/// <summary>A frequency's checkbox and radio button show its colour; one radio button is chosen at a time.</summary>
 		void UpdateFrequencyDisplay(BoolVM[] group, object sender)
 		{
 			var box = sender as BoolVM;
@@ -196,7 +196,7 @@ namespace ELRITRA
 					if (other != box && other.Value) other.Value = false;
 			}
 			int i = Array.IndexOf(group, box);
-			if (i >= 0) box.Color = box.Value ? FreqColor[i] : FreqColor[1];
+			if (i >= 0) box.Color = FreqColor[i];
 		}
 
 		public void UpdateAllFrequencyDisplay()
@@ -399,7 +399,7 @@ namespace ELRITRA
 			FlownSubwooferCoverageAngle.ConstructText();
 		}
 
-		void InitializeFlownSubwoofer()
+		public void InitializeFlownSubwoofer()
 		{
 			if (FlownSubwooferCoverageAngle.Value <= 0) FlownSubwooferCoverageAngle.Value = 45;
 			FlownSubwooferCoverageAngle.ConstructText();
@@ -408,17 +408,23 @@ namespace ELRITRA
 		public bool FlownSubwooferSingleFreq => FlownSubwooferCalcMethod.Value == "Single Frequency";
 
 		/// <summary>
-		/// The flown subwoofers' delays after a change of their settings (or, with
-		/// testGlobalDelays, of the array): the delays are worked out again unless the user has
-		/// set them by hand, and the acoustics follow.
+		/// After a change of the flown-subwoofer settings or of the array (testGlobalDelays), the
+		/// flown subs' delays go back to 0 until they are worked out again; after a delay typed by
+		/// hand (false) they stay. The acoustics follow either way.
 		/// </summary>
 		public void FlownSubResetDelays(bool testGlobalDelays)
 		{
 			// Settings made while the page is built (before LAC holds it) change no delays.
 			if (_lac.MappingVM != this || !_lac.ArrayMdl.IsFlown || !_lac.DoRecalc) return;
-			if (testGlobalDelays || _IsFlownSubwooferApplyDeyals)
-				_lac.ResetDelays();
-			_IsFlownSubwooferApplyDeyals = testGlobalDelays;
+			if (testGlobalDelays)
+			{
+				for (int i = 0; i < _lac.ArrayMdl.NumBoxes && i < _lac.ArrayVM.Speakers.Length; i++)
+				{
+					if (!_lac.ArrayMdl.Speakers[i].IsSub) continue;
+					_lac.ArrayVM.Speakers[i].FlownSubDelay.Value = 0f;
+					_lac.ArrayVM.Speakers[i].RefreshFlownSubDelay();
+				}
+			}
 			_lac.AcousticRestart(true);
 		}
 
@@ -430,10 +436,30 @@ namespace ELRITRA
 			_lac.AcousticRestart(true);
 		}
 
+		/// <summary>
+		/// Centre-to-centre spacing needs room for half of both neighbouring stacks of vertical
+		/// subs; where the spacing is too small the switch is refused and edge-to-edge stays.
+		/// </summary>
 		void SpacingOptions_IndexChanged(object sender, EventArgs e)
 		{
 			bool ctoc = SpacingOptions.Index == 0;
 			if (_model.SubSpacingCtoC == ctoc) return;
+			var gsoe = _lac.MappingGSoEMdl;
+			int n = gsoe.NumSubsPerContainer;
+			if (ctoc && !_lac.ArrayMdl.HorizontalGSoEBoxes)
+			{
+				for (int j = 1; j < gsoe.NumContainers && (j + 1) * n <= _lac.ArrayMdl.NumBoxes; j++)
+				{
+					float h1 = RiggingSpeakerModel.BoxHeight(_lac.ArrayMdl.Speakers[(j - 1) * n], _lac.ConfigVM.Data, false);
+					float h2 = RiggingSpeakerModel.BoxHeight(_lac.ArrayMdl.Speakers[j * n], _lac.ConfigVM.Data, false);
+					if ((h1 + h2) * n / 2 > gsoe.ContDistance)
+					{
+						BaseMessageBox.Show(CtoCspacing1 + CtoCspacing2, "WARNING", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						SpacingOptions.Index = 1;
+						return;
+					}
+				}
+			}
 			_model.SubSpacingCtoC = ctoc;
 			OnPropertyChanged("SubSpacingCtoC");
 			_lac.DataChanged();
@@ -464,7 +490,7 @@ namespace ELRITRA
 			ColMapCalc(true);
 		}
 
-		void InitializeProductType()
+		public void InitializeProductType()
 		{
 			ProductType.SetOptions(Enum.GetValues(typeof(ProductType)).Cast<ProductType>(), _model.ProductType);
 			OnPropertyChanged("ProductType");
@@ -496,18 +522,75 @@ namespace ELRITRA
 			_lac.AcousticRestart(true);
 		}
 
-		/// <summary>One settings entry (presets, amplification, circuit mode) per box type of the array.</summary>
+		/// <summary>
+		/// One settings entry (presets, amplification, circuit mode) per box type of the array; a
+		/// change of a setting marks the project changed, a preset change restarts the
+		/// acoustics, and a circuit-mode change regroups the boxes.
+		/// </summary>
 		public void EvaluateSpeakerSettings(bool reset)
 		{
 			var types = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).Select(i => _lac.ArrayMdl.Speakers[i].Type).Distinct().ToList();
 			if (!reset && SpeakerSettings.Select(s => s.BoxType).SequenceEqual(types)) return;
+			foreach (var old in SpeakerSettings)
+				old.Deactivate(_lac.DataChanged, PresetChanged, EvaluateCircuting);
 			SpeakerSettings.Clear();
 			foreach (var type in types)
 			{
 				var presets = new Tuple<IEnumerable<string>, string>(new[] { "Default" }, "Default");
-				SpeakerSettings.Add(new SpeakerSettingsVM(_model.GetCurrentSystemType(), type, presets,
-					Enum.GetValues(typeof(AmplificationModeEnum)).Cast<AmplificationModeEnum>(), new Tuple<CircuitModeType, bool>(default(CircuitModeType), false)));
+				var settings = new SpeakerSettingsVM(_model.GetCurrentSystemType(), type, presets,
+					Enum.GetValues(typeof(AmplificationModeEnum)).Cast<AmplificationModeEnum>(),
+					new Tuple<CircuitModeType, bool>(CircuitModeType.Single8Ohm, SpeakerModel.IsSpeakerBox(type)));
+				settings.Activate(_lac.DataChanged, PresetChanged, EvaluateCircuting);
+				SpeakerSettings.Add(settings);
 			}
+		}
+
+		public void InitializeSpeakerSettings()
+		{
+			EvaluateSpeakerSettings(true);
+		}
+
+		void PresetChanged()
+		{
+			_lac.AcousticRestart(true);
+		}
+
+		/// <summary>Boxes per amplifier circuit of a circuit mode (two 8-ohm boxes make one 4-ohm load).</summary>
+		static int BoxesPerCircuit(CircuitModeType mode)
+		{
+			switch (mode)
+			{
+				case CircuitModeType.Two_Box:
+				case CircuitModeType.Single4Ohm: return 2;
+				case CircuitModeType.Three_Box: return 3;
+				default: return 1;
+			}
+		}
+
+		/// <summary>
+		/// The speakers' circuit modes into cabinet groups: from the top, each run of boxes of one
+		/// type is grouped by its type's boxes per circuit. reset drops every group first;
+		/// otherwise only boxes in no group are grouped. The circuits follow.
+		/// </summary>
+		public void EvaluateCircuting(bool reset)
+		{
+			if (reset) _lac.ColGroups.Clear();
+			int n = _lac.ArrayMdl.NumBoxes;
+			for (int i = 0; i < n;)
+			{
+				var type = _lac.ArrayMdl.Speakers[i].Type;
+				var settings = SpeakerSettings.FirstOrDefault(s => s.BoxType == type);
+				int per = settings == null ? 1 : BoxesPerCircuit(settings.CircuitMode.ModelValue);
+				int run = 1;
+				while (run < per && i + run < n && _lac.ArrayMdl.Speakers[i + run].Type == type && _lac.GetGroupIndex(i + run) < 0)
+					run++;
+				if (run > 1 && _lac.GetGroupIndex(i) < 0)
+					_lac.ColGroups.Add(new System.Collections.ObjectModel.Collection<int>(Enumerable.Range(i + 1, run).ToList()));
+				i += run;
+			}
+			_lac.RefreshGroups();
+			EvaluateCircuitsFilterInfo();
+			_lac.DataChanged();
 		}
 
 		/// <summary>After regrouping the cabinets, the groups' EQ takes that of their first box.</summary>
@@ -630,7 +713,7 @@ namespace ELRITRA
 			DrawMappingGraph(e.Graphics);
 		}
 
-		/// <summary>The room graph of the mapping page: the loss strips or the isobars over the room, with the array.</summary>
+		/// <summary>The room graph of the mapping page: the array and the planes, the loss strips or the isobars, and the probes.</summary>
 		public void DrawMappingGraph(Graphics gr)
 		{
 			if (MappingGraphType == MappingModel.GraphType.SPLOverDistance)
@@ -638,12 +721,12 @@ namespace ELRITRA
 				DrawMappingGraph_OD(gr);
 				return;
 			}
-			DrawPlanesGr(gr);
-			if (MappingGraphType == MappingModel.GraphType.Atten) DrawAtten(gr);
-			else if (MappingGraphType == MappingModel.GraphType.Iso) DrawIsoGr(gr);
 			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
 			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			_lac.DrawBoxes(gr, false, ColorUtility.Instance.GetDrawingColor("BoxColor"), MappingPanel.PanelRoom.Height, xmin, ymin);
+			_lac.DrawBoxesAndPlanes(gr, false, xmin, ymin);
+			if (MappingGraphType == MappingModel.GraphType.Atten) DrawAtten(gr);
+			else if (MappingGraphType == MappingModel.GraphType.Iso) DrawIsoGr(gr);
+			if (ShowProbes) _lac.DrawFreqProbes2(gr, false, xmin, ymin);
 		}
 
 		public void DrawMappingGraph_OD(Graphics gr)
@@ -656,17 +739,6 @@ namespace ELRITRA
 			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
 			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
 			return new PointF((x * UnitsCF - xmin) * PanelScale.Xint, MappingPanel.PanelRoom.Height - (y * UnitsCF - ymin) * PanelScale.Yint);
-		}
-
-		void DrawPlanesGr(Graphics gr)
-		{
-			for (int i = 0; i < VenueMdl.NumPlanes; i++)
-			{
-				var plane = VenueMdl.VenuePlanes[i];
-				if (!plane.IsUsed || plane.IsHidden) continue;
-				using (var pen = new Pen(Color.FromArgb(plane.ColorArgb), 3f))
-					gr.DrawLine(pen, ToPanel(plane.P1F.X, plane.P1F.Y), ToPanel(plane.P2F.X, plane.P2F.Y));
-			}
 		}
 
 		/// <summary>The isobars: each box's reach along its aim (R1sm) joined into one line per ticked frequency.</summary>
@@ -865,7 +937,8 @@ namespace ELRITRA
 
 		/// <summary>
 		/// Colours of the computed cells: the loudest (Pmax) red, every DbPerColour dB lower the
-		/// next colour of the legend, down to blue; cells not worked out stay white.
+		/// next colour of the legend, down to blue; cells not worked out, and those no box
+		/// reaches (shadowed), stay white.
 		/// </summary>
 		void ColourMesh()
 		{
@@ -875,14 +948,14 @@ namespace ELRITRA
 			for (int i = 0; i < Xdim; i++)
 				for (int j = 0; j < Zdim; j++)
 				{
-					if (!_lac.bCalc[i, j]) continue;
+					if (!_lac.bCalc[i, j] || SPL[i, j] <= 0f) continue;
 					Pmax = Math.Max(Pmax, SPL[i, j]);
 					Pmin = Math.Min(Pmin, SPL[i, j]);
 				}
 			for (int i = 0; i < Xdim; i++)
 				for (int j = 0; j < Zdim; j++)
 				{
-					if (!_lac.bCalc[i, j])
+					if (!_lac.bCalc[i, j] || SPL[i, j] <= 0f)
 					{
 						Rp[i, j] = Gp[i, j] = Bp[i, j] = 1f;
 						continue;
@@ -958,7 +1031,7 @@ namespace ELRITRA
 			return max;
 		}
 
-		/// <summary>Direct-sound level at a seat in the DDA's cell grid (nx by nz cells over the graph).</summary>
+		/// <summary>The DDA button: the map over the whole mesh (nx by nz cells), worked out at once.</summary>
 		public void GetDDASPL(int nx, int nz)
 		{
 			if (nx <= 0 || nz <= 0 || _lac.GetCompFR1 == null) return;
@@ -1007,9 +1080,11 @@ namespace ELRITRA
 			MappingPanel.panelLegendText.Invalidate();
 		}
 
+		// On screen the axis texts sit at the room's left edge and its bottom margin in the text panel.
 		public void PanelText_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM(e.Graphics, false, 0f, 0f, MappingPanel.PanelRoom, MappingPanel.panelText, false);
+			var room = MappingPanel.PanelRoom;
+			_lac.DrawTextM(e.Graphics, false, room.Left, MappingPanel.panelText.Height - room.Bottom, room, MappingPanel.panelText, false);
 		}
 
 		public void SplOverDistancePanelRoom_Paint(object sender, PaintEventArgs e)
@@ -1021,7 +1096,8 @@ namespace ELRITRA
 
 		public void SplOverDistancePanelText_Paint(object sender, PaintEventArgs e)
 		{
-			_lac.DrawTextM_OD(e.Graphics, 0f, 0f, MappingPanel.splOverDistancePanelRoom, MappingPanel.splOverDistancePanelText, false);
+			var room = MappingPanel.splOverDistancePanelRoom;
+			_lac.DrawTextM_OD(e.Graphics, room.Left, MappingPanel.splOverDistancePanelText.Height - room.Bottom, room, MappingPanel.splOverDistancePanelText, false);
 		}
 
 		/// <summary>The map's colours down the legend bar, loudest at the top.</summary>
