@@ -25,7 +25,7 @@ namespace ELRITRA
         public ArrayVM ArrayVM { get; private set; }
         private OptionsModel _optionsMdl;
         internal IClipboardManager _clipboard;
-        private IQrCodeBuilder _qrCodeBuilder;
+        private ConfigQrCodeBuilder _qrCodeBuilder;
 
         /// <summary>Frame, bar and plate figures, shared with the model.</summary>
         public Data Data => Model.Data;
@@ -110,7 +110,7 @@ namespace ELRITRA
         /// <summary>A flown array with cabinets.</summary>
         public bool IsSuspended => ArrayMdl.IsFlown && ArrayMdl.NumBoxes > 0;
 
-        /// <summary>The newer calculation path covers the riggings whose model computes the CoG correction itself.</summary>
+        /// <summary>The newer calculation path covers the systems with a suspension mode (the VTX systems of the frame seed data).</summary>
         private bool isNewCalcSupported() => Model.SuspensionMode != SuspensionMode.None;
 
         /// <summary>Name of the pick point for single and side-by-side suspension.</summary>
@@ -133,9 +133,9 @@ namespace ELRITRA
         public float RearLimitUserUnits => Model.RearLimit * Lac.WtConv;
         public float TotalLimitUserUnits => Model.TotalLimit * Lac.WtConv;
 
-        /// <summary>Loads on the front and rear gauge (load cell), kg.</summary>
-        public float GetFrontGaugeValue() => Model.FrontLoadMetric;
-        public float GetRearGaugeValue() => Model.RearLoadMetric;
+        /// <summary>Loads on the front and rear gauge (load cell), in user weight units like TotalLoad.</summary>
+        public float GetFrontGaugeValue() => FrontLoad;
+        public float GetRearGaugeValue() => RearLoad;
 
         /// <summary>The cable weight is drawn and listed only when a flown array carries some.</summary>
         public bool ShowCableWeightLegends => ArrayMdl.IsFlown && Model.CableWeight > 0;
@@ -472,7 +472,7 @@ namespace ELRITRA
                     return null;
                 try
                 {
-                    return _qrCodeBuilder.BuildQRCodeImage(_qrCodeBuilder.BuildQRCodeData());
+                    return _qrCodeBuilder.Build();
                 }
                 catch (Exception)
                 {
