@@ -641,6 +641,7 @@ namespace ELRITRA
 		/// <summary>An edit in the EQ window: the filter goes into the box's bank and the acoustics follow.</summary>
 		public void Eqgraph_CurveChanged(object sender, int filterIndex, filter value)
 		{
+			if (_lac.nDlgEq < 0) return; // no box open in the EQ dialog yet
 			_lac.Flts[_lac.nDlgEq, filterIndex] = value;
 			_lac.DataChanged();
 		}

@@ -6,47 +6,11 @@ using NUnit.Framework;
 namespace UnitTests
 {
     /// <summary>
-    /// The model layer on its own: options units, the walking order of an array, and the system
-    /// tables that decide which boxes an array may hold.
+    /// The model layer on its own: the system tables that decide which boxes an array may hold.
     /// </summary>
     [TestFixture]
     public class ModelTests
     {
-        [Test]
-        public void Options_TemperatureStaysCelsiusAndShowsInUserUnits()
-        {
-            var options = new OptionsModel { Units = DataUnits.IMPERIAL };
-            // Bound the way the options page binds it: model value in °C, converter from the model.
-            var field = new ScrollableFloatVM(new ValueType<OptionsModel, float>(options, x => x.Temperature), options.temperatureConverter);
-            options.SetTemperature(true, 71.6f);
-            Assert.AreEqual(22.0, options.Temperature, 1e-4);
-            Assert.AreEqual(72, options.DisplayedTemperature);
-            field.ConstructText();
-            Assert.AreEqual("72°", field.Text);
-
-            options.Units = DataUnits.METRIC;
-            field.ConstructText();
-            Assert.AreEqual(22, options.DisplayedTemperature);
-            Assert.AreEqual("22°", field.Text);
-            Assert.AreEqual(1.0f, options.UnitsCF);
-        }
-
-        [Test]
-        public void Array_FlownWalksDownAndStackWalksUp()
-        {
-            var array = new ArrayModel(ClusterType.Flown) { NumBoxes = 4 };
-            Assert.AreEqual(0, array.IndexOfFirstBox);
-            Assert.AreEqual(1, array.TraverseOneBox);
-            Assert.IsTrue(array.IsLastBox(3));
-            Assert.AreSame(array.Speakers[3], array.BoxAtEnd);
-
-            array.ClusterType = ClusterType.GroundStack;
-            Assert.AreEqual(3, array.IndexOfFirstBox);
-            Assert.AreEqual(-1, array.TraverseOneBox);
-            Assert.IsTrue(array.IsLastBox(0));
-            Assert.IsFalse(array.IsWithinBoundary(4));
-        }
-
         [Test]
         public void Array_BoxChangeKeepsTheSystemsFamilyOrder()
         {

@@ -13,6 +13,7 @@ using NUnit.Framework;
 
 namespace UnitTests
 {
+    [Category("Wpf")] // InitMainVM loads 006 MainVM/MainWindow (WPF), which Mono cannot run
     class UCFTests
     {
         #region MARK: Private Data

@@ -20,7 +20,7 @@ using System.Windows.Forms;
 
 namespace UnitTests
 {
-    public static class UnitTests
+    public static partial class UnitTests
     {
         #region Setup
 
@@ -29,6 +29,8 @@ namespace UnitTests
         {
             // UnitTestInvocation runs actions at once on the calling thread, so work LAC would
             // dispatch finishes before the next assertion.
+            // Any message box the engine raises is answered at once instead of waiting for a click.
+            LACUtilities.BaseMessageBox.AlternateShowMethod = (text, caption, b, i, d) => AnswerYes(text, caption, b, i, d);
             LAC lac = new LAC("LAC", true, new UnitTestInvocation());
             lac.LACinit();
             lac.LAC_Load(false);
@@ -36,21 +38,6 @@ namespace UnitTests
             // baseline.
             Assert.AreEqual(false, lac.FileChange); // After initialisation!!
             return lac;
-        }
-
-        // Should NEVER be null, contains the lac
-        public static MainVM InitMainVM(LAC lac)
-        {
-            MainVM MainVM = new MainVM(lac, typeof(MainWindow).Assembly.GetName().Version);
-            // Setting Flying first means SetStackType(Body) is an actual change, so its handling
-            // runs.
-            lac.ArrayMdl.ClusterType = ClusterType.Flying;
-            MainVM.SetStackType(ClusterType.Body); // BODY because this is the most common default
-            // SetStackType marks the project dirty; clearing it restores the clean baseline
-            // asserted below.
-            lac.MarkDirty(false);
-            Assert.AreEqual(false, lac.FileChange); // After SetStackType
-            return MainVM;
         }
 
         public static string TestFile(string fname)

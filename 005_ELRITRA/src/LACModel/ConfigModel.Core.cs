@@ -44,8 +44,9 @@ namespace LACModel
         /// <summary>Extension bar location: 0 rear, 1 front.</summary>
         public int ExtBarLocation;
 
-        public int FrontRigPoint;
-        public int RearRigPoint;
+        /// <summary>Attach points, numbered from 1 (a new project starts on the first hole).</summary>
+        public int FrontRigPoint = 1;
+        public int RearRigPoint = 1;
         public int TFrRPHoleChoice;
         public int TRrRPHoleChoice;
 
