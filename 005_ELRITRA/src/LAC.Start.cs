@@ -152,6 +152,7 @@ namespace ELRITRA
                 lac.ArrayMdl.Angle = 0;
                 arrayVM.SbSA1.Value = 180;
                 lac.SetSuspPtsEnables(true);
+                configVM.Init(lac.MappingMdl.GetCurrentSystemType());
             }
             lac.ArrangeCluster(bRedraw);
         }

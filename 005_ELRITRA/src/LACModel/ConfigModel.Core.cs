@@ -44,8 +44,8 @@ namespace LACModel
         /// <summary>Extension bar location: 0 rear, 1 front.</summary>
         public int ExtBarLocation;
 
-        public int FrontRigPoint;
-        public int RearRigPoint;
+        public int FrontRigPoint = 1;
+        public int RearRigPoint = 1;
         public int TFrRPHoleChoice;
         public int TRrRPHoleChoice;
 
