@@ -44,7 +44,6 @@ namespace LACModel
         /// <summary>Extension bar location: 0 rear, 1 front.</summary>
         public int ExtBarLocation;
 
-        /// <summary>Attach points, numbered from 1 (a new project starts on the first hole).</summary>
         public int FrontRigPoint = 1;
         public int RearRigPoint = 1;
         public int TFrRPHoleChoice;
