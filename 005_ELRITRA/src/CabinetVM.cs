@@ -26,7 +26,7 @@ namespace ELRITRA
 
         private readonly LAC _lac;
         private SpeakerVM _speaker;
-        private bool _groupSelected, _showHoverEffect, _gainVisibility = true, _isFirstInGroup = true;
+        private bool _groupSelected, _showHoverEffect, _showHoverEffectOnFrame, _gainVisibility = true, _isFirstInGroup = true;
         private int _listBoxIndex;
 
         public CabinetVM(LAC lac, int number, int groupIndex, int index)
@@ -44,6 +44,7 @@ namespace ELRITRA
         public int Index { get; private set; }
         public int Number { get; private set; }
         public int GroupIndex { get; }
+        public int GSGroupIndex { get { return GroupIndex; } }
 
         public bool IsDisposed { get; private set; }
 
@@ -153,6 +154,13 @@ namespace ELRITRA
         {
             get { return _showHoverEffect; }
             set { if (_showHoverEffect == value) return; _showHoverEffect = value; OnPropertyChanged("ShowHoverEffect"); }
+        }
+
+        /// <summary>The cabinet is marked in the frame drawing (the Config tab).</summary>
+        public bool ShowHoverEffectOnFrame
+        {
+            get { return _showHoverEffectOnFrame; }
+            set { if (_showHoverEffectOnFrame == value) return; _showHoverEffectOnFrame = value; OnPropertyChanged("ShowHoverEffectOnFrame"); }
         }
 
         public bool GainVisibility

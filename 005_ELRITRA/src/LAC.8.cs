@@ -146,6 +146,17 @@ namespace ELRITRA
         }
 
         /// <summary>
+        /// Checks for Cabinet Change typed as text; text that is not a whole number is refused.
+        /// </summary>
+        public bool CheckNumCabsChg(string value)
+        {
+            int boxNum;
+            try { boxNum = value.parseUIInt(); }
+            catch (Exception) { return false; }
+            return CheckNumCabsChg(boxNum);
+        }
+
+        /// <summary>
         /// Checks for Cabinet Change
         /// </summary>
         /// <param name="boxNum">New Box Count</param>
