@@ -353,6 +353,7 @@ namespace ELRITRA
                     OnPropertyChanged("CanAddGroup");
                     OnPropertyChanged("CanRemoveGroup");
                     OnPropertyChanged("CanRemoveGroups");
+                    OnPropertyChanged("GroupingMenuText");
                 }
                 if (e.PropertyName == "MappingGraphType")
                 {

@@ -968,6 +968,31 @@ namespace LAC3
             Lac.CalcAnglesOrDelays();
         }
 
+        /// <summary>
+        /// The grouping button works on the selected cabinets: groups in the selection are taken
+        /// apart (Remove Group), otherwise selected ungrouped cabinets become one EQ group.
+        /// </summary>
+        private void Grouping_Click(object sender, RoutedEventArgs e)
+        {
+            var selected = CabinetListBox.SelectedItems.OfType<CabinetVM>().ToList();
+            if (ViewModel.CanRemoveGroup)
+            {
+                foreach (int group in selected.Select(c => c.EqGroupIndex).Where(g => g >= 0).Distinct().OrderByDescending(g => g))
+                {
+                    Lac._nGr = group;
+                    Lac.RemoveGroupToolStripMenuItem_Click();
+                }
+            }
+            else if (ViewModel.GroupSelectStatus == -1)
+            {
+                for (int i = 0; i < Lac.bGrNum.Length; i++)
+                    Lac.bGrNum[i] = selected.Any(c => c.Index == i);
+                Lac.AddGroupToolStripMenuItem_Click();
+            }
+            ClearSpeakerSelections();
+            ClearGroupSelection();
+        }
+
         /// <summary>Runs the SPL prediction: box positions, rigging, polar plot and colour map.</summary>
         private void Calculate_Click(object sender, RoutedEventArgs e)
         {
