@@ -156,7 +156,7 @@ namespace ELRITRA
             set { if (_showHoverEffect == value) return; _showHoverEffect = value; OnPropertyChanged("ShowHoverEffect"); }
         }
 
-        /// <summary>The cabinet is marked in the frame drawing (the Config tab).</summary>
+        /// <summary>The hover mark on the cabinet's frame; the mapping panel clears it with the list's hover marks.</summary>
         public bool ShowHoverEffectOnFrame
         {
             get { return _showHoverEffectOnFrame; }
