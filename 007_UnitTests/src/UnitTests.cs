@@ -20,17 +20,17 @@ using System.Windows.Forms;
 
 namespace UnitTests
 {
-    public static partial class UnitTests
+    public static class UnitTests
     {
         #region Setup
 
         // Should NEVER be null.
         public static LAC InitLac()
         {
-            // UnitTestInvocation runs actions at once on the calling thread, so work LAC would
-            // dispatch finishes before the next assertion.
             // Any message box the engine raises is answered at once instead of waiting for a click.
             LACUtilities.BaseMessageBox.AlternateShowMethod = (text, caption, b, i, d) => AnswerYes(text, caption, b, i, d);
+            // UnitTestInvocation runs actions at once on the calling thread, so work LAC would
+            // dispatch finishes before the next assertion.
             LAC lac = new LAC("LAC", true, new UnitTestInvocation());
             lac.LACinit();
             lac.LAC_Load(false);
@@ -38,6 +38,21 @@ namespace UnitTests
             // baseline.
             Assert.AreEqual(false, lac.FileChange); // After initialisation!!
             return lac;
+        }
+
+        // Should NEVER be null, contains the lac
+        public static MainVM InitMainVM(LAC lac)
+        {
+            MainVM MainVM = new MainVM(lac, typeof(MainWindow).Assembly.GetName().Version);
+            // Setting Flying first means SetStackType(Body) is an actual change, so its handling
+            // runs.
+            lac.ArrayMdl.ClusterType = ClusterType.Flying;
+            MainVM.SetStackType(ClusterType.Body); // BODY because this is the most common default
+            // SetStackType marks the project dirty; clearing it restores the clean baseline
+            // asserted below.
+            lac.MarkDirty(false);
+            Assert.AreEqual(false, lac.FileChange); // After SetStackType
+            return MainVM;
         }
 
         public static string TestFile(string fname)
