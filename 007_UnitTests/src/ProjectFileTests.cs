@@ -39,5 +39,52 @@ namespace UnitTests
             File.WriteAllBytes(path, bytes);
             Assert.IsFalse(Open(path));
         }
+
+        [Test]
+        public void A_saved_project_opens_as_it_was()
+        {
+            var lac = UnitTests.InitLac();
+            lac.CheckNumCabsChg(6);
+            for (int i = 0; i < 6; i++)
+            {
+                lac.SetBoxType(i, i < 2 ? BoxTypes.VTX_S25 : BoxTypes.VTX_V20, false);
+                lac.ArrayMdl.Speakers[i].AngPin = i == 0 ? 0 : 3;
+                lac.SetAngle(i, lac.ArrayMdl.Speakers[i].Type, lac.ArrayMdl.Speakers[i == 0 ? 0 : i - 1].Type, true);
+            }
+            lac.ArrayMdl.VerDistTop = 9f;
+            lac.BoxesInit();
+            lac.VenueMdl.VenuePlanes[0].P2F.Set(30f, 2f);
+            float lastY = lac.ArrayMdl.LastSpkY;
+            string path = UnitTests.TestFile("UnitTest.SavedProject.lac3");
+            lac.WriteProject(path);
+
+            lac.MarkDirty(false);
+            lac.NewProject();
+            lac.MarkDirty(false);
+            Assert.IsTrue(lac.OpenProject(path, true));
+            Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
+            Assert.AreEqual(BoxTypes.VTX_S25, lac.ArrayMdl.Speakers[1].Type);
+            Assert.AreEqual(BoxTypes.VTX_V20, lac.ArrayMdl.Speakers[5].Type);
+            Assert.AreEqual(3, lac.ArrayMdl.Speakers[5].AngPin);
+            Assert.AreEqual(9f, lac.ArrayMdl.VerDistTop, 1e-3);
+            Assert.AreEqual(9f + lastY, lac.ArrayMdl.VerDistBot, 1e-3);
+            Assert.AreEqual(30f, lac.VenueMdl.VenuePlanes[0].P2F.X, 1e-3);
+            Assert.IsFalse(lac.FileChange);
+        }
+
+        [Test]
+        public void A_file_that_is_no_project_or_missing_is_not_opened()
+        {
+            var lac = UnitTests.InitLac();
+            lac.CheckNumCabsChg(6);
+            lac.MarkDirty(false);
+            string path = UnitTests.TestFile("UnitTest.NotAProject.lac3");
+            File.WriteAllText(path, "not a project");
+
+            Assert.IsFalse(lac.OpenProject(path, true));
+            Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
+            Assert.IsFalse(lac.OpenProject(UnitTests.TestFile("UnitTest.NoSuchFile.lac3"), true));
+            Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
+        }
     }
 }

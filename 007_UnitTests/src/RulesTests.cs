@@ -1,4 +1,3 @@
-using System.IO;
 using ELRITRA;
 using LACModel;
 using LACUtilities;
@@ -42,20 +41,6 @@ namespace UnitTests
             Assert.IsFalse(lac.Nsubs_Leave(13));
             Assert.AreEqual("WRONG NUMBER OF SUBS!", shown);
             Assert.AreEqual(before, lac.MappingGSoEMdl.NumSubsPerContainer);
-        }
-
-        [Test]
-        public void Rules_AFileThatIsNoProjectIsNotOpened()
-        {
-            lac.CheckNumCabsChg(6);
-            lac.MarkDirty(false);
-            string path = UnitTests.TestFile("UnitTest.NotAProject.lac3");
-            File.WriteAllText(path, "not a project");
-
-            Assert.IsFalse(lac.OpenProject(path, true));
-            Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
-            Assert.IsFalse(lac.OpenProject(UnitTests.TestFile("UnitTest.NoSuchFile.lac3"), true));
-            Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
         }
     }
 }

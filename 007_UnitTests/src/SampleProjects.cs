@@ -68,5 +68,15 @@ namespace UnitTests
             Plane(lac, 0, 9.144f, 3.048f, 27.43f, 4.572f);
             Save(lac, "S25 w V20 Susp.lac3", 12.19f, -11.9f);
         }
+
+        [Test]
+        public void Make_DJSynotecShow()
+        {
+            // A show rig: two S28 over twelve V25-II on a V25 frame, one floor plane.
+            LAC lac = Array(BoxTypes.VTX_S28, 2, BoxTypes.VTX_V25_II, 12, 2);
+            lac.ConfigVM.SetConfigOptions(SystemTypes.V25_II_SA_EU);
+            Plane(lac, 0, 3.048f, 0, 45.72f, 0);
+            Save(lac, "DJ Synotec Show LAC-III V2.lac3", 15.24f, 0);
+        }
     }
 }
