@@ -310,9 +310,9 @@ namespace ELRITRA
             {
                 case SystemTypes.VTX_25_II:
                 case SystemTypes.VTX_25_II_CS:
-                case SystemTypes.VTX_S25:
                 case SystemTypes.VTX_S28:
                     return SystemTypes.VT;
+                case SystemTypes.VTX_S25:
                 case SystemTypes.VTX_V20:
                     return SystemTypes.V20;
                 case SystemTypes.VTX_A12:

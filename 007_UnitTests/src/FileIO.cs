@@ -122,7 +122,7 @@ namespace UnitTests
 
 
         [Test(Author = "Sample Author")]
-        [Ignore("The rigging figures of this sample (bottom position, loads 185/582 kg) need the S25 and V20 suspension constants of Data.cs, which are not derived yet")]
+        [Ignore("The rigging figures of this sample (loads 185/582 kg, span 0.754 m) need the V20 frame's riggings (V20_Gnd, V20_EB_1 from ConfigVM.FrameToRiggingMap) handled by ConfigModel's calculation, which names none of them yet: no frame weight, hole chart or attach points for them")]
         public void FileIO_SampleFile()
         {
             TestFileReading("S25 w V20 Susp.lac3", SampleFileValues);

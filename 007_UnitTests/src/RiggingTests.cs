@@ -24,14 +24,36 @@ namespace UnitTests
                 lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
             }
             lac.BoxesInit();
-            lac.ConfigVM.SetConfigOptions(SystemTypes.V20_SA_EU); // works the rigging out
-
-            var c = lac.ConfigMdl;
+            lac.ConfigVM.SetConfigOptions(SystemTypes.V20_SA_EU); // two points, front and back
             Assert.AreEqual("Dual-Point Front-Back", lac.ConfigVM.SuspensionPoints.Value);
-            Assert.GreaterOrEqual(c.TotalWeight, 8 * 60f); // eight V20 and their frame
-            Assert.Greater(c.FrontLoadMetric, 0);
-            Assert.Greater(c.RearLoadMetric, 0);
-            Assert.AreEqual(c.TotalWeight, c.FrontLoadMetric + c.RearLoadMetric, 0.5);
+
+            // Hung level from the generic array frame by holes 1 and 11: the span is nine hole
+            // steps and the wide gap between holes 5 and 6.
+            var c = lac.ConfigMdl;
+            c.RiggingTop = Rigging.ArrayFrame;
+            c.FrontRigPoint = 1;
+            c.RearRigPoint = 11;
+            lac.ConfigVM.CalcRiggingValues();
+            var d = new Data();
+            float span = 9 * d.HoleSpacing + d.AFHole6_7Spacing;
+            Assert.AreEqual(span, c.AttachmentPointSpan, 0.001);
+            float front = c.THX[0], rear = front - span;
+
+            // Eight boxes of the same weight: the CG is the mean of the box CGs.
+            float box = Data.getValueForDimension(BoxTypes.VTX_V20, BoxDimension_.WEIGHT), cg = 0;
+            for (int i = 0; i < 8; i++) cg += lac.ArrayMdl.Speakers[i].XGravityX / 8;
+            float total = 8 * box + c.FrameWeight;
+            Assert.AreEqual(total, c.TotalWeight, 0.01);
+            Assert.AreEqual(total * (cg - rear) / span, c.FrontLoadMetric, 0.1); // lever rule
+            Assert.AreEqual(total * (front - cg) / span, c.RearLoadMetric, 0.1);
+            Assert.IsFalse(c.bErrorCoG);
+
+            // Rear point on hole 5: the CG lies behind both points, no design factor is given.
+            c.RearRigPoint = 5;
+            lac.ConfigVM.CalcRiggingValues();
+            Assert.Less(cg, c.THX[4]);
+            Assert.AreEqual(1000, c.DesignFactor);
+            Assert.AreEqual("Invalid CoG", lac.ConfigVM.DesignFactor.Text);
         }
 
         [Test]
