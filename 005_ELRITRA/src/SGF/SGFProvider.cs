@@ -33,11 +33,11 @@ namespace ELRITRA.SGF
         private Dictionary<int, Tuple<BoxTypes, SpeakerSettingsVM>> _boxSettings;               // BoxIndex to BoxType and Speaker Settings (Preset, Amplification Mode, Circuit Mode)
         private Dictionary<int, CircuitFilterInfo> _circuitIndexMapping;                        // Cabinet Index to Speaker Filters
         private readonly Dictionary<ClusterType, string> _groupColor = new Dictionary<ClusterType, string> {
-            { ClusterType.LCR, "#5FEB5C" },
-            { ClusterType.MONO_CENTER, "#51E5E6" },
-            { ClusterType.SUBS, "#5252F8" },
-            { ClusterType.D_SUBS, "#A75BFF" },
-            { ClusterType.STADIUM, string.Empty}
+            { ClusterType.Flown, "#5FEB5C" },
+            { ClusterType.GroundStack, "#51E5E6" },
+            { ClusterType.FlownSubs, "#5252F8" },
+            { ClusterType.GSoE, "#A75BFF" },
+            { ClusterType.PointSource, string.Empty}
         };
         private bool _isDistributedSubwoofer;
 
@@ -50,7 +50,7 @@ namespace ELRITRA.SGF
         {
             // Distributed subwoofers split boxes into containers; every other layout exports the
             // same speaker list once per array.
-            _isDistributedSubwoofer = _lac.ArrayMdl.ClusterType == ClusterType.D_SUBS;
+            _isDistributedSubwoofer = _lac.ArrayMdl.ClusterType == ClusterType.GSoE;
             // The GUID cache is sized to the array count built in GetArrayDetails, which indexes
             // ArrayIds from 0 up to that count.
             _lac.sgfGuidCache.Initialize(_isDistributedSubwoofer ? _lac.MappingGSoEMdl.NumContainers : _lac.MappingMdl.NumberOfArrays);
@@ -83,7 +83,7 @@ namespace ELRITRA.SGF
 
         private string GetGroupColor()
         {
-            // Throws KeyNotFoundException for any ClusterType missing from _groupColor; STADIUM
+            // Throws KeyNotFoundException for any ClusterType missing from _groupColor; PointSource
             // maps to an empty colour.
             return _groupColor[_lac.ArrayMdl.ClusterType];
         }
@@ -250,9 +250,9 @@ namespace ELRITRA.SGF
 
                 processedFilters.Add(filterInfo.CircuitNumber);
 
-                // Flts rows follow box order for LCR and reverse box order otherwise; with 10
+                // Flts rows follow box order for Flown and reverse box order otherwise; with 10
                 // boxes, cabinet 0 reads row 9.
-                var index = _lac.ArrayMdl.ClusterType == ClusterType.LCR ? cabinetIndex : _lac.ArrayMdl.NumBoxes - 1 - cabinetIndex;
+                var index = _lac.ArrayMdl.ClusterType == ClusterType.Flown ? cabinetIndex : _lac.ArrayMdl.NumBoxes - 1 - cabinetIndex;
                 var minEQ = _lac.Flts[index, minEQIndex];
                 var eqs = new filter[] { _lac.Flts[index, eq1Index], _lac.Flts[index, eq2Index] };
                 var minEQFilters = GetFilters(minEQ);
