@@ -420,7 +420,9 @@ namespace ELRITRA
             string value = point >= 0 ? point.ToString() : picker.Value;
             var options = Enumerable.Range(range.Start, range.End - range.Start + 1).Select(i => i.ToString()).ToArray();
             picker.SetOptions(options);
-            picker.Index = picker.IndexOf(value);
+            // A point the new range lacks (the rear range of a frame may start above the old
+            // point) falls back to the range's first point, so the picker always has a choice.
+            picker.Index = Math.Max(0, picker.IndexOf(value));
         }
 
         /// <summary>The bar position and location are part of the QR record and the top frame chart.</summary>
