@@ -15,10 +15,11 @@ namespace LAC3
         /// <summary>Height of the title bar; the window can be dragged by it.</summary>
         private const double TitleBarHeight = 30;
 
+        // The title bar's own properties (and defaults), shared so the template binds one to the other.
         public static readonly DependencyProperty AllowMinMaxProperty =
-            DependencyProperty.Register("AllowMinMax", typeof(bool), typeof(LACWindow), new PropertyMetadata(true));
+            TitleBarUC.AllowMinMaxProperty.AddOwner(typeof(LACWindow));
         public static readonly DependencyProperty IsFullScreenProperty =
-            DependencyProperty.Register("IsFullScreen", typeof(bool), typeof(LACWindow), new PropertyMetadata(false));
+            TitleBarUC.IsFullScreenProperty.AddOwner(typeof(LACWindow));
 
         /// <summary>Shows the minimize and maximize/restore buttons; false leaves only close.</summary>
         public bool AllowMinMax
