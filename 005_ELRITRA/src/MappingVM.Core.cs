@@ -722,8 +722,7 @@ namespace ELRITRA
 				DrawMappingGraph_OD(gr);
 				return;
 			}
-			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
+			float xmin = PanelScale.ViewMinX, ymin = PanelScale.ViewMinY;
 			_lac.DrawBoxesAndPlanes(gr, false, xmin, ymin);
 			if (MappingGraphType == MappingModel.GraphType.Atten) DrawAtten(gr);
 			else if (MappingGraphType == MappingModel.GraphType.Iso) DrawIsoGr(gr);
@@ -733,13 +732,6 @@ namespace ELRITRA
 		public void DrawMappingGraph_OD(Graphics gr)
 		{
 			if (bDataSPL_OD) DrawAtten_OD(gr);
-		}
-
-		PointF ToPanel(float x, float y)
-		{
-			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			return new PointF((x * UnitsCF - xmin) * PanelScale.Xint, MappingPanel.PanelRoom.Height - (y * UnitsCF - ymin) * PanelScale.Yint);
 		}
 
 		/// <summary>The isobars: each box's reach along its aim (R1sm) joined into one line per ticked frequency.</summary>
@@ -754,7 +746,7 @@ namespace ELRITRA
 				{
 					double a = -_lac.BoxAngles[b] / 57.29578f;
 					float x = ArrayMdl.HorDistTop + _lac.BoxPoints[b].X, y = ArrayMdl.VerDistTop + _lac.BoxPoints[b].Y;
-					pts.Add(ToPanel(x + (float)(R1sm[b, f] / UnitsCF * Math.Cos(a)), y + (float)(R1sm[b, f] / UnitsCF * Math.Sin(a))));
+					pts.Add(PanelScale.ToPanel(x + (float)(R1sm[b, f] / UnitsCF * Math.Cos(a)), y + (float)(R1sm[b, f] / UnitsCF * Math.Sin(a))));
 				}
 				if (pts.Count > 1)
 					using (var pen = new Pen(FreqColor[f], 2f))

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ELRITRA
@@ -44,6 +45,9 @@ namespace ELRITRA
 		/// <summary>How far the zoom window can pan: the graph less the window, 0 unless zoomed in.</summary>
 		public float Delw { get; private set; }
 		public float Delh { get; private set; }
+		/// <summary>Lower left corner of the part of the graph the panel shows: the pan shift counts only when zoomed in.</summary>
+		public float ViewMinX => GraphMinX + (_zoomWin > 1 ? RwSh : 0);
+		public float ViewMinY => GraphMinY + (_zoomWin > 1 ? RhSh : 0);
 		/// <summary>Pixels per display unit; 0 while the graph or the panel has no size.</summary>
 		public float Xint { get; private set; }
 		public float Yint { get; private set; }
@@ -96,6 +100,21 @@ namespace ELRITRA
 			_boundingWidth = width;
 			_boundingHeight = height;
 			CalcScale();
+		}
+
+		/// <summary>A model point (metres) in the panel's pixels.</summary>
+		public PointF ToPanel(float x, float y)
+		{
+			float cf = _lac.UnitsCF;
+			return new PointF((x * cf - ViewMinX) * Xint, _panel.Height - (y * cf - ViewMinY) * Yint);
+		}
+
+		/// <summary>A pixel of the panel in model metres (the origin when the panel has no scale yet).</summary>
+		public PointF ToModel(Point p)
+		{
+			if (Xint <= 0 || Yint <= 0) return PointF.Empty;
+			float cf = _lac.UnitsCF;
+			return new PointF((p.X / Xint + ViewMinX) / cf, ((_panel.Height - p.Y) / Yint + ViewMinY) / cf);
 		}
 
 		/// <summary>

@@ -265,26 +265,10 @@ namespace ELRITRA
 			}
 		}
 
-		/// <summary>A pointer position on panelRoomV in venue metres.</summary>
-		private PointF ToVenue(Point p)
-		{
-			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			if (PanelScale.Xint <= 0 || PanelScale.Yint <= 0) return PointF.Empty;
-			return new PointF((p.X / PanelScale.Xint + xmin) / UnitsCF, ((panelRoomV.Height - p.Y) / PanelScale.Yint + ymin) / UnitsCF);
-		}
-
-		private PointF ToPanel(float x, float y)
-		{
-			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			return new PointF((x * UnitsCF - xmin) * PanelScale.Xint, panelRoomV.Height - (y * UnitsCF - ymin) * PanelScale.Yint);
-		}
-
 		/// <summary>The plane nearest the click (within 8 pixels); otherwise the selection stays.</summary>
 		public int ClickedPlane(MouseEventArgs e)
 		{
-			PointF pt = ToVenue(e.Location);
+			PointF pt = PanelScale.ToModel(e.Location);
 			float reach = PanelScale.Xint > 0 ? 8f / PanelScale.Xint / UnitsCF : 0f;
 			int best = _selectedPlaneIndex;
 			float bestDist = reach;
@@ -335,10 +319,8 @@ namespace ELRITRA
 		public void DrawVenueGraph(Graphics gr)
 		{
 			if (PanelScale.BoundingWidth == 0f) PanelScale.CalcAutoSize();
-			float xmin = PanelScale.GraphMinX + (PanelScale.ZoomWin > 1 ? PanelScale.RwSh : 0);
-			float ymin = PanelScale.GraphMinY + (PanelScale.ZoomWin > 1 ? PanelScale.RhSh : 0);
-			_lac.DrawBoxesAndPlanes(gr, true, xmin, ymin);
-			_lac.DrawFreqProbes2(gr, true, xmin, ymin);
+			_lac.DrawBoxesAndPlanes(gr, true, PanelScale.ViewMinX, PanelScale.ViewMinY);
+			_lac.DrawFreqProbes2(gr, true, PanelScale.ViewMinX, PanelScale.ViewMinY);
 			using (var font = new Font("Arial", 8f))
 			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
 			using (var pen = new Pen(Color.Red, 4f))
@@ -348,7 +330,7 @@ namespace ELRITRA
 					var plane = _model.VenuePlanes[i];
 					if (plane.IsHidden || !plane.IsUsed) continue;
 					var vm = PlaneList[i];
-					PointF a = ToPanel(plane.P1F.X, plane.P1F.Y), b = ToPanel(plane.P2F.X, plane.P2F.Y);
+					PointF a = PanelScale.ToPanel(plane.P1F.X, plane.P1F.Y), b = PanelScale.ToPanel(plane.P2F.X, plane.P2F.Y);
 					if (i == _selectedPlaneIndex || vm.IsHilited || vm.OnFrontHandle || vm.OnRearHandle || vm.OnMoveHandle)
 						gr.DrawLine(pen, a, b);
 					if (ShowPlaneLabels)
@@ -357,7 +339,7 @@ namespace ELRITRA
 			}
 			if (!_model.IsDisplayCoordinates)
 			{
-				PointF r = ToPanel(RngX, RngY);
+				PointF r = PanelScale.ToPanel(RngX, RngY);
 				using (var pen = new Pen(Color.DarkOrange, 2f))
 				{
 					gr.DrawLine(pen, r.X - 6, r.Y, r.X + 6, r.Y);
