@@ -57,11 +57,12 @@ namespace ELRITRA
         public readonly float V20_PB_CGHeight = -0.04f;
         public readonly float V20_BPWeight = 20f;
         public readonly float V20_DF_FrameWeight = 16f;
-        public readonly float V20_DFWeight = 16f;
+        // The DF as an accessory of a box: the same plate as the DF bottom frame.
+        public float V20_DFWeight => V20_DF_FrameWeight;
         public readonly float V20_DF_CGDepth = 0.28f;
         public readonly float V20_DF_CGHeight = -0.03f;
-        public readonly float V20_DFCGDepth = 0.28f;
-        public readonly float V20_DFCGHeight = -0.03f;
+        public float V20_DFCGDepth => V20_DF_CGDepth;
+        public float V20_DFCGHeight => V20_DF_CGHeight;
         public readonly float V20_DFDepth = 0.56f;
         public readonly float V20_DFHeight = 0.08f;
         // Outline of the distributed-fill plate: X1..X4 back from the front, Y1..Y8 down from the box.
@@ -175,8 +176,9 @@ namespace ELRITRA
         public readonly float A12_BPWeight = 18f;
         public readonly float A12_BPCGx = 0.30f;
         public readonly float A12_BPCGy = 0.03f;
-        public readonly float A12_BPCGxA = 0.30f;
-        public readonly float A12_BPCGyA = 0.03f;
+        // The base plate as an accessory of a box: the same plate as the bottom frame.
+        public float A12_BPCGxA => A12_BPCGx;
+        public float A12_BPCGyA => A12_BPCGy;
         public readonly float A12_CableFrontX1 = 0.05f;
         public readonly float A12_CableRearX1 = 0.62f;
         public readonly float A12_CableY1 = 0.12f;
@@ -263,12 +265,13 @@ namespace ELRITRA
         public readonly float SRX910LA_AFRevCGx = 0.21f;
         public readonly float SRX910LA_AFCGy = 0.045f;
         public readonly float SRX900PB_FrameWeight = 7f;
-        public readonly float SRX906LA_BP = 8f;
-        public readonly float SRX910LA_BP = 10f;
         public readonly float SRX906_BPWeight = 8f;
         public readonly float SRX906_BPCGx = 0.18f;
         public readonly float SRX906_BPCGy = 0.02f;
         public readonly float SRX910_BPWeight = 10f;
+        // The base plate weights under the names the frame-weight sum reads them by.
+        public float SRX906LA_BP => SRX906_BPWeight;
+        public float SRX910LA_BP => SRX910_BPWeight;
         public readonly float SRX910_BPCGx = 0.23f;
         public readonly float SRX910_BPCGy = 0.02f;
         public readonly float SRX_PB_X = 0.10f;
