@@ -69,8 +69,7 @@ namespace LACUtilities
             try
             {
                 Options.Clear();
-                foreach (var o in options)
-                    Options.Add(o);
+                Options.AddStrings(options);
             }
             finally { _replacing = false; }
             OnPropertyChanged("Options");
