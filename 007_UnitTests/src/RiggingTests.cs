@@ -24,13 +24,14 @@ namespace UnitTests
                 lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
             }
             lac.BoxesInit();
-            lac.ConfigVM.SetConfigOptions(SystemTypes.V20_SA_EU); // two points, front and back
+            lac.ConfigVM.Init(SystemTypes.V20_SA_EU); // two points, front and back
             Assert.AreEqual("Dual-Point Front-Back", lac.ConfigVM.SuspensionPoints.Value);
 
-            // Hung level from the generic array frame by holes 1 and 11: the span is nine hole
-            // steps and the wide gap between holes 5 and 6.
+            // Hung from the V20 frame the system selects, by holes 1 and 11: the span is nine
+            // hole steps and the wide gap between holes 5 and 6.
             var c = lac.ConfigMdl;
-            c.RiggingTop = Rigging.ArrayFrame;
+            Assert.AreEqual(FrameCtrlType.V20Frame, lac.ConfigVM.ArrayFrameTop.ModelValue);
+            Assert.AreEqual(Rigging.V20_Gnd, c.RiggingTop);
             c.FrontRigPoint = 1;
             c.RearRigPoint = 11;
             lac.ConfigVM.CalcRiggingValues();

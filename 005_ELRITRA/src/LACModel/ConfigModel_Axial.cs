@@ -866,18 +866,16 @@ namespace LACModel
 				{
 					THX[j + 1] = THX[j] - holeStep;
 				}
-				if (RiggingTop == Rigging.ArrayFrame)
+				// As for THY below, frames other than the reversed ArrayFrame take the else branch.
+				if (bRevTopFrNo && RiggingTop == Rigging.ArrayFrame)
 				{
-					if (bRevTopFrNo)
-					{
-						THX[5] = THX[4] - holeStep;
-						THX[6] = THX[5] - Data.AFHole6_7Spacing * cos;
-					}
-					else
-					{
-						THX[5] = THX[4] - Data.AFHole6_7Spacing * cos;
-						THX[6] = THX[5] - holeStep;
-					}
+					THX[5] = THX[4] - holeStep;
+					THX[6] = THX[5] - Data.AFHole6_7Spacing * cos;
+				}
+				else
+				{
+					THX[5] = THX[4] - Data.AFHole6_7Spacing * cos;
+					THX[6] = THX[5] - holeStep;
 				}
 				// A SubFrame has six holes; indices 6..10 collapse onto hole 0.
 				if (RiggingTop == Rigging.SubFrame)

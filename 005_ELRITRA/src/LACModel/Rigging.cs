@@ -3,7 +3,8 @@ namespace LACModel
     /// <summary>
     /// Rigging of the top or bottom of an array. The numbers are stored: No_Frame to VTX_A12_VT_GS
     /// keep the values 1 to 32 they always had, and names ending in _NN are those same values under
-    /// their frame name (V25Frame_05 is 5). The code compares riggings by range (for example every value
+    /// their frame name (V25Frame_05 is 5), and the riggings ConfigVM.FrameToRiggingMap hands out for those
+    /// frames (V25_Gnd, EB_1, V20_Gnd …) are the same values under that map's names. The code compares riggings by range (for example every value
     /// from PB_AIR on is motor rigging, V25AFT to V25ScoopFR are the V25 top frames, ConfigVM walks
     /// None+1 up to Max), so keep each family together and add new members before eLast.
     /// Names that share a value are declared in the order that makes ToString return the main name.
@@ -29,11 +30,13 @@ namespace LACModel
         /// Adapter Frame (AF) rigging.
         /// </summary>
         AF = 2,
+        VT48_AF_Gnd = AF,
         ArrayFrame_02 = AF,
         /// <summary>
         /// Splay Frame (SF) rigging.
         /// </summary>
         SF = 3,
+        VT48_Gnd = SF,
         ShortFrame_03 = SF,
         /// <summary>
         /// VTX_V25_AF_I interface.
@@ -43,103 +46,126 @@ namespace LACModel
         /// VTX_V25_AF interface.
         /// </summary>
         VTX_V25_AF = 5,
+        V25_Gnd = VTX_V25_AF,
         V25Frame_05 = VTX_V25_AF,
         /// <summary>
         /// VTX_V25_AF_EXT_FRONT interface.
         /// </summary>
         VTX_V25_AF_EXT_FRONT = 6,
+        EB_1 = VTX_V25_AF_EXT_FRONT,
         V25EBFrame_06 = VTX_V25_AF_EXT_FRONT,
         /// <summary>
         /// VTX_V25_AF_EXT_REAR interface.
         /// </summary>
         VTX_V25_AF_EXT_REAR = 7,
+        EB_1_27 = VTX_V25_AF_EXT_REAR,
         V25Frame_07 = VTX_V25_AF_EXT_REAR,
         /// <summary>
         /// VTX_V25_AF_2_EXT_FRONT interface.
         /// </summary>
         VTX_V25_AF_2_EXT_FRONT = 8,
+        EB_2 = VTX_V25_AF_2_EXT_FRONT,
         V25EB2xFrame_08 = VTX_V25_AF_2_EXT_FRONT,
         V25EB2XFRFrame_09 = VTX_V25_AF_2_EXT_REAR,
         /// <summary>
         /// VTX_V25_AF_2_EXT_REAR interface.
         /// </summary>
         VTX_V25_AF_2_EXT_REAR = 9,
+        EB_2_34 = VTX_V25_AF_2_EXT_REAR,
         /// <summary>
         /// VTX_V25_AF_EXT_FRONT_REAR interface.
         /// </summary>
         VTX_V25_AF_EXT_FRONT_REAR = 10,
+        EB2_FR_35_25x2 = VTX_V25_AF_EXT_FRONT_REAR,
         /// <summary>
         /// VTX_V20_AF interface.
         /// </summary>
         VTX_V20_AF = 11,
+        V20_Gnd = VTX_V20_AF,
         V20Frame_11 = VTX_V20_AF,
         /// <summary>
         /// VTX_V20_AF_EXT_FRONT interface.
         /// </summary>
         VTX_V20_AF_EXT_FRONT = 12,
+        V20_EB_1 = VTX_V20_AF_EXT_FRONT,
         V20EBFrame_12 = VTX_V20_AF_EXT_FRONT,
         /// <summary>
         /// VTX_V20_AF_EXT_REAR interface.
         /// </summary>
         VTX_V20_AF_EXT_REAR = 13,
+        V20_EB_1_27 = VTX_V20_AF_EXT_REAR,
         V20Frame_13 = VTX_V20_AF_EXT_REAR,
         V20EB2xFrame_14 = VTX_V20_AF_2_EXT_FRONT,
         /// <summary>
         /// VTX_V20_AF_2_EXT_FRONT interface.
         /// </summary>
         VTX_V20_AF_2_EXT_FRONT = 14,
+        V20_EB_2 = VTX_V20_AF_2_EXT_FRONT,
         /// <summary>
         /// VTX_V20_AF_2_EXT_REAR interface.
         /// </summary>
         VTX_V20_AF_2_EXT_REAR = 15,
+        V20_EB_2_34 = VTX_V20_AF_2_EXT_REAR,
         /// <summary>
         /// VTX_V20_FT interface.
         /// </summary>
         VTX_V20_FT = 16,
+        V20_Field_Test = VTX_V20_FT,
         /// <summary>
         /// VTX_V20_FT_EXT_FRONT interface.
         /// </summary>
         VTX_V20_FT_EXT_FRONT = 17,
+        V20_Field_Test_EB_1 = VTX_V20_FT_EXT_FRONT,
         /// <summary>
         /// VTX_V20_FT_EXT_REAR interface.
         /// </summary>
         VTX_V20_FT_EXT_REAR = 18,
+        V20_Field_Test_EB_1_27 = VTX_V20_FT_EXT_REAR,
         /// <summary>
         /// VTX_V20_FT_2_EXT_FRONT interface.
         /// </summary>
         VTX_V20_FT_2_EXT_FRONT = 19,
+        V20_Field_Test_EB_2 = VTX_V20_FT_2_EXT_FRONT,
         /// <summary>
         /// VTX_V20_FT_2_EXT_REAR interface.
         /// </summary>
         VTX_V20_FT_2_EXT_REAR = 20,
+        V20_Field_Test_EB_2_34 = VTX_V20_FT_2_EXT_REAR,
         /// <summary>
         /// VTX_V20_PB interface.
         /// </summary>
         VTX_V20_PB = 21,
+        V20_Field_Test_PB = VTX_V20_PB,
         /// <summary>
         /// VTX_V20_PB_EB interface.
         /// </summary>
         VTX_V20_PB_EB = 22,
+        V20_PB_EB_1_27 = VTX_V20_PB_EB,
         /// <summary>
         /// VTX_V25_PB interface.
         /// </summary>
         VTX_V25_PB = 23,
+        VT25_PB_Disc_Tri_Gnd = VTX_V25_PB,
         /// <summary>
         /// VTX_V25_PB_AF interface.
         /// </summary>
         VTX_V25_PB_AF = 24,
+        V25_PB_AF_Disc_Tri_Gnd = VTX_V25_PB_AF,
         /// <summary>
         /// VTX_V25_PB_EB interface.
         /// </summary>
         VTX_V25_PB_EB = 25,
+        V25_PB_EB_1_27 = VTX_V25_PB_EB,
         /// <summary>
         /// VTX_V20_DF interface.
         /// </summary>
         VTX_V20_DF = 26,
+        V20_DF = VTX_V20_DF,
         /// <summary>
         /// VTX_V20_DF_EB interface.
         /// </summary>
         VTX_V20_DF_EB = 27,
+        V20_DF_EB = VTX_V20_DF_EB,
         /// <summary>
         /// VTX_A12_EXT_FRONT interface.
         /// </summary>
@@ -156,10 +182,12 @@ namespace LACModel
         /// VTX_A12_SB interface.
         /// </summary>
         VTX_A12_SB = 31,
+        A12_SB_Gnd = VTX_A12_SB,
         /// <summary>
         /// VTX_A12_VT_GS interface.
         /// </summary>
         VTX_A12_VT_GS = 32,
+        A12_VT_Gnd = VTX_A12_VT_GS,
         Bishop = 33,
         Hangfire21mm = 34,
         Hangfire26mm = 35,
@@ -253,37 +281,10 @@ namespace LACModel
         TopA12FrameFwd = 123,
         TopA12FrameAft = 124,
         TopA12AFEB2XFwd = 125,
-        V25_Gnd = 126,
-        EB_1 = 127,
-        EB_1_27 = 128,
-        EB_2 = 129,
-        EB_2_34 = 130,
-        V20_Gnd = 131,
-        V20_EB_1 = 132,
-        V20_EB_1_27 = 133,
-        V20_EB_2 = 134,
-        V20_EB_2_34 = 135,
-        V20EB_2_Custom = 136,
-        V20_Field_Test = 137,
-        V20_Field_Test_EB_1 = 138,
-        V20_Field_Test_EB_1_27 = 139,
-        V20_Field_Test_EB_2 = 140,
-        V20_Field_Test_EB_2_34 = 141,
-        V20_Field_Test_PB = 142,
-        V20_PB_EB_1_27 = 143,
-        VT25_PB_Disc_Tri_Gnd = 144,
-        V25_PB_AF_Disc_Tri_Gnd = 145,
-        V25_PB_EB_1_27 = 146,
-        VT48_AF_Gnd = 147,
-        VT48_Gnd = 148,
-        EB2_FR_35_25x2 = 149,
-        V20_DF = 150,
-        V20_DF_EB = 151,
+        V20EB_2_Custom = V20Frame_13c,
         A12_Gnd = 152,
         A12_Gnd_37_25 = 153,
         A12_Gnd_37_25_25 = 154,
-        A12_SB_Gnd = 155,
-        A12_VT_Gnd = 156,
         A8_Gnd = 157,
         A8_MF_Gnd = 158,
         A8_Gnd_SB = 159,
