@@ -340,8 +340,11 @@ namespace ELRITRA
                 ConfigVM.bRevTopFrNo = FileIO.bRevTop;
                 ConfigMdl.ExtBarPos = FileIO.nExtBar + 1;
                 ConfigVM.ExtBarPos.Index = FileIO.nExtBar;
+                // The saved indices are of the top frame's rig points, so its range comes first.
+                ConfigVM.SetRangeForAttachPoints();
                 ConfigVM.FrontAttachPoint.Index = FileIO.nFrontPoint;
                 ConfigVM.RearAttachPoint.Index = FileIO.nRearPoint;
+                ConfigVM.SetRigPoints(ConfigVM.FrontAttachPoint.IntValue, ConfigVM.RearAttachPoint.IntValue);
                 MappingGSoEMdl.CoverAngle = FileIO.CoverAngle;
                 MappingGSoEMdl.numSubStacks = FileIO.nCont;
                 MappingGSoEMdl.nSubsNum = FileIO.nSubs;

@@ -54,6 +54,9 @@ namespace UnitTests
             lac.ArrayMdl.VerDistTop = 9f;
             lac.BoxesInit();
             lac.VenueMdl.VenuePlanes[0].P2F.Set(30f, 2f);
+            lac.ConfigVM.Init(SystemTypes.V20_SA_EU); // hung from the V20 frame by hole 3
+            lac.ConfigVM.SetRigPoints(3, 9);
+            string rear = lac.ConfigVM.RearAttachPoint.Value; // "0" where the bottom frame takes the rear load
             float lastY = lac.ArrayMdl.LastSpkY;
             string path = UnitTests.TestFile("UnitTest.SavedProject.lac3");
             lac.WriteProject(path);
@@ -69,6 +72,10 @@ namespace UnitTests
             Assert.AreEqual(9f, lac.ArrayMdl.VerDistTop, 1e-3);
             Assert.AreEqual(9f + lastY, lac.ArrayMdl.VerDistBot, 1e-3);
             Assert.AreEqual(30f, lac.VenueMdl.VenuePlanes[0].P2F.X, 1e-3);
+            Assert.AreEqual(FrameCtrlType.V20Frame, lac.ConfigVM.ArrayFrameTop.ModelValue);
+            Assert.AreEqual("3", lac.ConfigVM.FrontAttachPoint.Value);
+            Assert.AreEqual(rear, lac.ConfigVM.RearAttachPoint.Value);
+            Assert.AreEqual(3, lac.ConfigMdl.FrontRigPoint);
             Assert.IsFalse(lac.FileChange);
         }
 
