@@ -279,8 +279,8 @@ namespace ELRITRA
         /// <summary>
         /// Lays the boxes out from the top of the array: box 0 aims at -Angle (degrees, positive
         /// down), each next box adds its splay angle and hangs from the front bottom corner of the
-        /// box above. Sets each box's inclination, pointing angle and front corners, then the
-        /// centres of gravity. Nothing is marked changed.
+        /// box above. Sets each box's inclination, pointing angle, front corners and the middle of its
+        /// front (XCenterPt, YCenterPt), then the centres of gravity. Nothing is marked changed.
         /// </summary>
         public void BoxesInit()
         {
@@ -300,6 +300,8 @@ namespace ELRITRA
                 box.YTopOfBox = y;
                 box.XBotOfBox = x - h * (float)Math.Sin(box.ActualPointingAngle);
                 box.YBotOfBox = y - h * (float)Math.Cos(box.ActualPointingAngle);
+                box.XCenterPt = (box.XTopOfBox + box.XBotOfBox) / 2;
+                box.YCenterPt = (box.YTopOfBox + box.YBotOfBox) / 2;
                 x = box.XBotOfBox;
                 y = box.YBotOfBox;
             }

@@ -44,6 +44,30 @@ namespace UnitTests
         }
 
         [Test]
+        public void Calculated_angles_aim_the_top_box_from_its_middle_at_the_far_end_of_the_floor()
+        {
+            lac.ArrayMdl.VerDistTop = 10f;
+            lac.VenueMdl.VenuePlanes[0].P1F.Set(5f, 0f);
+            lac.VenueMdl.VenuePlanes[0].P2F.Set(40f, 0f);
+            lac.VenueVM.UpdatePlanes();
+            PointF far = lac.VenueVM.PlaneList[0].P2L; // at ear height
+            lac.CalcAnglesOrDelays();
+            float tilt = lac.ArrayMdl.Angle;
+
+            // The tilt is aimed from the top box's middle, taken once untilted and once more at
+            // the tilt that gives.
+            var top = lac.ArrayMdl.Speakers[0];
+            float Aim() => -(float)(System.Math.Atan2(10 + top.YCenterPt - far.Y, far.X - top.XCenterPt) * 180 / System.Math.PI);
+            lac.ArrayMdl.Angle = 0;
+            lac.BoxesInit();
+            lac.ArrayMdl.Angle = Aim();
+            lac.BoxesInit();
+            Assert.Less(top.YCenterPt, -0.1f);
+            Assert.AreEqual(Aim(), tilt, 0.01);
+            for (int i = 1; i < lac.ArrayMdl.NumBoxes; i++) Assert.Greater(lac.ArrayMdl.Speakers[i].AngDeg, 0);
+        }
+
+        [Test]
         public void Attenuating_every_cabinet_lowers_a_probe_by_as_much()
         {
             var probe = lac.VenueMdl.FreqProbes[0];
