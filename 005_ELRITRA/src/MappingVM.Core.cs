@@ -696,6 +696,7 @@ namespace ELRITRA
 			{
 				_lac.PPGraph.SPL = _lac.SPL_PP;
 				_lac.PPGraph.nFr = _lac.iFr0;
+				_lac.PPGraph.bFreqAver = _lac.bFreqAver;
 				_lac.PPGraph.UpdatePP();
 			}
 		}
