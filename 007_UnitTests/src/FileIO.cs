@@ -122,7 +122,7 @@ namespace UnitTests
 
 
         [Test(Author = "Sample Author")]
-        [Ignore("The rigging figures of this sample (loads 185/582 kg, span 0.754 m) need the V20 frame's riggings (V20_Gnd, V20_EB_1 from ConfigVM.FrameToRiggingMap) handled by ConfigModel's calculation, which names none of them yet: no frame weight, hole chart or attach points for them")]
+        [Ignore("The figures of this sample (loads 185/582 kg of 767 kg, span 0.754 m) come from the real cabinet and frame data; the figures in ELRITRA.Data are estimates (README), so they do not come out")]
         public void FileIO_SampleFile()
         {
             TestFileReading("S25 w V20 Susp.lac3", SampleFileValues);

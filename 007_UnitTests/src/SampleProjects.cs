@@ -64,7 +64,7 @@ namespace UnitTests
         public void Make_S25wV20Susp()
         {
             // Four S25 subwoofers over eight V20, tilted 11.9° up, one plane from 30 ft to 90 ft.
-            LAC lac = Array(BoxTypes.VTX_S25, 4, BoxTypes.VTX_V20, 4, 1);
+            LAC lac = Array(BoxTypes.VTX_S25, 4, BoxTypes.VTX_V20, 8, 1);
             lac.ConfigVM.SetConfigOptions(SystemTypes.VTX_S25); // hung from the V20 frame
             Plane(lac, 0, 9.144f, 3.048f, 27.43f, 4.572f);
             Save(lac, "S25 w V20 Susp.lac3", 12.19f, -11.9f);
