@@ -4,7 +4,7 @@ namespace LACModel
     /// Rigging of the top or bottom of an array. The numbers are stored: No_Frame to VTX_A12_VT_GS
     /// keep the values 1 to 32 they always had, and names ending in _NN are those same values under
     /// their frame name (V25Frame_05 is 5), and the riggings ConfigVM.FrameToRiggingMap hands out for those
-    /// frames (V25_Gnd, EB_1, V20_Gnd …) are the same values under that map's names. The code compares riggings by range (for example every value
+    /// frames (V25_Gnd, EB_1, V20_Gnd, A8_MF_Gnd …) are the same values under that map's names. The code compares riggings by range (for example every value
     /// from PB_AIR on is motor rigging, V25AFT to V25ScoopFR are the V25 top frames, ConfigVM walks
     /// None+1 up to Max), so keep each family together and add new members before eLast.
     /// Names that share a value are declared in the order that makes ToString return the main name.
@@ -201,6 +201,7 @@ namespace LACModel
         Rigging32Deg4BarOld = 43,
         T160_44 = 44,
         A8MFFrame_45 = 45,
+        A8_MF_Gnd = A8MFFrame_45,
         ArrayFrame = 46,
         SubFrame = 47,
         TopShortFrame = 48,
@@ -286,7 +287,6 @@ namespace LACModel
         A12_Gnd_37_25 = 153,
         A12_Gnd_37_25_25 = 154,
         A8_Gnd = 157,
-        A8_MF_Gnd = 158,
         A8_Gnd_SB = 159,
         A8_SB_Gnd_Type2 = 160,
         A8_EB_25_25 = 161,
