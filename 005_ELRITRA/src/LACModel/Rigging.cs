@@ -3,8 +3,9 @@ namespace LACModel
     /// <summary>
     /// Rigging of the top or bottom of an array. The numbers are stored: No_Frame to VTX_A12_VT_GS
     /// keep the values 1 to 32 they always had, and names ending in _NN are those same values under
-    /// their frame name (V25Frame_05 is 5), and the riggings ConfigVM.FrameToRiggingMap hands out for those
-    /// frames (V25_Gnd, EB_1, V20_Gnd, A8_MF_Gnd …) are the same values under that map's names. The code compares riggings by range (for example every value
+    /// their frame name (V25Frame_05 is 5); the riggings ConfigVM.FrameToRiggingMap hands out for those
+    /// frames (V25_Gnd, EB_1, V20_Gnd, A8_MF_Gnd …) are the same values under that map's names. The
+    /// code compares riggings by range (for example every value
     /// from PB_AIR on is motor rigging, V25AFT to V25ScoopFR are the V25 top frames, ConfigVM walks
     /// None+1 up to Max), so keep each family together and add new members before eLast.
     /// Names that share a value are declared in the order that makes ToString return the main name.
