@@ -279,8 +279,8 @@ namespace ELRITRA
         /// <summary>
         /// Lays the boxes out from the top of the array: box 0 aims at -Angle (degrees, positive
         /// down), each next box adds its splay angle and hangs from the front bottom corner of the
-        /// box above. Sets each box's inclination, pointing angle, front corners and the middle of its
-        /// front (XCenterPt, YCenterPt), then the centres of gravity. Nothing is marked changed.
+        /// box above. Sets each box's inclination, pointing angle and front corners (whose middle is
+        /// XCenterPt, YCenterPt), then the centres of gravity. Nothing is marked changed.
         /// </summary>
         public void BoxesInit()
         {
@@ -300,8 +300,6 @@ namespace ELRITRA
                 box.YTopOfBox = y;
                 box.XBotOfBox = x - h * (float)Math.Sin(box.ActualPointingAngle);
                 box.YBotOfBox = y - h * (float)Math.Cos(box.ActualPointingAngle);
-                box.XCenterPt = (box.XTopOfBox + box.XBotOfBox) / 2;
-                box.YCenterPt = (box.YTopOfBox + box.YBotOfBox) / 2;
                 x = box.XBotOfBox;
                 y = box.YBotOfBox;
             }
@@ -385,7 +383,7 @@ namespace ELRITRA
             {
                 if (i >= arrayMdl.NumBoxes) { pins[i] = "-"; continue; }
                 SpeakerModel s = arrayMdl.Speakers[i];
-                pins[i] = Math.Abs((s.YTopOfBox + s.YBotOfBox) / 2).ToString("F2", culture);
+                pins[i] = Math.Abs(s.YCenterPt).ToString("F2", culture);
             }
             return pins;
         }
@@ -507,7 +505,7 @@ namespace ELRITRA
             for (int i = 0; i < n; i++)
             {
                 SpeakerModel s = ArrayMdl.Speakers[i];
-                float xc = (s.XTopOfBox + s.XBotOfBox) / 2, yc = (s.YTopOfBox + s.YBotOfBox) / 2;
+                float xc = s.XCenterPt, yc = s.YCenterPt;
                 X[3 * i + 1] = -xc;
                 X[3 * i + 2] = yc;
                 A[i] = s.InclinationAngle;

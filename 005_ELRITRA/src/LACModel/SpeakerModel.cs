@@ -113,8 +113,8 @@ namespace LACModel
         public float YTopOfBox;
         public float XBotOfBox;
         public float YBotOfBox;
-        public float XCenterPt;
-        public float YCenterPt;
+        public float XCenterPt => (XTopOfBox + XBotOfBox) / 2;
+        public float YCenterPt => (YTopOfBox + YBotOfBox) / 2;
 
         /// <summary>
         /// Centre of gravity of the box (ArrayModelLogic.CalcXGravityVals).
