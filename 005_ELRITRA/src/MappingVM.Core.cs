@@ -519,6 +519,7 @@ namespace ELRITRA
 			_model.SetCurrentSystemType(systemType);
 			EvaluateSpeakerSettings(true);
 			_lac.DataChanged();
+			if (_lac.ArrayMdl.IsFlown) _lac.ConfigVM.Init(systemType);
 			_lac.AcousticRestart(true);
 		}
 

@@ -12,8 +12,8 @@ namespace UnitTests
     [TestFixture]
     public class RiggingTests
     {
-        [Test]
-        public void Rigging_TheArrayWeightIsSharedBetweenTheTwoPoints()
+        /// <summary>A flown array of eight V20, each splayed 2 degrees from the one above.</summary>
+        static LAC EightV20()
         {
             LAC lac = UnitTests.InitLac();
             lac.CheckNumCabsChg(8);
@@ -24,6 +24,13 @@ namespace UnitTests
                 lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
             }
             lac.BoxesInit();
+            return lac;
+        }
+
+        [Test]
+        public void Rigging_TheArrayWeightIsSharedBetweenTheTwoPoints()
+        {
+            LAC lac = EightV20();
             lac.ConfigVM.Init(SystemTypes.V20_SA_EU); // two points, front and back
             Assert.AreEqual("Dual-Point Front-Back", lac.ConfigVM.SuspensionPoints.Value);
 
@@ -55,6 +62,51 @@ namespace UnitTests
             Assert.Less(cg, c.THX[4]);
             Assert.AreEqual(1000, c.DesignFactor);
             Assert.AreEqual("Invalid CoG", lac.ConfigVM.DesignFactor.Text);
+        }
+
+        /// <summary>
+        /// After a change of system the Config panel offers the new system's frames (the boxes
+        /// stay), and the frame and bar choices it binds reach the rigging results.
+        /// </summary>
+        [Test]
+        public void Rigging_ASystemChangeOffersItsFramesAndTheChoicesReachTheResults()
+        {
+            LAC lac = EightV20();
+            ConfigVM v = lac.ConfigVM;
+            ConfigModel c = lac.ConfigMdl;
+            v.Init(SystemTypes.VTX_25_II); // as SetFlown starts a flown array of the default system
+            Assert.AreEqual("V25 AF", v.ArrayFrameTop.Value);
+
+            lac.MappingVM.ChangeSystemType(SystemTypes.VTX_V20);
+            CollectionAssert.AreEqual(new[] { "No Frame", "V20 AF", "V20 AF + EB", "V20 AF + 2x EB" }, v.ArrayFrameTop.Options);
+            CollectionAssert.AreEqual(new[] { "No Frame", "V20 PB", "V20 PB + V20 LH" }, v.FrameBottom.Options);
+            Assert.AreEqual(FrameCtrlType.V20Frame, c.FrameTop);
+            Assert.AreEqual(8, lac.ArrayMdl.NumBoxes);
+
+            // Hung by holes 1 and 11: a pull-back frame under the array makes it taller.
+            v.RearAttachPoint.Value = "11";
+            Assert.AreEqual("> 10 : 1", v.DesignFactor.Text);
+            float height = c.ArrayHeight;
+            v.FrameBottom.Value = "V20 PB";
+            Assert.AreEqual(Rigging.VTX_V20_PB, c.RiggingBot);
+            Assert.Greater(c.ArrayHeight, height);
+
+            // Without a top frame there is no span and no design factor.
+            Assert.IsNotEmpty(v.AttachmentPointSpan.Text);
+            v.ArrayFrameTop.Value = "No Frame";
+            Assert.IsEmpty(v.AttachmentPointSpan.Text);
+            Assert.IsEmpty(v.DesignFactor.Text);
+
+            // The frame with an extension bar offers its positions; the one chosen goes into the
+            // rigging record of the QR code.
+            v.ArrayFrameTop.Value = "V20 AF + EB";
+            Assert.IsTrue(v.ExtBarPos.Enabled);
+            lac.ArrayVM.BoxesFromOld(lac);
+            var qr = new ConfigQrCodeBuilder(v, lac);
+            string data = qr.BuildQRCodeData();
+            v.ExtBarPos.Index = 2;
+            Assert.AreEqual(3, c.ExtBarPos);
+            Assert.AreNotEqual(data, qr.BuildQRCodeData());
         }
 
         [Test]
