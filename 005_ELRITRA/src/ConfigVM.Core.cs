@@ -133,6 +133,9 @@ namespace ELRITRA
         public float RearLimitUserUnits => Model.RearLimit * Lac.WtConv;
         public float TotalLimitUserUnits => Model.TotalLimit * Lac.WtConv;
 
+        /// <summary>The weight symbol of the loads ("kg" or "lbs"), raised again when the units change.</summary>
+        public string GaugeUnits => Lac.StrUnits;
+
         /// <summary>Loads on the front and rear gauge (load cell), in user weight units like TotalLoad.</summary>
         public float GetFrontGaugeValue() => FrontLoad;
         public float GetRearGaugeValue() => RearLoad;
