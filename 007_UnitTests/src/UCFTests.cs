@@ -1335,17 +1335,17 @@ namespace UnitTests
         }
 
         /// <summary>
-        /// The exported QOrSlope carries q for Peak filters and slope for LPBt12 filters. Any other
+        /// The exported QOrSlope carries q for PEQ filters and slope for HPSh2 filters. Any other
         /// type is expected to export 0.
         /// </summary>
         private double GetQorSlope(filter uf)
         {
             double QorSlope = 0;
-            if (uf.type == MasterEQFilterType.Peak.ToString())
+            if (uf.type == MasterEQFilterType.PEQ.ToString())
             {
                 QorSlope = uf.q;
             }
-            else if (uf.type == MasterEQFilterType.LPBt12.ToString())
+            else if (uf.type == MasterEQFilterType.HPSh2.ToString())
             {
                 QorSlope = uf.slope;
             }
