@@ -4,6 +4,7 @@ using ELRITRA;
 using ELRITRA.SGF;
 using LACModel;
 using LACModel.SGFData;
+using LACModel.SGFData.CommonEnums;
 using NUnit.Framework;
 
 namespace UnitTests
@@ -14,9 +15,10 @@ namespace UnitTests
     /// </summary>
     class SGFTests
     {
-        private static SGFOperations Operations()
+        private static SGFOperations Operations() => Operations(UnitTests.InitLac());
+
+        private static SGFOperations Operations(LAC lac)
         {
-            var lac = UnitTests.InitLac();
             lac.CheckNumCabsChg(3);
             for (int i = 0; i < 3; i++)
                 lac.SetBoxType(i, BoxTypes.VTX_A12, false);
@@ -36,6 +38,21 @@ namespace UnitTests
             Assert.AreEqual(json, operations.ConvertToJSON(parsed));
             Assert.AreEqual("#5FEB5C", parsed.Groups[0].Color);
             Assert.AreEqual(3, parsed.Groups[0].Arrays[0].Speakers.Count);
+        }
+
+        [Test]
+        public void SGF_ParametricEQCarriesQ()
+        {
+            var lac = UnitTests.InitLac();
+            var operations = Operations(lac);
+            lac.Flts[0, 1].enable = true; // the first box's first EQ, a PEQ by default
+            lac.Flts[0, 1].q = 2.5f;
+
+            var parsed = operations.ParseSGF(operations.ConvertToJSON(operations.GenerateSGF()));
+            var eq = parsed.Groups[0].Arrays[0].Filters.CircuitGroup[0].Equalizers[0];
+
+            Assert.AreEqual(EQFilterType.ParametricEQ, eq.Type);
+            Assert.AreEqual(2.5, eq.QOrSlope, 1e-6);
         }
 
         /// <summary>

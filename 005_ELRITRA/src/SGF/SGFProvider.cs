@@ -321,10 +321,10 @@ namespace ELRITRA.SGF
         private SGFFilterCompensation GetFilters(filter filter)
         {
             var type = SGFMapping.ToSGF(filter);
-            // The shared QOrSlope field carries Q for PEQ, slope for pass filters, and 0 for any
-            // other type.
+            // The shared QOrSlope field carries Q for a parametric EQ ("PEQ", mapped to
+            // ParametricEQ), slope for pass filters, and 0 for any other type.
             var qOrSlope = 0.0;
-            if (type == EQFilterType.PEQ)
+            if (type == EQFilterType.ParametricEQ)
             {
                 qOrSlope = filter.q;
             }
