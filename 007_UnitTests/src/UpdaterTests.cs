@@ -59,6 +59,43 @@ namespace UnitTests
             }
         }
 
+        /// <summary>
+        /// The updater updates LAC3, so its check (UpdateCheckViewModel, run when its view loads) hands on LAC3.exe's
+        /// version, not its own, for the comparison the shell makes (and LAC3's ApplicationUpdateChecker): an update
+        /// is offered only when the served version is newer.
+        /// </summary>
+        [Test]
+        public void UpdateCheck_ComparesLAC3sVersion()
+        {
+            var lac3 = typeof(LAC3.FilePairVM).Assembly.GetName().Version;
+            Assert.Less(typeof(Utility).Assembly.GetName().Version, lac3); // the updater's own is older
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            var server = new UpdateServer(folder);
+            server.Start();
+            Settings.Default.UpdateServerUri = "http://127.0.0.1:" + server.Port + "/";
+            try
+            {
+                foreach (var (served, offered) in new[] { (lac3, false), (new Version(lac3.Major, lac3.Minor, lac3.Build, lac3.Revision + 1), true) })
+                {
+                    File.WriteAllText(Path.Combine(folder, "version.json"), "{\"LatestAvailableVersionString\":\"" + served + "\"}");
+                    var aggregator = new EventAggregator();
+                    var received = new Received<UpdateCheckCompleteMessage>();
+                    aggregator.Subscribe(received);
+                    new UpdateCheckViewModel(aggregator).Execute();
+
+                    var info = received.Next().UpdateInfo;
+                    Assert.AreEqual(lac3, info.CurrentVersion);
+                    Assert.AreEqual(offered, info.CurrentVersion < new Version(info.LatestVersionInfo.LatestAvailableVersionString));
+                }
+            }
+            finally
+            {
+                server.Stop();
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Test]
         public void ServerDown_ViewModelsPublishError()
         {
@@ -68,7 +105,7 @@ namespace UnitTests
             listener.Stop(); // nothing listens there now
 
             var aggregator = new EventAggregator();
-            var received = new Received();
+            var received = new Received<UpdateMessage>();
             aggregator.Subscribe(received);
             new UpdateCheckViewModel(aggregator).Execute();
             new DownloadViewModel(aggregator,
@@ -81,13 +118,13 @@ namespace UnitTests
             Assert.IsTrue(messages.All(m => m.MessageType == MessageType.Error && m.Details is Exception));
         }
 
-        private class Received : IHandle<UpdateMessage>
+        private class Received<T> : IHandle<T>
         {
-            private readonly BlockingCollection<UpdateMessage> _messages = new BlockingCollection<UpdateMessage>();
+            private readonly BlockingCollection<T> _messages = new BlockingCollection<T>();
 
-            public UpdateMessage Next() => _messages.TryTake(out var message, 20000) ? message : null;
+            public T Next() => _messages.TryTake(out var message, 20000) ? message : default;
 
-            public Task HandleAsync(UpdateMessage message, CancellationToken cancellationToken)
+            public Task HandleAsync(T message, CancellationToken cancellationToken)
             {
                 _messages.Add(message);
                 return Task.CompletedTask;

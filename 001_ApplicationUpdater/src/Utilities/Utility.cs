@@ -8,11 +8,15 @@ namespace ApplicationUpdater.Utilities
     public static class Utility
     {
         /// <summary>
-        /// The version of the running program.
+        /// The version of LAC3, which is what gets updated: the running program's when that is LAC3, else
+        /// that of LAC3.exe beside the updater.
         /// </summary>
         public static Version GetCurrentApplicationVersion()
         {
-            return (Assembly.GetEntryAssembly() ?? typeof(Utility).Assembly).GetName().Version;
+            var entry = Assembly.GetEntryAssembly()?.GetName();
+            if (entry?.Name == "LAC3")
+                return entry.Version;
+            return AssemblyName.GetAssemblyName(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LAC3.exe")).Version;
         }
 
         public static float GetMegabytesFromBytes(long bytes)
