@@ -56,6 +56,30 @@ namespace LAC3
         #endregion End Constructors
 
         #region Public Methods
+        private void New_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.DoResetView();
+            Lac.NewProject();
+            MainVM.HamStackIsVisible = false;
+        }
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.DoResetView();
+            Lac.SaveToolStripButton_Click();
+            MainVM.HamStackIsVisible = false;
+        }
+        private void SaveAs_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.DoResetView();
+            Lac.SaveAsToolStripMenuItem_Click();
+            MainVM.HamStackIsVisible = false;
+        }
+        // Asked for by the user, so it also says when no update is needed or the check fails.
+        private void CheckForUpdates_Click(object sender, RoutedEventArgs e)
+        {
+            MainVM.HamStackIsVisible = false;
+            ApplicationUpdateChecker.CheckForUpdateAsync(true, MainWindow, ApplicationThemeSettings.Instance.IsDarkTheme);
+        }
         private void Exit_Click(object sender, RoutedEventArgs e)
         {
             // Only an explicit false cancels; a null Instance still shuts down.
