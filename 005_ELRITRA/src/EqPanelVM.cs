@@ -141,7 +141,8 @@ namespace ELRITRA
 		private void FilterCircuitInfoHandler()
 		{
 			// Stays on the current circuit if it still exists, otherwise falls back to the first
-			// key; First throws if the circuit map comes back empty.
+			// key; First throws if the circuit map comes back empty. Regrouping replaces the map.
+			_circuitInformation = Lac.MappingVM.CircuitFilterInfo;
 			SelectCircuit(_circuitInformation.ContainsKey(CurrentCircuit) ? CurrentCircuit : _circuitInformation.Keys.First());
 		}
 
@@ -374,6 +375,8 @@ namespace ELRITRA
 				Cache();
 				EvaluateMasterBypass();
 			}
+			// The cabinet is open: its edits reach the prediction, as after EqClick.
+			Lac._bEQclick = false;
 			OnPropertyChanged("BoxNumbersText");
 		}
 		#endregion

@@ -891,8 +891,9 @@ namespace ELRITRA
 				}
 			}
 
-			if(!this.MappingVM.PredictionSelected)
-				CalcFR();
+			// The prediction loses the old boost: curves from the reset filters, acoustics restarted.
+			RebuildEqCurves();
+			AcousticRestartGEQ();
 
 			ArrayVM.CabinetList.ToList().ForEach(item => item.OnPropertyChanged(nameof(item.IsDefalutFilterValues)));
 		}

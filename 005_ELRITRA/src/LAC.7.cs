@@ -97,37 +97,7 @@ namespace ELRITRA
                 this.MappingGSoEVM.CalcMethod.Index = bFreqAver ? 1 : 0;
             }
 
-            // Ground stacks store EQ rows in reverse box order. With four boxes, b is 3, so box 0
-            // fills row 3 and box 3 fills row 0.
-            int j, a = 0, b = ArrayMdl.NumBoxes - 1;
-
-            for (int i = 0; i < ArrayMdl.NumBoxes; i++)
-            {
-                // Only filter columns 0 to 4 of Flts feed the EQ graph for each box.
-                for (j = 0; j < 5; j++)
-                {
-                    eqgraphCalc.updateControls(j, Flts[i, j]);
-                }
-
-                eqgraphCalc.GetGainPhase(_frequency, Dat_dB, Dat_Ph);
-
-                if (ArrayMdl.ClusterType == ClusterType.Ground)
-                {
-                    a = b - i;
-                }
-                else
-                {
-                    a = i;
-                }
-
-                // GainEQ and PhaseEQ need at least Dat_dB.Length columns. Dat_Ph must be as long
-                // as Dat_dB.
-                for (j = 0; j < Dat_dB.Length; j++)
-                {
-                    GainEQ[a, j] = Dat_dB[j];
-                    PhaseEQ[a, j] = Dat_Ph[j];
-                }
-            }
+            RebuildEqCurves();
             // DLLInit runs only after every box's gain and phase rows are filled.
             DLLInit(true);
             
@@ -273,6 +243,45 @@ namespace ELRITRA
             _bCheckBoxes = true;
             BusyOp = false;
             FileChange = false;
+        }
+
+        /// <summary>
+        /// Every box's EQ curve (GainEQ/PhaseEQ) worked out again from its filters, as a project
+        /// load does.
+        /// </summary>
+        public void RebuildEqCurves()
+        {
+            // Ground stacks store EQ rows in reverse box order. With four boxes, b is 3, so box 0
+            // fills row 3 and box 3 fills row 0.
+            int j, a = 0, b = ArrayMdl.NumBoxes - 1;
+
+            for (int i = 0; i < ArrayMdl.NumBoxes; i++)
+            {
+                // Only filter columns 0 to 4 of Flts feed the EQ graph for each box.
+                for (j = 0; j < 5; j++)
+                {
+                    eqgraphCalc.updateControls(j, Flts[i, j]);
+                }
+
+                eqgraphCalc.GetGainPhase(_frequency, Dat_dB, Dat_Ph);
+
+                if (ArrayMdl.ClusterType == ClusterType.Ground)
+                {
+                    a = b - i;
+                }
+                else
+                {
+                    a = i;
+                }
+
+                // GainEQ and PhaseEQ need at least Dat_dB.Length columns. Dat_Ph must be as long
+                // as Dat_dB.
+                for (j = 0; j < Dat_dB.Length; j++)
+                {
+                    GainEQ[a, j] = Dat_dB[j];
+                    PhaseEQ[a, j] = Dat_Ph[j];
+                }
+            }
         }
 
         /// <summary>

@@ -887,8 +887,7 @@ namespace ELRITRA
 
         /// <summary>
         /// On cancel the saved enable flags and the first five filters of every box are restored,
-        /// and the EQ curve of the box in the dialog is recomputed; a disabled box gets zero gain
-        /// and phase.
+        /// and every box's EQ curve is worked out again from them.
         /// </summary>
         private void Eqgraph_CloseCancel(object sender, EventArgs e)
         {
@@ -903,14 +902,7 @@ namespace ELRITRA
             }
 
             AllFiltersReset?.Invoke(this, new EventArgs());
-            eqgraph.GetGainPhase(_frequency, Dat_dB, Dat_Ph);
-            for (int i = 0; i < Dat_dB.Length; i++)
-            {
-                float d = bEnableAllBtn[nDlgEq] ? Dat_dB[i] : 0;
-                float f = bEnableAllBtn[nDlgEq] ? Dat_Ph[i] : 0;
-                GainEQ[nDlgEq, i] = d;
-                PhaseEQ[nDlgEq, i] = f;
-            }
+            RebuildEqCurves();
             AcousticRestartGEQ();
             return;
         }

@@ -11,8 +11,8 @@ namespace ELRITRA
 	{
     /// <summary>
     /// Mirrors the EQ dialog's "enable all" state onto every box linked with box nDlgEq, then
-    /// copies the graph's gain and phase into row nDlgEq of GainEQ/PhaseEQ. A negative nDlgEq means
-    /// no box is open in the dialog yet.
+    /// copies the graph's gain and phase into the GainEQ/PhaseEQ rows of nDlgEq's circuit. A
+    /// negative nDlgEq means no box is open in the dialog yet.
     /// </summary>
     void Eqgraph_UpdateGraph(object sender, EventArgs e)
     {
@@ -52,6 +52,7 @@ namespace ELRITRA
       if (_bEQclick) return;    // called from SetEqPreset
 
       eqgraph.GetGainPhase(_frequency, Dat_dB, Dat_Ph);
+      foreach (int box in MappingVM.CircuitOf(nDlgEq)) // every cabinet sharing the box's EQ
       for (int i = 0; i < Dat_dB.Length; i++)
       {
         // While "enable all" is off, the box gets a flat response: 0 dB and 0 phase at every
@@ -59,8 +60,8 @@ namespace ELRITRA
         var db = bEnableAllBtn[nDlgEq] ? Dat_dB[i] : 0;
         var ph = bEnableAllBtn[nDlgEq] ? Dat_Ph[i] : 0;
 
-        GainEQ [nDlgEq, i] = db;
-        PhaseEQ[nDlgEq, i] = ph;
+        GainEQ [box - 1, i] = db;
+        PhaseEQ[box - 1, i] = ph;
       }
       AcousticRestartGEQ();
     }

@@ -599,14 +599,20 @@ namespace ELRITRA
 			EvaluateCircuitsFilterInfo();
 			foreach (var group in _indexGroups.Values)
 			{
-				if (!group.Contains(ind)) continue;
+				if (!group.Contains(ind + 1)) continue;
 				foreach (int box in group)
 					for (int k = 0; k < _lac.Flts.GetLength(1); k++)
-						_lac.Flts[box, k] = _lac.Flts[group[0], k];
+						_lac.Flts[box - 1, k] = _lac.Flts[group[0] - 1, k];
 			}
 		}
 
-		/// <summary>Circuits: the boxes of one EQ group share one, every other box has its own.</summary>
+		/// <summary>The 1-based numbers of the cabinets on the circuit of the 0-based box.</summary>
+		public List<int> CircuitOf(int box) => _indexGroups.Values.FirstOrDefault(c => c.Contains(box + 1)) ?? new List<int> { box + 1 };
+
+		/// <summary>
+		/// Circuits: the boxes of one EQ group share one, every other box has its own. Each lists
+		/// its cabinets by 1-based number, as the groups and the EQ window do.
+		/// </summary>
 		public void EvaluateCircuitsFilterInfo()
 		{
 			var circuits = new Dictionary<int, List<int>>();
@@ -616,11 +622,11 @@ namespace ELRITRA
 				int group = _lac.GetGroupIndex(i);
 				if (group >= 0 && ofGroup.TryGetValue(group, out int c))
 				{
-					circuits[c].Add(i);
+					circuits[c].Add(i + 1);
 					continue;
 				}
 				c = circuits.Count;
-				circuits[c] = new List<int> { i };
+				circuits[c] = new List<int> { i + 1 };
 				if (group >= 0) ofGroup[group] = c;
 			}
 			bool closed = _indexGroups.Count > circuits.Count;
@@ -638,11 +644,11 @@ namespace ELRITRA
 			OnPropertyChanged("NumCabinets");
 		}
 
-		/// <summary>An edit in the EQ window: the filter goes into the box's bank and the acoustics follow.</summary>
+		/// <summary>An edit in the EQ window: the filter goes into the bank of every cabinet on the open box's circuit.</summary>
 		public void Eqgraph_CurveChanged(object sender, int filterIndex, filter value)
 		{
 			if (_lac.nDlgEq < 0) return; // no box open in the EQ dialog yet
-			_lac.Flts[_lac.nDlgEq, filterIndex] = value;
+			foreach (int box in CircuitOf(_lac.nDlgEq)) _lac.Flts[box - 1, filterIndex] = value;
 			_lac.DataChanged();
 		}
 

@@ -1,0 +1,93 @@
+using System.Drawing;
+using ELRITRA;
+using LACModel;
+using NUnit.Framework;
+
+namespace UnitTests
+{
+    /// <summary>
+    /// The EQ window as a cabinet's EQ button opens it (MappingPanel.EqBtn_Click, then EQPanel3 with
+    /// its EqPanelVM), on six cabinets with a probe 10 m out on the floor; edits go through the
+    /// window's rows as its edit boxes hand them on.
+    /// </summary>
+    [TestFixture]
+    public class EqWindowTests
+    {
+        private LAC lac;
+        private float before;
+
+        [SetUp]
+        public void Init()
+        {
+            lac = UnitTests.InitLac();
+            lac.CheckNumCabsChg(6);
+            for (int i = 0; i < 6; i++)
+            {
+                lac.SetBoxType(i, BoxTypes.VTX_A12, false);
+                lac.ArrayMdl.Speakers[i].AngPin = 3;
+                lac.SetAngle(i, BoxTypes.VTX_A12, BoxTypes.VTX_A12, true);
+            }
+            lac.BoxesInit();
+            var probe = lac.VenueMdl.FreqProbes[0];
+            probe.plane = 0;
+            probe.pos = new PointF(10, 0);
+            probe.enabled = true;
+            lac.CalcFR();
+            before = lac._levFR[0, 16]; // 1 kHz
+        }
+
+        /// <summary>What EqBtn_Click calls for the 0-based cabinet, and the window it opens.</summary>
+        private EqPanelVM OpenEq(int cabinet)
+        {
+            lac.InitEqHandlers(cabinet);
+            lac.InitEqFilters();
+            lac.InitEqControls(cabinet);
+            var vm = new EqPanelVM(lac.eqgraph, lac);
+            vm.SetCircuit(cabinet);
+            return vm;
+        }
+
+        /// <summary>The first user filter typed to 1 kHz and +12 dB (as its boxes lose focus) and switched on.</summary>
+        private static void Boost(EqPanelVM vm)
+        {
+            vm.UPEQ1.Freq.Leave(vm.UPEQ1.Freq, "1");
+            vm.UPEQ1.Gain.Leave(vm.UPEQ1.Gain, "12");
+            vm.UPEQ1.BtnEnable.Command.Execute(null);
+        }
+
+        [Test]
+        public void An_edit_on_the_last_cabinet_reaches_the_probe_and_master_reset_takes_it_back()
+        {
+            var vm = OpenEq(5);
+            Assert.AreEqual("Cabinet(s): 6", vm.BoxNumbersText);
+            Boost(vm);
+
+            Assert.AreEqual(12, lac.Flts[5, 1].gain);
+            Assert.AreEqual(0, lac.Flts[4, 1].gain);
+            Assert.Greater(lac._levFR[0, 16], before + 1);
+
+            lac.MasterResetEQFilters(); // MasterResetCommand, once its message box is answered
+            Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
+        }
+
+        [Test]
+        public void A_group_shares_an_edit_and_cancel_takes_it_back()
+        {
+            for (int i = 0; i < 6; i++) lac.bGrNum[i] = true;
+            lac.AddGroupToolStripMenuItem_Click();
+            lac.MappingVM.EvaluateCircuitsFilterInfo(); // as the cabinet list does on GroupsReset
+            var vm = OpenEq(3);
+            Assert.AreEqual("Cabinet(s): 1, 2, 3, 4, 5, 6", vm.BoxNumbersText);
+            Boost(vm);
+
+            for (int i = 0; i < 6; i++) Assert.AreEqual(12, lac.Flts[i, 1].gain);
+            // Every cabinet 12 dB up at 1 kHz: the probe is too.
+            Assert.AreEqual(before + 12, lac._levFR[0, 16], 0.01);
+
+            lac.eqgraph.Show();
+            lac.eqgraph.Close(); // closed but by OK: Cancel
+            Assert.AreEqual(0, lac.Flts[5, 1].gain);
+            Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
+        }
+    }
+}
