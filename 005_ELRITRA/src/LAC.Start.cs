@@ -349,12 +349,12 @@ namespace ELRITRA
         /// <summary>Orientation and polarity of the boxes around the subs, before the boxes are laid out.</summary>
         public void FRcheck() => ArrayMdl.FRModelCheck();
 
-        /// <summary>A box joins a group only if it has the type of the group's boxes.</summary>
+        /// <summary>A box joins a group only if it has the type of the group's boxes (1-based numbers).</summary>
         bool isGroupChangeFeasible(int boxIndex, int groupIndex)
         {
             if (groupIndex < 0 || groupIndex >= ColGroups.Count) return false;
             var bt = ArrayMdl.Speakers[boxIndex].Type;
-            return ColGroups[groupIndex].All(i => i < 0 || i >= ArrayMdl.NumBoxes || ArrayMdl.Speakers[i].Type == bt);
+            return ColGroups[groupIndex].All(n => n < 1 || n > ArrayMdl.NumBoxes || ArrayMdl.Speakers[n - 1].Type == bt);
         }
 
         /// <summary>Drops empty groups and tells the box lists that the groups changed.</summary>

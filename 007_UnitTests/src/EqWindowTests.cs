@@ -71,7 +71,7 @@ namespace UnitTests
         }
 
         [Test]
-        public void A_group_shares_an_edit_and_cancel_takes_it_back()
+        public void A_group_shares_an_edit_cancel_takes_it_back_and_regrouping_relists_the_circuits()
         {
             for (int i = 0; i < 6; i++) lac.bGrNum[i] = true;
             lac.AddGroupToolStripMenuItem_Click();
@@ -88,6 +88,12 @@ namespace UnitTests
             lac.eqgraph.Close(); // closed but by OK: Cancel
             Assert.AreEqual(0, lac.Flts[5, 1].gain);
             Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
+
+            // Taking the group apart: the open window lists the circuits anew.
+            lac._nGr = 0;
+            lac.RemoveGroupToolStripMenuItem_Click();
+            lac.MappingVM.EvaluateCircuitsFilterInfo();
+            Assert.AreEqual("Cabinet(s): 1", vm.BoxNumbersText);
         }
     }
 }
