@@ -115,7 +115,7 @@ namespace EQGraphControl
 			_enableAll.CheckedChanged += (o, e) => UpdateGraph?.Invoke(this, EventArgs.Empty);
 			var ok = new Button { Text = "OK", Width = 75, Top = 5, Anchor = AnchorStyles.Top | AnchorStyles.Right };
 			var cancel = new Button { Text = "Cancel", Width = 75, Top = 5, Anchor = AnchorStyles.Top | AnchorStyles.Right };
-			var bottom = new Panel { Dock = DockStyle.Bottom, Height = 35 };
+			var bottom = new Panel { Dock = DockStyle.Bottom, Height = 35, Width = ClientSize.Width };
 			cancel.Left = ClientSize.Width - cancel.Width - 10;
 			ok.Left = cancel.Left - ok.Width - 10;
 			ok.Click += (o, e) => CloseWith(CloseOK);
