@@ -85,7 +85,7 @@ namespace UnitTests
             Assert.AreEqual(before + 12, lac._levFR[0, 16], 0.01);
 
             lac.eqgraph.Show();
-            lac.eqgraph.Close(); // closed but by OK: Cancel
+            lac.eqgraph.Close(); // closed other than by OK: Cancel
             Assert.AreEqual(0, lac.Flts[5, 1].gain);
             Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
 
