@@ -464,4 +464,23 @@ namespace LAC3
             return ColorUtility.Instance.GetBrush(value, ColorUtility.Instance.GetTransparentMediaBrush());
         }
     }
+
+    /// <summary>
+    /// A GDI+ colour of the engine's view models (FloatVM.Color, as UpdateDesignFactorLabel sets
+    /// it) as a WPF brush.
+    /// </summary>
+    [ValueConversion(typeof(System.Drawing.Color), typeof(Brush))]
+    public class DrawingColorToBrushConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var c = (System.Drawing.Color)value;
+            return new SolidColorBrush(Color.FromArgb(c.A, c.R, c.G, c.B));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Binding.DoNothing;
+        }
+    }
 }
