@@ -113,7 +113,7 @@ namespace ELRITRA
         public int ListPlaneR, ListPlaneG;
         public Color ClrPldef;
         public TopFrameCoG tfCoG = new TopFrameCoG();
-        public PolarPlotControl PPGraph;
+        public PolarPlotControl PPGraph = new PolarPlotControl();
         public FrRespControl FrRespGraph;
         public int NumBoxes
         {

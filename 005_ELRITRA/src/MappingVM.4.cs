@@ -431,6 +431,30 @@ namespace ELRITRA
 			this.CalcSPLLevels();
 		}
 
+		/// <summary>
+		/// The band the map and the polar plot show (iFr0): the ground or flown subs' frequency,
+		/// else the mapping frequency whose radio button is chosen. With none chosen the first is
+		/// chosen and false returned, as that choice starts a calculation of its own.
+		/// </summary>
+		public bool ChooseBand()
+		{
+			if (_lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer)
+				_lac.iFr0 = ((BaseSelectionVM)_lac.MappingGSoEVM.Frequency).Index;
+			else if (_lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Flown_Subwoofer)
+				_lac.iFr0 = _lac.MappingVM.FlownSubwooferFrequency.Index;
+			else {
+				BoolVM boolVm = ((IEnumerable<BoolVM>)FrequencyRadio).FirstOrDefault<BoolVM>((Func<BoolVM, bool>)(c => c.Value));
+				if (boolVm == null) {
+					FrequencyRadio[0].Value = true;
+					_lac.iFr0 = Frequencies[0].Index;
+					return false;
+				}
+				int index = ((IEnumerable<BoolVM>)FrequencyRadio).ToList<BoolVM>().IndexOf(boolVm);
+				_lac.iFr0 = ((BaseSelectionVM)Frequencies[index]).Index;
+			}
+			return true;
+		}
+
 		public void ColMapCalc(bool bInit)
 		{
 			if (InSPLMode)
@@ -444,21 +468,9 @@ namespace ELRITRA
 					Xlen = PanelScale.BoundingWidth / PanelScale.ZoomWin;
 					Zlen = PanelScale.BoundingHeight / PanelScale.ZoomWin;
 				}
-				if (_lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer)
-					_lac.iFr0 = ((BaseSelectionVM)_lac.MappingGSoEVM.Frequency).Index;
-				else if (_lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Flown_Subwoofer)
-					_lac.iFr0 = _lac.MappingVM.FlownSubwooferFrequency.Index;
-				else {
-					// If no frequency radio button is selected, the first one is selected and the
-					// method returns without calculating.
-					BoolVM boolVm = ((IEnumerable<BoolVM>)FrequencyRadio).FirstOrDefault<BoolVM>((Func<BoolVM, bool>)(c => c.Value));
-					if (boolVm == null) {
-						FrequencyRadio[0].Value = true;
-						return;
-					}
-					int index = ((IEnumerable<BoolVM>)FrequencyRadio).ToList<BoolVM>().IndexOf(boolVm);
-					_lac.iFr0 = ((BaseSelectionVM)Frequencies[index]).Index;
-				}
+				// If no frequency radio button is selected, the first one is selected and the
+				// method returns without calculating.
+				if (!ChooseBand()) return;
 				VenueMdl.CopyPlanes();
 				StartCalc(bInit);
 			} else {

@@ -760,9 +760,9 @@ namespace ELRITRA
 		#region SPL map
 
 		/// <summary>
-		/// The map over the graph. With _direct the whole map is worked out at once on this thread
-		/// (the engine started anew, every cell); otherwise as ColMapCalc(bInit), in the background
-		/// and only while the SPL graph shows.
+		/// The map over the graph, at the chosen band. With _direct the whole map is worked out at
+		/// once on this thread (the engine started anew, every cell); otherwise as
+		/// ColMapCalc(bInit), in the background and only while the SPL graph shows.
 		/// </summary>
 		public void ColMapCalc(bool bInit = true, bool _direct = false)
 		{
@@ -771,6 +771,7 @@ namespace ELRITRA
 				ColMapCalc(bInit);
 				return;
 			}
+			ChooseBand();
 			if (BgWorkerSPL.IsBusy)
 			{
 				RestartWorker = false;

@@ -160,7 +160,7 @@ namespace ELRITRA
 
         /// <summary>
         /// Full recalculation: box positions, rigging, the engine initialisation, then the polar
-        /// plot and the colour map.
+        /// plot and the colour map at the chosen band.
         /// </summary>
         public void Calculate_Click()
         {
@@ -171,6 +171,7 @@ namespace ELRITRA
 
             DLLInit(_bRecalc: true);
             MappingVM.MappingGraphType = MappingModel.GraphType.PolarPlot;
+            MappingVM.ChooseBand();
 
             if (this.PPGraph != null)
             {

@@ -15,7 +15,8 @@ namespace LACModel
         /// <summary>
         /// The graph of the mapping page. The first four follow the mapping-type list (0 ray
         /// plot, 1 SPL, 2 isobars, 3 attenuation); the other names are spellings used by parts of
-        /// the program for the same graphs.
+        /// the program for the same graphs (PolarPlot: the colour map that Calculate works out
+        /// with the polar plot beside it).
         /// </summary>
         public enum GraphType
         {
@@ -26,6 +27,7 @@ namespace LACModel
             EQ_SPL = SPL,
             SPL_PLOT = SPL,
             Staircase = SPL,
+            PolarPlot = SPL,
             Iso = 2,
             Isobaric = Iso,
             Contour = Iso,
@@ -39,7 +41,6 @@ namespace LACModel
             Distance = SPLOverDistance,
             ManualProbes = SPLOverDistance,
             FrequencyRes = 5,
-            PolarPlot = FrequencyRes,
             Venue = 6,
         }
 
