@@ -72,6 +72,20 @@ namespace ELRITRA
         MappingVM.MappingPanel.panelText.Refresh();
       }
 
+    /// <summary>
+    /// A right click on the mapping graph, which opens the probe menu (contMenuFR1): "Show
+    /// Frequency Response" places a probe at the clicked point, and "Hide Frequency Response"
+    /// clears the probe clicked on (nNrem; -1 when the click was on none). A probe is hit within
+    /// 8 pixels, the reach of a click on a venue plane.
+    /// </summary>
+    public void ProbeMenu_MouseDown(object sender, MouseEventArgs e)
+      {
+        if (e.Button != MouseButtons.Right) return;
+        XYCoords(e.X, e.Y, false, out mXw0, out mYw0);
+        MouseCheckOverProbes(2, mXw0, mYw0, MappingVM.PanelScale.Xint > 0 ? 8f / MappingVM.PanelScale.Xint : 0f);
+        nNrem = _nSelFr;
+      }
+
     private void ShowFRToolStripMenuItem_Click(object sender, EventArgs e)
       {
         int j;

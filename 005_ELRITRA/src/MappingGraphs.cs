@@ -28,6 +28,10 @@ namespace ELRITRA
 			splOverDistancePanelText.Paint += vm.SplOverDistancePanelText_Paint;
 			panelLegend.Paint += vm.PanelLegend_Paint;
 			panelLegendText.Paint += vm.PanelLegendText_Paint;
+			// A right click on the room graph or the SPL map opens the probe menu at that point.
+			PanelRoom.ContextMenuStrip = GLwin.ContextMenuStrip = lac.contMenuFR1;
+			PanelRoom.MouseDown += lac.ProbeMenu_MouseDown;
+			GLwin.MouseDown += lac.ProbeMenu_MouseDown;
 		}
 
 		private void HsbHorShift_Scroll(object sender, ScrollEventArgs e)
