@@ -598,6 +598,25 @@ namespace ELRITRA
       _bSetAll = false;
     }
 
+    /// <summary>
+    /// Every container takes the first container's boxes (type, orientation, level); the layout
+    /// follows and the delays start again from 0.
+    /// </summary>
+    public void MakeAllContainersSameAsFirst()
+    {
+      int n = MappingGSoEMdl.nSubsNum;
+      for (int i = n; i < ArrayMdl.NumBoxes; i++)
+      {
+        cloneSpeakerInArray(i % n, i);
+        ArrayMdl.Speakers[i].Orientation = ArrayMdl.Speakers[i % n].Orientation;
+        setArrayVMToMatchSpeakerType(i, i % n == 0);
+        ConfigVM.SetBoxData(i, false, i % n == n - 1);
+      }
+      RelaySubContainers();
+      DataChanged();
+      AcousticRestart(true);
+    }
+
     public bool Ncont_Leave(int N)
     {
       // Returns false only when N is outside 1..12; in that case the old container count and box

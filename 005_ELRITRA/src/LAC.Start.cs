@@ -303,8 +303,60 @@ namespace ELRITRA
                 x = box.XBotOfBox;
                 y = box.YBotOfBox;
             }
+            if (ArrayMdl.ClusterType == ClusterType.GSoE) LaySubContainers();
             ArrayMdl.CalcXGravityVals(ConfigMdl.Data);
             if (DoRecalc && _bRedraw) RefreshCurrentPanel();
+        }
+
+        /// <summary>
+        /// Ground subs on end stand in one line on the floor, which the mapping graph shows from
+        /// above: from the top of the array (0) down, box 0 first, container after container. The
+        /// subs of a container stand side by side, or lie on one another at the container's place
+        /// (horizontal boxes). Neighbouring containers are ContDistance apart, between their
+        /// centres (SubSpacingCtoC) or between their facing sides.
+        /// </summary>
+        void LaySubContainers()
+        {
+            int n = Math.Max(1, MappingGSoEMdl.nSubsNum);
+            bool horizontal = ArrayMdl.HorizontalGSoEBoxes;
+            float top = 0, prevLength = 0;
+            for (int first = 0; first < ArrayMdl.NumBoxes; first += n)
+            {
+                int end = Math.Min(ArrayMdl.NumBoxes, first + n);
+                float length = 0;
+                for (int i = first; i < end; i++)
+                {
+                    float h = RiggingSpeakerModel.BoxHeight(ArrayMdl.Speakers[i], ConfigMdl.Data, horizontal);
+                    length = horizontal ? Math.Max(length, h) : length + h;
+                }
+                if (first > 0)
+                    top -= MappingGSoEMdl.ContDistance + (MappingMdl.SubSpacingCtoC ? (prevLength - length) / 2 : prevLength);
+                float y = top;
+                for (int i = first; i < end; i++)
+                {
+                    SpeakerModel box = ArrayMdl.Speakers[i];
+                    float h = RiggingSpeakerModel.BoxHeight(box, ConfigMdl.Data, horizontal);
+                    box.XTopOfBox = box.XBotOfBox = 0;
+                    box.YTopOfBox = y;
+                    box.YBotOfBox = y - h;
+                    if (!horizontal) y -= h;
+                }
+                prevLength = length;
+            }
+        }
+
+        /// <summary>
+        /// Ground subs on end laid out again after their boxes, orientation or kind of spacing
+        /// changed: centred on the array's origin, their delays back at 0. Other arrays are left
+        /// as they are.
+        /// </summary>
+        public void RelaySubContainers()
+        {
+            if (ArrayMdl.ClusterType != ClusterType.GSoE) return;
+            BoxesInit();
+            ConfigVM.CalcBoxes();
+            ArrayMdl.VerDistTop = -ArrayMdl.LastSpkY / 2;
+            ResetDelays();
         }
 
         /// <summary>Sets a box's type in the model and its selection, keeping the previous type for a revert.</summary>

@@ -432,6 +432,7 @@ namespace ELRITRA
 		{
 			_lac.ArrayMdl.HorizontalGSoEBoxes = IsOrientationHorizontal;
 			OnPropertyChanged("IsOrientationHorizontal");
+			_lac.RelaySubContainers();
 			_lac.DataChanged();
 			_lac.AcousticRestart(true);
 		}
@@ -462,6 +463,7 @@ namespace ELRITRA
 			}
 			_model.SubSpacingCtoC = ctoc;
 			OnPropertyChanged("SubSpacingCtoC");
+			_lac.RelaySubContainers();
 			_lac.DataChanged();
 		}
 
@@ -477,10 +479,10 @@ namespace ELRITRA
 			if (e.PropertyName == "Value") MappingPanel.PanelRoom.Refresh();
 		}
 
-		/// <summary>Every sub container takes the first one's count of subwoofers.</summary>
+		/// <summary>Every sub container takes the first one's boxes.</summary>
 		void MakeAllContainerSameAsFirst(object o)
 		{
-			_lac.Nsubs_Leave(NumberOfSubsPerContainer.Value);
+			_lac.MakeAllContainersSameAsFirst();
 		}
 
 		/// <summary>The Calculate button of the SPL map.</summary>
