@@ -165,7 +165,12 @@ namespace ELRITRA
 		public bool CanRemoveGroups => _indexGroups.Values.Any(g => g.Count > 1);
 		public string GroupingMenuText => CanRemoveGroup ? "Remove Group" : "Add Group";
 
-		public float ZoomWinMapping => PanelScale.ZoomWin;
+		/// <summary>The graph's zoom, set by the wheel and the zoom slider.</summary>
+		public float ZoomWinMapping
+		{
+			get { return PanelScale.ZoomWin; }
+			set { if (PanelScale.ZoomWin != value) SetMappingZoom(value); }
+		}
 
 		public void SetMappingZoom(float zoom)
 		{

@@ -53,6 +53,8 @@ namespace LAC3
             InitializeComponent();
 
             DDASPL.Visibility = Visibility.Hidden;  // This would be better in XAML, but would require further passing of ModeVis, etc.
+            gsoePanel.DataContext = Lac.MappingGSoEVM;
+            ShowHostsForMode();
 
             AddGrouping();
 
@@ -92,6 +94,11 @@ namespace LAC3
                 if (e.PropertyName == nameof(ViewModel.MappingGraphType))
                 {
                     dbSpectrum.Visibility = ViewModel.InSPLMode ? Visibility.Visible : Visibility.Collapsed;                    
+                    ShowHostsForMode();
+                }
+                else if (e.PropertyName == nameof(ViewModel.PredictionSelected))
+                {
+                    ShowHostsForMode();
                 }
                 else if(e.PropertyName == nameof(ViewModel.IsPredectionExpanded))
                 {
@@ -111,6 +118,20 @@ namespace LAC3
             };
 
             ViewModel.InitializeSLPOverDistance();
+        }
+
+        /// <summary>
+        /// The graph host of the chosen graph (room graph or SPL map, or SPL over distance), the
+        /// prediction or the measurement panel below it, and the ground subs' fields when the
+        /// array is ground subs on end.
+        /// </summary>
+        private void ShowHostsForMode()
+        {
+            mappingPanel.Visibility = ViewModel.InSPLOverDistanceMode ? Visibility.Hidden : Visibility.Visible;
+            splOverDistanceHost.Visibility = ViewModel.InSPLOverDistanceMode ? Visibility.Visible : Visibility.Hidden;
+            predictionPanel.Visibility = ViewModel.PredictionSelected ? Visibility.Visible : Visibility.Hidden;
+            measurementPanel.Visibility = ViewModel.PredictionSelected ? Visibility.Hidden : Visibility.Visible;
+            gsoePanel.Visibility = ViewModel.IsGSoE ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public void Lac_GroupsReset(object sender, EventArgs e)
@@ -238,6 +259,10 @@ namespace LAC3
             wfPanelLegend.Controls.Add(ViewModel.MappingPanel.panelLegendText);
             wfPanelLegend.ConnectHeights(ViewModel.MappingPanel.panelLegendText, ViewModel.MappingPanel.panelLegend);
 
+            // The polar plot of the prediction
+            Lac.PPGraph.Dock = System.Windows.Forms.DockStyle.Fill;
+            wfPolarPlot.Controls.Add(Lac.PPGraph);
+
             // Init the Freq Resp Graph
             Lac.InitFrRespGraph();
             Lac.FrRespGraph.RunningLAC3 = true;
@@ -345,6 +370,7 @@ namespace LAC3
                 return;
             }
             dbSpectrum.Visibility = ViewModel.InSPLMode ? Visibility.Visible : Visibility.Collapsed;
+            ShowHostsForMode();
         }
 
         public void ResetMapping()
@@ -846,8 +872,9 @@ namespace LAC3
             {
                 ViewModel.StartFrequency.Index = newVal;
                 // Writing the slider value back raises this handler again, but the index then
-                // already matches, so the recursion stops after one pass.
-                startFreqRange.Value = newVal;
+                // already matches, so the recursion stops after one pass. SetCurrentValue keeps
+                // the slider's binding to the index.
+                startFreqRange.SetCurrentValue(Slider.ValueProperty, (double)newVal);
             }
         }
 
@@ -867,7 +894,7 @@ namespace LAC3
             if (ViewModel.StopFrequency.Index != newVal)
             {
                 ViewModel.StopFrequency.Index = newVal;
-                stopFreqRange.Value = newVal;
+                stopFreqRange.SetCurrentValue(Slider.ValueProperty, (double)newVal);
             }
         }
 
