@@ -1,5 +1,7 @@
 using System;
+using System.Windows.Forms;
 using ELRITRA;
+using LACModel;
 using NUnit.Framework;
 
 namespace UnitTests
@@ -25,8 +27,12 @@ namespace UnitTests
             return vm.SPL[i, j];
         }
 
-        [Test]
-        public void Mapping_SPLFallsWithDistanceAlongAPlane()
+        /// <summary>
+        /// Eight boxes 4 m over a floor from 2 to 40 m, mapping frequency 1 at band 6 (100 Hz) and
+        /// frequency 3 at band 19 (2 kHz). The map is worked out only when asked, so no
+        /// background calculation runs beside the test.
+        /// </summary>
+        private void SetUpArrayOverFloor()
         {
             lac.CheckNumCabsChg(8);
             lac.ArrayMdl.HorDistTop = 0f;
@@ -35,7 +41,16 @@ namespace UnitTests
             lac.VenueMdl.VenuePlanes[0].P1F.Set(2f, 0f);
             lac.VenueMdl.VenuePlanes[0].P2F.Set(40f, 0f);
             lac.VenueVM.UpdatePlanes();
-            lac.iFr0 = 6; // 100 Hz, where the array is wide
+            lac.OptionsMdl.AutomaticallyCalculateSPLMapping = false;
+            lac.MappingVM.Frequencies[0].Index = 6;
+            lac.MappingVM.Frequencies[2].Index = 19;
+        }
+
+        [Test]
+        public void Mapping_SPLFallsWithDistanceAlongAPlane()
+        {
+            SetUpArrayOverFloor();
+            lac.MappingVM.FrequencyRadio[0].Value = true; // 100 Hz, where the array is wide
 
             lac.DLLInit(true);
             lac.MappingVM.ColMapCalc(_direct: true);
@@ -46,6 +61,93 @@ namespace UnitTests
             float far = MapLevel(plane.P2L.X - 3f, plane.P2L.Y + 0.5f);
             Assert.Greater(far, 0f);
             Assert.Greater(near, far + 6f);
+        }
+
+        [Test]
+        public void Mapping_ChosenBandGivesItsOwnMapAndPolarPlot()
+        {
+            SetUpArrayOverFloor();
+            var vm = lac.MappingVM;
+            vm.FrequencyRadio[0].Value = true;
+            lac.Calculate_Click();
+            var lowMap = (float[,])vm.SPL.Clone();
+            var lowPolar = (float[])lac.PPGraph.SPL.Clone();
+
+            // The third frequency's check box: in the SPL map it is the one band shown.
+            vm.FrequencyRadio[2].Value = true;
+            lac.Calculate_Click();
+            Assert.IsFalse(vm.FrequencyRadio[0].Value);
+            Assert.AreEqual(19, lac.iFr0);
+            Assert.AreEqual(19, lac.PPGraph.nFr);
+            CollectionAssert.AreNotEqual(lowMap, vm.SPL);
+            CollectionAssert.AreNotEqual(lowPolar, lac.PPGraph.SPL);
+        }
+
+        [Test]
+        public void Mapping_ProbeMenuPlacesAndHidesTheClickedProbe()
+        {
+            SetUpArrayOverFloor();
+            lac.VenueVM.SelectedPlaneIndex = 0;
+            var room = lac.MappingVM.MappingPanel.PanelRoom;
+            Assert.AreSame(lac.contMenuFR1, room.ContextMenuStrip);
+            lac.MappingVM.PanelScale.CalcAutoSize();
+            var plane = lac.VenueVM.PlaneList[0];
+            var at = lac.MappingVM.PanelScale.ToPanel(plane.P1L.X + 10f, plane.P1L.Y);
+            var click = new MouseEventArgs(MouseButtons.Right, 1, (int)at.X, (int)at.Y, 0);
+
+            lac.ProbeMenu_MouseDown(room, click);
+            lac.contMenuFR1.Items[0].PerformClick(); // Show Frequency Response
+            Assert.IsTrue(lac.VenueMdl.FreqProbes[0].enabled);
+            Assert.AreEqual(10f, lac.VenueMdl.FreqProbes[0].pos.X, 0.2f);
+
+            lac.ProbeMenu_MouseDown(room, click);
+            lac.contMenuFR1.Items[1].PerformClick(); // Hide Frequency Response
+            Assert.IsFalse(lac.VenueMdl.FreqProbes[0].enabled);
+        }
+
+        /// <summary>Ground subs on end: four containers of two S28, covering 90 degrees.</summary>
+        private void SetUpGroundSubs()
+        {
+            lac.ArrayVM.SetArrayType(ClusterType.GSoE, lac);
+            for (int i = 0; i < 12; i++) lac.ArrayMdl.Speakers[i].Type = BoxTypes.VTX_S28;
+            lac.Ncont_Leave(4);
+            lac.Nsubs_Leave(2);
+            lac.MappingGSoEVM.CoverageAngle.UserText = "90";
+        }
+
+        [Test]
+        public void Mapping_GSoEContainersStandApartByTheirSpacingAndTheirDelaysFollow()
+        {
+            SetUpGroundSubs();
+            lac.MappingGSoEVM.Spacing.UserText = "3";
+            var s = lac.ArrayMdl.Speakers;
+            float h = s[0].YTopOfBox - s[0].YBotOfBox;
+            for (int c = 1; c < 4; c++)
+            {
+                // Centres 3 m apart along the line; the subs of a container side by side.
+                Assert.AreEqual(3f, s[2 * c - 2].YTopOfBox - s[2 * c].YTopOfBox, 1e-4f);
+                Assert.AreEqual(s[2 * c].YBotOfBox, s[2 * c + 1].YTopOfBox, 1e-4f);
+            }
+            Assert.AreEqual(9f + 2 * h, lac.MappingGSoEVM.SubwooferArrayLength.Value, 1e-4f);
+
+            lac.CalcAnglesOrDelays();
+            float outer = s[0].Del;
+            Assert.AreEqual(outer, s[7].Del, 1e-3f);
+            Assert.Greater(outer, s[3].Del);
+            lac.MappingGSoEVM.Spacing.UserText = "4";
+            lac.CalcAnglesOrDelays();
+            Assert.Greater(s[0].Del, outer + 0.5f);
+        }
+
+        [Test]
+        public void Mapping_AllContainersTakeTheFirstOnesBoxes()
+        {
+            SetUpGroundSubs();
+            lac.ArrayMdl.Speakers[5].Type = BoxTypes.VTX_S28_C;
+            lac.MappingVM.MakeAllContainerSameCommand.Execute(null);
+            Assert.AreEqual(8, lac.ArrayMdl.NumBoxes);
+            for (int i = 2; i < 8; i++)
+                Assert.AreEqual(BoxTypes.VTX_S28, lac.ArrayMdl.Speakers[i].Type);
         }
 
         [Test]
