@@ -73,6 +73,20 @@ namespace ELRITRA
         MappingVM.MappingPanel.panelText.Refresh();
       }
 
+    /// <summary>
+    /// A right click on the mapping graph, which opens the probe menu (contMenuFR1): "Show
+    /// Frequency Response" places a probe at the clicked point, and "Hide Frequency Response"
+    /// clears the probe clicked on (nNrem; -1 when the click was on none). A probe is hit within
+    /// 8 pixels, the reach of a click on a venue plane.
+    /// </summary>
+    public void ProbeMenu_MouseDown(object sender, MouseEventArgs e)
+      {
+        if (e.Button != MouseButtons.Right) return;
+        XYCoords(e.X, e.Y, false, out mXw0, out mYw0);
+        MouseCheckOverProbes(2, mXw0, mYw0, MappingVM.PanelScale.Xint > 0 ? 8f / MappingVM.PanelScale.Xint : 0f);
+        nNrem = _nSelFr;
+      }
+
     private void ShowFRToolStripMenuItem_Click(object sender, EventArgs e)
       {
         int j;
@@ -583,6 +597,25 @@ namespace ELRITRA
       _bSetAll = true;
       ArrayVM.Speakers[newBoxIndex].cbSubsArr.SetOptionsAndValueIfDifferent(GetStrType(ArrayMdl.Speakers[newBoxIndex].Type), boxTypeOptionsForSubType.ToArray());
       _bSetAll = false;
+    }
+
+    /// <summary>
+    /// Every container takes the first container's boxes (type, orientation, level); the layout
+    /// follows and the delays start again from 0.
+    /// </summary>
+    public void MakeAllContainersSameAsFirst()
+    {
+      int n = MappingGSoEMdl.nSubsNum;
+      for (int i = n; i < ArrayMdl.NumBoxes; i++)
+      {
+        cloneSpeakerInArray(i % n, i);
+        ArrayMdl.Speakers[i].Orientation = ArrayMdl.Speakers[i % n].Orientation;
+        setArrayVMToMatchSpeakerType(i, i % n == 0);
+        ConfigVM.SetBoxData(i, false, i % n == n - 1);
+      }
+      RelaySubContainers();
+      DataChanged();
+      AcousticRestart(true);
     }
 
     public bool Ncont_Leave(int N)

@@ -165,7 +165,12 @@ namespace ELRITRA
 		public bool CanRemoveGroups => _indexGroups.Values.Any(g => g.Count > 1);
 		public string GroupingMenuText => CanRemoveGroup ? "Remove Group" : "Add Group";
 
-		public float ZoomWinMapping => PanelScale.ZoomWin;
+		/// <summary>The graph's zoom, set by the wheel and the zoom slider.</summary>
+		public float ZoomWinMapping
+		{
+			get { return PanelScale.ZoomWin; }
+			set { if (PanelScale.ZoomWin != value) SetMappingZoom(value); }
+		}
 
 		public void SetMappingZoom(float zoom)
 		{
@@ -432,6 +437,7 @@ namespace ELRITRA
 		{
 			_lac.ArrayMdl.HorizontalGSoEBoxes = IsOrientationHorizontal;
 			OnPropertyChanged("IsOrientationHorizontal");
+			_lac.RelaySubContainers();
 			_lac.DataChanged();
 			_lac.AcousticRestart(true);
 		}
@@ -462,6 +468,7 @@ namespace ELRITRA
 			}
 			_model.SubSpacingCtoC = ctoc;
 			OnPropertyChanged("SubSpacingCtoC");
+			_lac.RelaySubContainers();
 			_lac.DataChanged();
 		}
 
@@ -477,10 +484,10 @@ namespace ELRITRA
 			if (e.PropertyName == "Value") MappingPanel.PanelRoom.Refresh();
 		}
 
-		/// <summary>Every sub container takes the first one's count of subwoofers.</summary>
+		/// <summary>Every sub container takes the first one's boxes.</summary>
 		void MakeAllContainerSameAsFirst(object o)
 		{
-			_lac.Nsubs_Leave(NumberOfSubsPerContainer.Value);
+			_lac.MakeAllContainersSameAsFirst();
 		}
 
 		/// <summary>The Calculate button of the SPL map.</summary>
@@ -767,9 +774,9 @@ namespace ELRITRA
 		#region SPL map
 
 		/// <summary>
-		/// The map over the graph. With _direct the whole map is worked out at once on this thread
-		/// (the engine started anew, every cell); otherwise as ColMapCalc(bInit), in the background
-		/// and only while the SPL graph shows.
+		/// The map over the graph, at the chosen band. With _direct the whole map is worked out at
+		/// once on this thread (the engine started anew, every cell); otherwise as
+		/// ColMapCalc(bInit), in the background and only while the SPL graph shows.
 		/// </summary>
 		public void ColMapCalc(bool bInit = true, bool _direct = false)
 		{
@@ -778,6 +785,7 @@ namespace ELRITRA
 				ColMapCalc(bInit);
 				return;
 			}
+			ChooseBand();
 			if (BgWorkerSPL.IsBusy)
 			{
 				RestartWorker = false;
