@@ -557,7 +557,6 @@ namespace ELRITRA
         /// </summary>
         private bool ReadGCF(string FileName)
         {
-            VenuePlaneVM[] ven = new VenuePlaneVM[24];
             PointF[] pt = new PointF[96];
             StreamReader sr = new StreamReader(FileName);
             var bScanComplete = false;
@@ -659,8 +658,6 @@ namespace ELRITRA
                         bScanComplete = true;
                         break;
                     }
-                    ven[PlanePt] = new VenuePlaneVM(PlanePt, this, VenueMdl);
-                    this.VenueVM.PlaneList.Add(ven[PlanePt]);
                     if (s.Contains("[PLANE"))
                     {
                         break;

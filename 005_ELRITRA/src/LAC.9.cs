@@ -607,34 +607,33 @@ namespace ELRITRA
         }                
         
         /// <summary>
-        /// Writes the venue planes as text: a CORNERS section with four numbered points per plane,
-        /// then one PLANE section per plane whose corners refer to those numbers. The middle value
-        /// is always -4.0 or 4.0 and the Y value has the listening offset removed.
+        /// Writes the venue planes of the model as text: a CORNERS section with four numbered
+        /// points per plane, then one PLANE section per plane whose corners refer to those
+        /// numbers. The middle value is always -4.0 or 4.0 and the Y value is the floor height.
         /// </summary>
         public string GCF2Clipboard()
         {
             StringBuilder str = new StringBuilder();
             string crlf = "\r\n";
             int i;
-            VenuePlaneVM planeVM;
+            VenuePlaneModel plane;
 
             str.Append("[CORNERS]" + crlf);
 
             int sequenceNbr = 1;
             for (i = 0; i < VenueMdl.NumPlanes; i++)
             {
-                planeVM = this.VenueVM.PlaneList[i];
+                plane = VenueMdl.VenuePlanes[i];
 
-                str.Append($"\tXYZ{sequenceNbr} = {planeVM.P1L.X.ToString(Form05, CultureInfo.InvariantCulture)}   -4.0   {(planeVM.P1L.Y - planeVM.ListeningOffset).ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
-                str.Append($"\tXYZ{sequenceNbr} = {planeVM.P2L.X.ToString(Form05, CultureInfo.InvariantCulture)}   -4.0   {(planeVM.P2L.Y - planeVM.ListeningOffset).ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
-                str.Append($"\tXYZ{sequenceNbr} = {planeVM.P2L.X.ToString(Form05, CultureInfo.InvariantCulture)}   4.0   {(planeVM.P2L.Y - planeVM.ListeningOffset).ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
-                str.Append($"\tXYZ{sequenceNbr} = {planeVM.P1L.X.ToString(Form05, CultureInfo.InvariantCulture)}   4.0   {(planeVM.P1L.Y - planeVM.ListeningOffset).ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
+                str.Append($"\tXYZ{sequenceNbr} = {plane.P1F.X.ToString(Form05, CultureInfo.InvariantCulture)}   -4.0   {plane.P1F.Y.ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
+                str.Append($"\tXYZ{sequenceNbr} = {plane.P2F.X.ToString(Form05, CultureInfo.InvariantCulture)}   -4.0   {plane.P2F.Y.ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
+                str.Append($"\tXYZ{sequenceNbr} = {plane.P2F.X.ToString(Form05, CultureInfo.InvariantCulture)}   4.0   {plane.P2F.Y.ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
+                str.Append($"\tXYZ{sequenceNbr} = {plane.P1F.X.ToString(Form05, CultureInfo.InvariantCulture)}   4.0   {plane.P1F.Y.ToString(Form05, CultureInfo.InvariantCulture)}{crlf}"); sequenceNbr++;
             }
 
             for (i = 0; i < VenueMdl.NumPlanes; i++)
             {
                 str.Append(crlf);
-                planeVM = this.VenueVM.PlaneList[i];
                 string istring = (i + 1).ToString();
 
                 str.Append($"[PLANE{istring}]{crlf}");
@@ -677,8 +676,9 @@ namespace ELRITRA
                     str.Append($"\tSTANDING = 0{crlf}");
                 }
 
-                // COLOR ends without a line break, so the text ends directly after the last color.
-                str.Append($"\tCOLOR = {VenueMdl.VenuePlanes[i].Color}");
+                // COLOR (#AARRGGBB) ends without a line break, so the text ends directly after the
+                // last color.
+                str.Append($"\tCOLOR = #{VenueMdl.VenuePlanes[i].ColorArgb:X8}");
             }
 
             return str.ToString();
@@ -704,7 +704,6 @@ namespace ELRITRA
         {
             // At most 24 planes and 96 corner points are held; a corner or plane number beyond
             // that throws.
-            VenuePlaneVM[] venuePlaneVM = new VenuePlaneVM[24];
             PointF[] vert = new PointF[24 * 4];
             string[] token = InpStr.Split(new[] { "\r\n" }, StringSplitOptions.None);
             int nLines = token.Length;
@@ -809,11 +808,6 @@ namespace ELRITRA
                         break;
                     }
 
-                    // A new plane view is created and added for every line read, not once per
-                    // plane.
-                    venuePlaneVM[planeNum] = new VenuePlaneVM(planeNum, this, VenueMdl);
-                    this.VenueVM.PlaneList.Add(venuePlaneVM[planeNum]);
-
                     if (buff.Contains("[PLANE")) break;         // start of next plane
                     if (buff.Contains("AUDIENCE"))
                     {
@@ -847,9 +841,7 @@ namespace ELRITRA
                     if (buff.Contains("COLOR"))
                     {
                         System.Drawing.Color rColor = System.Drawing.ColorTranslator.FromHtml(buff.Remove(0, 8));
-                        System.Windows.Media.Color wColor = System.Windows.Media.Color.FromArgb(rColor.A, rColor.R, rColor.G, rColor.B);
-
-                        VenueMdl.VenuePlanes[planeNum].Color = wColor;
+                        VenueMdl.VenuePlanes[planeNum].ColorArgb = rColor.ToArgb();
                         continue;
                     }
 
@@ -875,7 +867,8 @@ namespace ELRITRA
             }   // for(p); p < 24
 
 
-            // Planes read before an error are kept and the view is updated with them.
+            // Planes read before an error are kept, and the list follows them with one row per
+            // plane.
             this.VenueVM.UpdatePlanes();
 
             _bRedraw = true;

@@ -51,6 +51,8 @@ namespace ELRITRA
 				Size = new Size(580, 410)
 			};
 			panelRoomV.Controls.Add(tbMess);
+			// Copy to Clipboard and the venue geometry's copy and paste.
+			panelRoomV.ContextMenuStrip = _lac.contMenuVenue;
 			hsbHorShiftV = new HScrollBar
 			{
 				Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right,
