@@ -70,6 +70,26 @@ namespace ELRITRA
             }
         }
 
+        /// <summary>
+        /// Audience, architectural, ceiling or virtual: only audience planes take part in the
+        /// prediction, so a change restarts it as hiding does.
+        /// </summary>
+        public PlaneTypeEnum PlaneType
+        {
+            get { return _planeMdl.PlaneType; }
+            set
+            {
+                if (PlaneType == value)
+                    return;
+                _planeMdl.PlaneType = value;
+                if (_lac.MappingVM?.InSPLMode ?? false)
+                    _lac.AcousticRestart(true);
+                _lac.VenueVM.panelTextV.Refresh();
+                OnPropertyChanged(nameof(PlaneType));
+                _lac.DataChanged();
+            }
+        }
+
         public bool CanHide
         {
             get { return _canHide; }

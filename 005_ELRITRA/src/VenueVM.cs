@@ -256,6 +256,10 @@ namespace ELRITRA
 		{
 			if (n1 < 0 || n1 >= PlaneList.Count) return;
 			var plane = PlaneList[n1];
+			// The number the field shows, given back (the focus only passed through), changes
+			// nothing, so the stored value keeps the digits the field rounds away.
+			string[] shown = { plane.FrontX, plane.FrontY, plane.RearX, plane.RearY, plane.PlaneWidth };
+			if (shown[Math.Min(n2, 4)].NumberWithoutUnits() == d) return;
 			string text = d.ToString(Local.CultureNumberProvider);
 			switch (n2)
 			{

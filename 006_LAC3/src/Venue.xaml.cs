@@ -146,27 +146,22 @@ namespace LAC3
             _lac.ZoomResetV_Click(null, null);
         }
 
-        private void ProcessDistTextBox(TextBox tb)
+        private bool ProcessDistTextBox(TextBox tb)
         {
             // The Tag holds the draw-point array that tells DistTextBoxLeave which distance to
-            // update.
-            int[] draw_pnt = (int[])tb.Tag;
-            string str = tb.Text;
-            float val;
-            // If the text cannot be parsed, the model is left unchanged and the box keeps focus
+            // update. The engine's check (a number, its unit may follow, within ±1500) answers a
+            // bad text with its message and leaves the model unchanged; the box then keeps focus
             // with its text selected for re-entry.
-            try
+            using (var box = new System.Windows.Forms.TextBox { Text = tb.Text, Tag = tb.Tag })
             {
-                val = Local.parseUIFloat(str);
+                if (_lac.Dist_Leave(box))
+                {
+                    return true;
+                }
             }
-            catch (Exception)
-            {
-                MessageBox.Show("Error! Please reenter value for distance.");
-                tb.Focus();
-                tb.SelectAll();
-                return;
-            }
-            _lac.DistTextBoxLeave(draw_pnt, val);
+            tb.Focus();
+            tb.SelectAll();
+            return false;
         }
 
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
@@ -176,7 +171,11 @@ namespace LAC3
 
         private void TextBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            (sender as TextBox).SelectAll();
+            var tb = sender as TextBox;
+            // The draw point: the row's plane and the field's place in the row (0 front X,
+            // 1 front Y, 2 rear X, 3 rear Y).
+            tb.Tag = new[] { planeList.Items.IndexOf(tb.DataContext), ((Panel)tb.Parent).Children.IndexOf(tb) };
+            tb.SelectAll();
         }
 
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
@@ -312,17 +311,14 @@ namespace LAC3
                     var d = x.FindVisualChildren<TextBox>();
                     if(d!=null && d.Count() == 4)
                     {
-                        // The pending text is written straight into the bound property, because
-                        // the binding normally updates only on focus loss, which has not happened
-                        // yet.
-                        var a = d.Last();
-                        var t = a.Text;
-                        var bindingExpression = a.GetBindingExpression(TextBox.TextProperty);
-                        var prop =
-                            bindingExpression.DataItem.GetType()
-                                .GetProperties()
-                                .Single(x2 => x2.Name == bindingExpression.ParentBinding.Path.Path);
-                        prop.SetValue(bindingExpression.DataItem,t);
+                        // The pending text is committed now, because focus loss, which commits
+                        // it otherwise, has not happened yet; a text the check refuses keeps the
+                        // focus and adds no plane.
+                        if (!ProcessDistTextBox(sender as TextBox))
+                        {
+                            e.Handled = true;
+                            return;
+                        }
                         // If the plane limit is already reached, no plane is added and focus stays
                         // where it is.
                         AddNewPlane();

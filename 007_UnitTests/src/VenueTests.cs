@@ -67,6 +67,83 @@ namespace UnitTests
             Assert.AreEqual(1, lac.VenueVM.PlaneList.Count);
         }
 
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void Venue_ExportImportCopyPaste_KeepOneRowPerPlane()
+        {
+            // Three planes: a floor, a standing balcony and a virtual plane, each in its own colour.
+            float[][] corners = { new[] { 3f, 0f, 30f, 1.5f }, new[] { 30f, 4f, 40f, 6.5f }, new[] { 12f, 8f, 25f, 9.25f } };
+            while (lac.VenueMdl.NumPlanes < 3)
+                lac.VenueVM.AddPlane();
+            for (int i = 0; i < 3; i++)
+            {
+                var plane = lac.VenueMdl.VenuePlanes[i];
+                plane.P1F.Set(corners[i][0], corners[i][1]);
+                plane.P2F.Set(corners[i][2], corners[i][3]);
+                plane.ColorArgb = unchecked((int)0xFF102030) + i;
+            }
+            lac.VenueMdl.VenuePlanes[1].IsStandingHt = true;
+            lac.VenueMdl.VenuePlanes[2].PlaneType = PlaneTypeEnum.Virtual;
+            string exported = lac.GCF2Clipboard();
+            string file = UnitTests.TestFile("ThreePlanes.gcf");
+            new VenueFile(lac).ExportVenueToFile(file);
+
+            void AssertThreePlanes()
+            {
+                // One row per plane, in order, and a copy writes the three planes as exported.
+                Assert.AreEqual(3, lac.VenueVM.PlaneList.Count);
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.AreEqual(i + 1, lac.VenueVM.PlaneList[i].Number);
+                    Assert.AreEqual(corners[i][3], lac.VenueMdl.VenuePlanes[i].P2F.Y);
+                }
+                Assert.AreEqual(exported, lac.GCF2Clipboard());
+            }
+
+            lac.VenueVM.DeletePlane(2);
+            lac.VenueVM.DeletePlane(1);
+            new VenueFile(lac).ImportVenueFromFile(file);
+            AssertThreePlanes();
+
+            // Copy and Paste Venue Geometry, from the menu of the venue drawing.
+            var menu = lac.VenueVM.panelRoomV.ContextMenuStrip;
+            menu.Items[1].PerformClick();
+            lac.VenueVM.DeletePlane(0);
+            menu.Items[2].PerformClick();
+            AssertThreePlanes();
+        }
+
+        [Test]
+        public void Venue_CornerText_IsCheckedBeforeItIsStored()
+        {
+            var plane = lac.VenueMdl.VenuePlanes[0];
+            plane.P1F.Set(3f, 0f);
+            plane.P2F.Set(30.04f, 1.5f);
+            int messages = 0;
+            BaseMessageBox.AlternateShowMethod = (t, c, b, i, d) => { messages++; return System.Windows.Forms.DialogResult.OK; };
+            // What a corner field (Venue.xaml.cs ProcessDistTextBox) hands on: its text and its
+            // plane and field, here the first plane's rear X.
+            bool Leave(string text)
+            {
+                using (var box = new System.Windows.Forms.TextBox { Text = text, Tag = new[] { 0, 2 } })
+                    return lac.Dist_Leave(box);
+            }
+
+            // No number, or one beyond ±1500, is answered by the message and leaves the plane.
+            Assert.IsFalse(Leave("abc"));
+            Assert.IsFalse(Leave("99999 m"));
+            Assert.AreEqual(2, messages);
+            Assert.AreEqual(30.04f, plane.P2F.X);
+
+            // The text the field shows ("30 m"), handed back as the focus passes through, keeps
+            // the digits it rounds away.
+            Assert.IsTrue(Leave(lac.VenueVM.PlaneList[0].RearX));
+            Assert.AreEqual(30.04f, plane.P2F.X);
+
+            Assert.IsTrue(Leave("45.72 m"));
+            Assert.AreEqual(45.72f, plane.P2F.X, 1e-4f);
+            Assert.AreEqual(2, messages);
+        }
+
         #endregion // Updating Venue Planes
 
         #region Unit changes
