@@ -502,6 +502,17 @@ namespace ELRITRA
             CalcAutoZoomConfig(panelConfig.ClientRectangle, false);
             Wgr = panelConfig.ClientSize.Width / _xsc;
             Hgr = panelConfig.ClientSize.Height / _ysc;
+            if (_clipboard.bClipboard)
+            {
+                // A Copy to Clipboard: the array drawn in print colours as a picture for the
+                // clipboard.
+                IntPtr hdc = e.Graphics.GetHdc();
+                _clipboard.mf = new System.Drawing.Imaging.Metafile(hdc, panelConfig.ClientRectangle, System.Drawing.Imaging.MetafileFrameUnit.Pixel, System.Drawing.Imaging.EmfType.EmfPlusDual);
+                e.Graphics.ReleaseHdc(hdc);
+                using (Graphics gr = Graphics.FromImage(_clipboard.mf))
+                    DrawArray(gr, false);
+                Lac.PutMetafileOnClipboard(panelConfig);
+            }
             DrawArray(e.Graphics, false);
         }
 

@@ -553,6 +553,24 @@ public void DrawTextM_OD(Graphics gr, float Xs, float Ys, DoubleBufferPanel pane
 
         }
 
+        /// <summary>
+        /// The end of a Copy to Clipboard, in the paint handler of the panel copied: mf goes to the
+        /// clipboard as an enhanced metafile, and the flags are reset so the panels are drawn in
+        /// their own colours again.
+        /// </summary>
+        public void PutMetafileOnClipboard(Control owner)
+        {
+            try
+            {
+                if (mf != null)
+                    ClipboardMetafileHelper.PutEnhMetafileOnClipboard(owner.Handle, mf);
+            }
+            finally
+            {
+                bClipboard = bClipBrdOD = false;
+            }
+        }
+
 
         /// <summary>
         /// Draws up to 8 numbered probe markers: a filled square label with a triangular pointer to

@@ -28,6 +28,8 @@ namespace ELRITRA
 			splOverDistancePanelText.Paint += vm.SplOverDistancePanelText_Paint;
 			panelLegend.Paint += vm.PanelLegend_Paint;
 			panelLegendText.Paint += vm.PanelLegendText_Paint;
+			// The probes' menu, with Copy to Clipboard, on the room graph where the probes are placed.
+			PanelRoom.ContextMenuStrip = GLwin.ContextMenuStrip = lac.contMenuFR1;
 		}
 
 		private void HsbHorShift_Scroll(object sender, ScrollEventArgs e)

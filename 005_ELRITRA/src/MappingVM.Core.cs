@@ -1075,8 +1075,14 @@ namespace ELRITRA
 		}
 
 		// On screen the axis texts sit at the room's left edge and its bottom margin in the text panel.
+		// A Copy to Clipboard first records the graph as a picture for the clipboard.
 		public void PanelText_Paint(object sender, PaintEventArgs e)
 		{
+			if (_lac.bClipboard)
+			{
+				_lac.CreateVenueMetafile(e.Graphics);
+				_lac.PutMetafileOnClipboard(MappingPanel.panelText);
+			}
 			var room = MappingPanel.PanelRoom;
 			_lac.DrawTextM(e.Graphics, false, room.Left, MappingPanel.panelText.Height - room.Bottom, room, MappingPanel.panelText, false);
 		}
@@ -1090,6 +1096,13 @@ namespace ELRITRA
 
 		public void SplOverDistancePanelText_Paint(object sender, PaintEventArgs e)
 		{
+			if (_lac.bClipboard)
+			{
+				// The copy is of the SPL-over-distance panels.
+				_lac.bClipBrdOD = true;
+				_lac.CreateVenueMetafile(e.Graphics);
+				_lac.PutMetafileOnClipboard(MappingPanel.splOverDistancePanelText);
+			}
 			var room = MappingPanel.splOverDistancePanelRoom;
 			_lac.DrawTextM_OD(e.Graphics, room.Left, MappingPanel.splOverDistancePanelText.Height - room.Bottom, room, MappingPanel.splOverDistancePanelText, false);
 		}

@@ -311,24 +311,30 @@ namespace ELRITRA
 			DrawVenueGraph(e.Graphics);
 		}
 
-		// The axis texts sit at the room's left edge and its bottom margin in the text panel.
+		// The axis texts sit at the room's left edge and its bottom margin in the text panel. A
+		// Copy to Clipboard first records the graph as a picture for the clipboard.
 		private void PanelTextV_Paint(object sender, PaintEventArgs e)
 		{
+			if (_lac.bClipboard)
+			{
+				_lac.CreateVenueMetafile(e.Graphics);
+				_lac.PutMetafileOnClipboard(panelTextV);
+			}
 			_lac.DrawTextM(e.Graphics, true, panelRoomV.Left, panelTextV.Height - panelRoomV.Bottom, panelRoomV, panelTextV, false);
 		}
 
 		/// <summary>
 		/// The venue over the grid: the array (when shown), the planes and the probes; then the
-		/// selected or hovered plane in red with the planes' numbers, and the range finder when
-		/// corners are given from it.
+		/// selected or hovered plane in red with the planes' numbers (in the axis texts' colour,
+		/// black in a copy), and the range finder when corners are given from it.
 		/// </summary>
 		public void DrawVenueGraph(Graphics gr)
 		{
 			if (PanelScale.BoundingWidth == 0f) PanelScale.CalcAutoSize();
 			_lac.DrawBoxesAndPlanes(gr, true, PanelScale.ViewMinX, PanelScale.ViewMinY);
 			_lac.DrawFreqProbes2(gr, true, PanelScale.ViewMinX, PanelScale.ViewMinY);
+			Brush brush = _lac.bClipboard ? Brushes.Black : _lac.annotationBrush;
 			using (var font = new Font("Arial", 8f))
-			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
 			using (var pen = new Pen(Color.Red, 4f))
 			{
 				for (int i = 0; i < _model.NumPlanes && i < PlaneList.Count; i++)
