@@ -566,7 +566,6 @@ namespace ELRITRA
         /// </summary>
         private bool ReadGCF(string FileName)
         {
-            VenuePlaneVM[] ven = new VenuePlaneVM[24];
             PointF[] pt = new PointF[96];
             StreamReader sr = new StreamReader(FileName);
             var bScanComplete = false;
@@ -668,8 +667,6 @@ namespace ELRITRA
                         bScanComplete = true;
                         break;
                     }
-                    ven[PlanePt] = new VenuePlaneVM(PlanePt, this, VenueMdl);
-                    this.VenueVM.PlaneList.Add(ven[PlanePt]);
                     if (s.Contains("[PLANE"))
                     {
                         break;
