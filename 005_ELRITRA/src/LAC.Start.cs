@@ -26,7 +26,7 @@ namespace ELRITRA
         #region Project
         /// <summary>
         /// Resets the project. true starts a new project under the current options (probes and
-        /// responses cleared, project details filled in, texts in the options' units); false only
+        /// responses cleared, project details emptied and filled in, texts in the options' units); false only
         /// clears what a file about to be read sets. The project is clean afterwards.
         /// </summary>
         public void ProjectInit(bool bNewProject)
@@ -52,12 +52,61 @@ namespace ELRITRA
                 for (int i = 0; i < _levFR.GetLength(0); i++)
                     for (int k = 0; k < FREQUENCY_SIZE; k++) _levFR[i, k] = 0;
                 GSFrAng = 0;
+                ProjMdl.CopyProperties(new ProjectModel());
                 RaiseInitializeProjectdetails(true);
                 // The options just read (or kept) set the units every text of the project shows.
                 UnitsChange(OptionsMdl.IsImperial);
             }
             _bRedraw = rdr;
             MarkDirty(false);
+        }
+
+        /// <summary>
+        /// The array and floor a fresh start and New leave: the default system's sub over two of
+        /// its main boxes, 10 degrees apart, flown from a single point with its top 40 ft up and
+        /// tilted 16.6 degrees down (its front bottom 10.94 m up and 0.589 m behind the top), over
+        /// one floor from 10 ft to 125 ft rising 5 ft. The project is clean afterwards.
+        /// </summary>
+        public void InitDefaultProject()
+        {
+            SystemTypes system;
+            if (MappingModel.GetAllowableDefaultSystemType(ArrayModel.DEFAULT_CLUSTERTYPE, ProductType.PRX900, out system))
+                MappingVM.ChangeSystemType(system);
+            ArrayMdl.ClusterType = ArrayModel.DEFAULT_CLUSTERTYPE;
+            BoxTypes[] boxes = { BoxTypes.VTX_S28, BoxTypes.VTX_V25_II, BoxTypes.VTX_V25_II };
+            NumBoxes = boxes.Length;
+            for (int i = 0; i < ArrayModel.MaxBoxes; i++) ArrayMdl.Speakers[i].Type = BoxTypes.None;
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                SetBoxType(i, boxes[i], false);
+                ArrayMdl.Speakers[i].AngPin = i == 0 ? 0 : 10;
+                SetAngle(i, boxes[i], boxes[Math.Max(0, i - 1)], true);
+            }
+            ArrayMdl.HorDistTop = 0;
+            ArrayMdl.VerDistTop = 12.192f;
+            SetDefaultFloor(3.048f, 0, 38.1f, 1.524f, false);
+            SetFlown(this, true, MappingVM, ArrayVM, VenueVM, ConfigVM, false);
+            ConfigVM.SetSuspensionPoints(system, SuspensionPointType.None);
+            // The model's rig points are the ones the attach-point pickers show.
+            ConfigMdl.FrontRigPoint = ConfigVM.FrontAttachPoint.IntValue;
+            ConfigMdl.RearRigPoint = ConfigVM.RearAttachPoint.IntValue;
+            SetFrameAngle(-16.6f);
+            ConfigVM.CalcBoxes();
+            ConfigVM.CalcRiggingValues();
+            MarkDirty(false);
+        }
+
+        /// <summary>One audience floor from (x1, y1) to (x2, y2), in metres, as the only venue plane.</summary>
+        void SetDefaultFloor(float x1, float y1, float x2, float y2, bool standing)
+        {
+            VenueMdl.NumPlanes = 1;
+            VenuePlaneModel floor = VenueMdl.VenuePlanes[0];
+            floor.PlaneType = PlaneTypeEnum.Audience;
+            floor.IsStandingHt = standing;
+            floor.P1F.Set(x1, y1);
+            floor.P2F.Set(x2, y2);
+            VenueVM.UpdatePlanes();
+            DataChanged();
         }
 
         public void RaiseInitializeProjectdetails(bool initializing)
@@ -126,20 +175,10 @@ namespace ELRITRA
         }
 
         /// <summary>Default venue of a ground stack: one audience floor in front of the stack.</summary>
-        public void InitVenuePlanesGS() => GCFfromClipbord(DefaultFloorGCF(2f, 30f));
+        public void InitVenuePlanesGS() => SetDefaultFloor(2f, 0, 30f, 0, true);
 
         /// <summary>Default venue of ground subs on end: one long audience floor.</summary>
-        public void InitVenuePlanesGSoE() => GCFfromClipbord(DefaultFloorGCF(1f, 40f));
-
-        static string DefaultFloorGCF(float xStart, float xEnd)
-        {
-            string x1 = xStart.ToString("F2", CultureInfo.InvariantCulture), x2 = xEnd.ToString("F2", CultureInfo.InvariantCulture);
-            return "[CORNERS]\r\n" +
-                   $"\tXYZ1 = {x1}   -4.0   0.00\r\n\tXYZ2 = {x2}   -4.0   0.00\r\n" +
-                   $"\tXYZ3 = {x2}   4.0   0.00\r\n\tXYZ4 = {x1}   4.0   0.00\r\n\r\n" +
-                   "[PLANE1]\r\n\tNAME = default\r\n\tCORNERS = /1 2 3 4/\r\n\tSPL = 100.0\r\n\tWEIGHT = 0\r\n" +
-                   "\tAUDIENCE = 1\r\n\tVIRTUAL = 0\r\n\tSTANDING = 1";
-        }
+        public void InitVenuePlanesGSoE() => SetDefaultFloor(1f, 0, 40f, 0, true);
         #endregion
 
         #region Cluster types
@@ -157,7 +196,7 @@ namespace ELRITRA
             lac.ArrangeCluster(bRedraw);
         }
 
-        /// <summary>Switches to a ground-stacked array: the frame angle restarts at 0 within its limits.</summary>
+        /// <summary>Switches to a ground-stacked array; with bNew it stands on the floor at the origin and its frame angle restarts at 0.</summary>
         public void SetGroundStack(bool bNew)
         {
             ArrayVM.StackType = ClusterType.GroundStack;
@@ -165,6 +204,7 @@ namespace ELRITRA
             {
                 GSFrAng = 0;
                 ArrayMdl.Angle = 0;
+                ArrayMdl.HorDistBot = ArrayMdl.VerDistBot = 0;
                 ArrayVM.SbSA1.Value = (int)GSMidValue;
                 SetSuspPtsEnables(false);
             }
@@ -179,13 +219,14 @@ namespace ELRITRA
             ArrangeCluster(_bRedraw);
         }
 
-        /// <summary>Switches to ground subs on end: containers of subs spaced along the floor.</summary>
+        /// <summary>Switches to ground subs on end: containers of subs spaced along the floor; with bNew the array holds the containers' subs.</summary>
         public void SetGroundStackOnEnd(bool bNew)
         {
             ArrayVM.StackType = ClusterType.GroundStackOnEnd;
             if (bNew)
             {
                 ArrayMdl.Angle = 0;
+                NumBoxes = MappingGSoEMdl.nSubsNum * MappingGSoEMdl.numSubStacks;
                 AddSubsControls(true);
             }
             ArrangeCluster(_bRedraw);

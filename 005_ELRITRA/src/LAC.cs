@@ -240,7 +240,7 @@ namespace ELRITRA
             }
             else
             {
-                BoxesInit();
+                InitDefaultProject();
             }
         }
         public void AddBoxesControls(int oldCount, int newCount)

@@ -802,6 +802,7 @@ namespace ELRITRA
             ZoomReset_Click();
             ZoomResetV_Click(null, new EventArgs());
             this.ArrayVM.SetArrayType(ClusterType.flown, this);
+            InitDefaultProject();
             _bRedraw = true;
 
             bShowWarning = bShowWarn;

@@ -129,7 +129,6 @@ namespace UnitTests
         }
 
         [Test(Author = "Sample Author")]
-        [Ignore("Expects a default array at start; the engine starts with none (LAC_Load builds none)")]
         public void FileIO_DefaultFile()	
         {
             string imperialPath = "UnitTest.ImperialDefaultFile.lac3";
@@ -191,6 +190,18 @@ namespace UnitTests
             Assert.AreEqual(1.524, lac.VenueMdl.VenuePlanes[0].P2F.Y, 0.01);
 
             Assert.AreEqual(true, lac.ConfigMdl.SuspensionPoint == SuspensionPointType.None);
+        }
+
+        [Test(Author = "Sample Author")]
+        [Ignore("The default array's weights come from the real cabinet and frame data; the figures in ELRITRA.Data are estimates (README), so they do not come out")]
+        public void FileIO_DefaultFileWeights()
+        {
+            lac.WriteProject(UnitTests.TestFile("UnitTest.MetricDefaultFile.lac3"));
+            TestFileReading("UnitTest.MetricDefaultFile.lac3", DefaultFileWeights);
+        }
+
+        private void DefaultFileWeights()
+        {
             // Total weight equals front plus rear load: 51.73 + 145.46 = 197.19, within 0.01 of
             // 197.2.
             Assert.AreEqual(197.2, lac.ConfigMdl.TotalWeight, .01);

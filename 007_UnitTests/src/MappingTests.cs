@@ -52,6 +52,7 @@ namespace UnitTests
         public void Mapping_CircuitModeGroupsBoxes()
         {
             lac.CheckNumCabsChg(8);
+            for (int i = 0; i < 8; i++) lac.SetBoxType(i, LACModel.BoxTypes.VTX_V25_II, false);
             lac.MappingVM.EvaluateSpeakerSettings(true);
             // Two 8-ohm boxes make one 4-ohm circuit: eight boxes of one type give four circuits.
             foreach (var settings in lac.MappingVM.SpeakerSettings)

@@ -23,7 +23,7 @@ namespace UnitTests
                 lac.ArrayMdl.Speakers[i].AngPin = 2;
                 lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
             }
-            lac.BoxesInit();
+            lac.SetFrameAngle(0); // the frame level
             lac.ConfigVM.Init(SystemTypes.V20_SA_EU); // two points, front and back
             Assert.AreEqual("Dual-Point Front-Back", lac.ConfigVM.SuspensionPoints.Value);
 

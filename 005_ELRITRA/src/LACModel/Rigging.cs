@@ -184,6 +184,7 @@ namespace LACModel
         /// </summary>
         VTX_A12_SB = 31,
         A12_SB_Gnd = VTX_A12_SB,
+        VTX_A12_single_bar_A12 = VTX_A12_SB,
         /// <summary>
         /// VTX_A12_VT_GS interface.
         /// </summary>
@@ -458,7 +459,6 @@ namespace LACModel
         R18 = 326,
         F15 = 327,
         R20 = 328,
-        VTX_A12_single_bar_A12 = 329,
         BlankFrame = 330,
         A12_1_bar_hor_std_ext2 = 331,
         A12_1_bar_hor_std_ext1 = 332,
