@@ -264,7 +264,7 @@ namespace LACModel
         }
 
         /// <summary>
-        /// Whether an auto-saved project takes the project's name, and the date, in its file name.
+        /// Whether saving a project names it after its file, and dates it with the day of saving.
         /// </summary>
         public bool AutoSaveProjectName
         {
