@@ -67,12 +67,11 @@ namespace ELRITRA
         /// tilted 16.6 degrees down (its front bottom 10.94 m up and 0.589 m behind the top), over
         /// one floor from 10 ft to 125 ft rising 5 ft. The project is clean afterwards.
         /// </summary>
-        public void InitDefaultProject()
+        void InitDefaultProject()
         {
             SystemTypes system;
             if (MappingModel.GetAllowableDefaultSystemType(ArrayModel.DEFAULT_CLUSTERTYPE, ProductType.PRX900, out system))
                 MappingVM.ChangeSystemType(system);
-            ArrayMdl.ClusterType = ArrayModel.DEFAULT_CLUSTERTYPE;
             BoxTypes[] boxes = { BoxTypes.VTX_S28, BoxTypes.VTX_V25_II, BoxTypes.VTX_V25_II };
             NumBoxes = boxes.Length;
             for (int i = 0; i < ArrayModel.MaxBoxes; i++) ArrayMdl.Speakers[i].Type = BoxTypes.None;
