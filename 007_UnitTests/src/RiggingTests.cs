@@ -23,6 +23,7 @@ namespace UnitTests
                 lac.ArrayMdl.Speakers[i].AngPin = 2;
                 lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
             }
+            lac.SetFrameAngle(0); // the frame level
             lac.BoxesInit();
             return lac;
         }
