@@ -4,18 +4,21 @@ using System.Windows.Forms;
 
 namespace LACUtilities
 {
-    /// <summary>Direction of a spin button or of a scroll step.</summary>
+    /// <summary>
+    /// Direction of a spin button or of a scroll step. The names of one direction (the spin box
+    /// raises Increase, the handlers test Up or SpinUp) are one value.
+    /// </summary>
     public enum SpinDirection
     {
-        Up,
-        Down,
-        SpinUp,
-        Increase,
-        Decrease,
-        Plus15,
-        Minus15,
-        BigIncrease,
-        BigDecrease
+        Up = 0,
+        SpinUp = Up,
+        Increase = Up,
+        Down = 1,
+        Decrease = Down,
+        Plus15 = 2,
+        BigIncrease = Plus15,
+        Minus15 = 3,
+        BigDecrease = Minus15
     }
 
     /// <summary>A text field with units, as passed to Leave handlers.</summary>
@@ -51,16 +54,12 @@ namespace LACUtilities
             switch (direction)
             {
                 case SpinDirection.Up:
-                case SpinDirection.SpinUp:
-                case SpinDirection.Increase:
                     type = ScrollEventType.SmallDecrement;
                     break;
                 case SpinDirection.Plus15:
-                case SpinDirection.BigIncrease:
                     type = ScrollEventType.LargeDecrement;
                     break;
                 case SpinDirection.Minus15:
-                case SpinDirection.BigDecrease:
                     type = ScrollEventType.LargeIncrement;
                     break;
                 default:
