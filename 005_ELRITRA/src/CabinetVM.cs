@@ -63,7 +63,12 @@ namespace ELRITRA
 
         public string BoxName { get { return BoxType.Value; } }
 
-        public string BoxAngle { get { return _speaker.BoxAngleString.Text; } }
+        /// <summary>The splay angle's text (the angle box binds it two-way, so typing keeps the binding).</summary>
+        public string BoxAngle
+        {
+            get { return _speaker.BoxAngleString.Text; }
+            set { _speaker.BoxAngleString.Text = value; }
+        }
 
         /// <summary>The actual sight angle of the cabinet, degrees.</summary>
         public double BoxActual { get { return _speaker.BoxActual; } }

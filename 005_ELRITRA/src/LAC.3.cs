@@ -714,6 +714,7 @@ namespace ELRITRA
                             else
                             {
                                 ArrayVM.Speakers[j].BoxAngleString.Value = wasRAng;
+                                ArrayVM.Speakers[j].BoxAngleString.ConstructText(null);
                             }
                         }
 

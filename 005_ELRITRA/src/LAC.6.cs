@@ -404,6 +404,9 @@ namespace ELRITRA
                 LACdataReady = false;
                 PrepareFileData(FileIO);
                 ProcessFileData(FileIO);
+                // The boxes are offered the file's system's types, and the list has a row per box.
+                SetBoxTypeOptions(false);
+                ArrayVM.BoxesFromOld(this);
                 FileChange = false;
             }
 

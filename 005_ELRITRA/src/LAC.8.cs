@@ -190,13 +190,17 @@ namespace ELRITRA
                 }
 
                 // valid number of boxes
+                int oldNum = NumBoxes;
                 NumBoxes = boxNum;
+                TabInit(oldNum, boxNum);
 
                 ConfigVM.CalcBoxes();
 
                 DLLInit(true);
 
                 DataChanged();
+                // As the count box's spin does when it changes the list itself.
+                MappingVM.FlownSubResetDelays(testGlobalDelays: true);
             }
             return result;
         }
@@ -902,9 +906,11 @@ namespace ELRITRA
                         // Orientation false marks a sub. ASB28 and AM28 keep subs on the next list
                         // entry after box 0's type; any other type turns the sub into a
                         // front-facing box with normal polarity.
+                        // Box 0's type is chosen by its name: the lists below the top box are
+                        // shorter, so its place in box 0's list is no place in theirs.
                         if (ArrayMdl.Speakers[j].Orientation)
                         {
-                            ArrayVM.Speakers[j].BoxType.Index = bufBTypePosition;
+                            ArrayVM.Speakers[j].BoxType.Value = BName;
                         }
                         else if ((bufBType == BoxTypes.ASB28) || (bufBType == BoxTypes.AM28))
                         {
@@ -912,7 +918,7 @@ namespace ELRITRA
                         }
                         else
                         {
-                            ArrayVM.Speakers[j].BoxType.Index = bufBTypePosition;
+                            ArrayVM.Speakers[j].BoxType.Value = BName;
                             ArrayMdl.Speakers[j].Polarity = true;
                             ArrayMdl.Speakers[j].Orientation = true;
                         }
@@ -920,11 +926,6 @@ namespace ELRITRA
                         var bIsDifferentType = ArrayMdl.Speakers[j].Type != bufBType;
                         if (bIsDifferentType)
                         {
-                            if (ArrayMdl.Speakers[j].Orientation)
-                            {
-                                ArrayVM.Speakers[j].BoxType.Options[bufBTypePosition] = BName;
-                            }
-
                             // AL28 and ABA28 set the type directly without calling CBBoxChanged.
                             if (bIsFirstFrontOrSubwoofer)
                             {

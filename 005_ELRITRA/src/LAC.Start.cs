@@ -337,13 +337,54 @@ namespace ELRITRA
             for (int i = ind + 1; i < ArrayMdl.NumBoxes; i++) SetNewDescendantBox(i - 1);
         }
 
-        /// <summary>Grows or shrinks the box lists from oldNum to newNum boxes.</summary>
+        /// <summary>
+        /// Grows or shrinks the box lists from oldNum to newNum boxes: the boxes that leave or join
+        /// the array lose their type, boxes that join take one the system offers, and the cabinet
+        /// list gets a row per box.
+        /// </summary>
         public void TabInit(int oldNum, int newNum)
         {
-            if (newNum > oldNum) AddBoxesControls(oldNum, newNum);
-            for (int i = newNum; i < oldNum && i < ArrayMdl.Speakers.Length; i++) ArrayMdl.Speakers[i].Type = BoxTypes.UNDEFINED;
+            for (int i = Math.Min(oldNum, newNum); i < Math.Max(oldNum, newNum) && i < ArrayMdl.Speakers.Length; i++) ArrayMdl.Speakers[i].Type = BoxTypes.UNDEFINED;
+            SetBoxTypeOptions(newNum > oldNum);
             for (int i = 0; i < newNum; i++) ConfigVM.SetBoxData(i, false, i == newNum - 1);
+            if (ArrayVM.CabinetList.Count != newNum) ArrayVM.BoxesFromOld(this);
             MappingVM.OnPropertyChanged("NumCabinets");
+        }
+
+        /// <summary>
+        /// What the current system offers: the product line's systems for the kind of array
+        /// (MappingVM.SpeakerTypes, the current one chosen), its boxes (MappingVM.strBoxTypes) and
+        /// each box's list, the first box in walking order all of them and every next one the types
+        /// that may follow the box before it. With newTypes a box whose type is not offered takes
+        /// one (the first box the system's first full-range box, the others the first that may
+        /// follow) and the array is laid out again; without, the boxes keep their types, as read
+        /// from a file.
+        /// </summary>
+        public void SetBoxTypeOptions(bool newTypes)
+        {
+            SystemTypes system = MappingMdl.GetCurrentSystemType();
+            MappingVM.SpeakerTypes.SetOptionsAndValueIfDifferent(system.GetDescription(), MappingModel.GetSystemDescriptions(ArrayMdl.ClusterType, MappingMdl.ProductType));
+            var names = new List<string>();
+            var types = new List<BoxTypes>();
+            MappingModel.GetAllowableBoxesForSystemType(MappingMdl.ProductType, system, ref names, ref types);
+            MappingVM.strBoxTypes = names.ToArray();
+            // The lists change no box through the selection handlers.
+            bool setAll = _bSetAll;
+            _bSetAll = true;
+            if (!newTypes || ArrayMdl.NumBoxes == 0 || types.Count == 0)
+            {
+                setBoxesFromFile();
+                _bSetAll = setAll;
+                return;
+            }
+            int first = ArrayMdl.IndexOfFirstBox;
+            if (!types.Contains(ArrayMdl.FirstBox.Type))
+                SetBoxType(first, types.Where(SpeakerModel.IsSpeakerBox).Concat(types).First(), false);
+            ArrayVM.Speakers[first].SetOptionsAndIndexIfDifferent(0, types.IndexOf(ArrayMdl.FirstBox.Type), types.ToArray());
+            for (int i = first; ArrayMdl.IsWithinBoundary(i + TraverseOneBox); i += TraverseOneBox) SetNewDescendantBox(i);
+            _bSetAll = setAll;
+            BoxesInit();
+            ConfigVM.CalcBoxes();
         }
 
         /// <summary>Orientation and polarity of the boxes around the subs, before the boxes are laid out.</summary>

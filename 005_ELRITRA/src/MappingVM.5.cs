@@ -380,6 +380,8 @@ namespace ELRITRA
             _lac.ArrayMdl.ArrayFrameChanged += (o, e) =>
             {
                 OnPropertyChanged("FrameAngleString");
+                OnPropertyChanged("IsGSoE");
+                OnPropertyChanged("IsFrameAngleDisplayed");
             };
 
             _lac.ArrayMdl.PropertyChanged += (o, e) =>

@@ -517,6 +517,7 @@ namespace ELRITRA
 		{
 			if (_model.IsCurrentSystemType(systemType)) return;
 			_model.SetCurrentSystemType(systemType);
+			_lac.SetBoxTypeOptions(true);
 			EvaluateSpeakerSettings(true);
 			_lac.DataChanged();
 			_lac.AcousticRestart(true);

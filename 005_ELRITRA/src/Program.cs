@@ -637,6 +637,8 @@ namespace ELRITRA
             else if (clusterType == ClusterType.GroundStackOnEnd)
                 lac.SetGroundStackOnEnd(true);
 
+            // The systems offered follow the kind of array.
+            lac.SetBoxTypeOptions(false);
             lac.MappingVM.InitializeSPLMappingStep();
         }
 

@@ -1,6 +1,7 @@
 using System.Drawing;
 using ELRITRA;
 using LACModel;
+using LACUtilities;
 using NUnit.Framework;
 
 namespace UnitTests
@@ -64,7 +65,11 @@ namespace UnitTests
             lac.BoxesInit();
             Assert.Less(top.YCenterPt, -0.1f);
             Assert.AreEqual(Aim(), tilt, 0.01);
-            for (int i = 1; i < lac.ArrayMdl.NumBoxes; i++) Assert.Greater(lac.ArrayMdl.Speakers[i].AngDeg, 0);
+            for (int i = 1; i < lac.ArrayMdl.NumBoxes; i++)
+            {
+                Assert.Greater(lac.ArrayMdl.Speakers[i].AngDeg, 0);
+                Assert.AreEqual(lac.ArrayMdl.Speakers[i].AngDeg, lac.ArrayVM.Speakers[i].BoxAngleString.Text.NumberWithoutUnits(), 1e-4);
+            }
         }
 
         [Test]

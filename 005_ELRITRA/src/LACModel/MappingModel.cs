@@ -215,6 +215,15 @@ namespace LACModel
         }
 
         /// <summary>
+        /// The names of the product line's systems for a kind of array, in table order.
+        /// </summary>
+        public static string[] GetSystemDescriptions(ClusterType clusterType, ProductType productType)
+        {
+            return Systems.Where(s => s.Product == Line(productType) && s.Clusters.Contains(clusterType))
+                .Select(s => s.System.GetDescription()).ToArray();
+        }
+
+        /// <summary>
         /// The system an array belongs to, from its kind and the type of its box zero (a system
         /// of the product line whose boxes include it, the one it heads first); None when no
         /// system has that box.

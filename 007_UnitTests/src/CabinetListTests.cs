@@ -1,0 +1,71 @@
+using System.Linq;
+using ELRITRA;
+using LACModel;
+using NUnit.Framework;
+
+namespace UnitTests
+{
+    /// <summary>
+    /// The array layout of the Mapping panel on a started engine (system VTX_25_II: S28, V25-II,
+    /// V20): the box types the cabinets are offered, the cabinet list after an open, Set All.
+    /// </summary>
+    [TestFixture]
+    public class CabinetListTests
+    {
+        private LAC lac;
+
+        [SetUp]
+        public void Init()
+        {
+            lac = UnitTests.InitLac();
+            lac.CheckNumCabsChg(4);
+        }
+
+        [Test]
+        public void A_new_cabinet_is_offered_the_system_boxes_and_takes_one()
+        {
+            lac.ArrayVM.Speakers[3].BoxType.Value = "V20";
+            lac.NumBoxes = 2; // as a shorter project read from a file leaves boxes 2 and 3
+            lac.CheckNumCabsChg(4); // they join again as the box above them, not as they were
+            Assert.AreEqual(BoxTypes.VTX_V25_II, lac.ArrayMdl.Speakers[3].Type);
+            CollectionAssert.AreEqual(new[] { "V25-II", "V20" }, lac.ArrayVM.Speakers[3].BoxType.Options);
+
+            lac.MappingVM.ChangeSystemType(SystemTypes.VTX_A12);
+            Assert.AreEqual("VTX_A12", lac.MappingVM.SpeakerTypes.Value);
+            CollectionAssert.AreEqual(new[] { "B28", "A12", "A12W" }, lac.ArrayVM.Speakers[0].BoxType.Options);
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.AreEqual(BoxTypes.VTX_A12, lac.ArrayMdl.Speakers[i].Type);
+                Assert.AreEqual("A12", lac.ArrayVM.Speakers[i].BoxType.Value);
+            }
+        }
+
+        [Test]
+        public void An_opened_project_lists_a_cabinet_per_box()
+        {
+            lac.CheckNumCabsChg(6);
+            string path = UnitTests.TestFile("UnitTest.CabinetList.lac3");
+            lac.WriteProject(path);
+            lac.CheckNumCabsChg(2);
+            lac.MarkDirty(false);
+
+            Assert.IsTrue(lac.OpenProject(path, true));
+            CollectionAssert.AreEqual(Enumerable.Range(0, 6), lac.ArrayVM.CabinetList.Select(c => c.Index));
+            Assert.AreEqual("V25-II", lac.ArrayVM.CabinetList[5].BoxName);
+        }
+
+        [Test]
+        public void Set_all_gives_every_cabinet_the_top_cabinet_type()
+        {
+            lac.ArrayVM.Speakers[2].BoxType.Value = "V20"; // the boxes below follow
+            Assert.AreEqual(BoxTypes.VTX_V20, lac.ArrayMdl.Speakers[3].Type);
+
+            lac.SetAllA_Click();
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.AreEqual(BoxTypes.VTX_V25_II, lac.ArrayMdl.Speakers[i].Type);
+                Assert.AreEqual("V25-II", lac.ArrayVM.Speakers[i].BoxType.Value);
+            }
+        }
+    }
+}
