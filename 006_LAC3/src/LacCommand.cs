@@ -62,6 +62,7 @@ namespace LAC3
             if (Lac.OpenProject(path))
             {
                 UpdateRecentFiles(Lac.FileName);
+                MainVM.UpdateProjectInformation();
                 // As at start-up with a project file: an opened project shows its venue.
                 MainVM.lac.PanelVM.CurPanelMode = ELRITRA.PanelVM.PanelModes.VENUE;
             }

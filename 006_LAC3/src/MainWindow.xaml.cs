@@ -388,6 +388,7 @@ namespace LAC3 {
 					AttemptShutdown();
 					return;
 				}
+				ViewModel.UpdateProjectInformation();
 
 				// The view switches to Venue only when the project came from an existing file on
 				// disk.

@@ -209,10 +209,7 @@ namespace LAC3
             {
                 App.winforms_MouseDown();
             };
-            wfSPLOverDistance.MouseClick += Wf_MouseClick;
-
-            wfSPLOverDistance.MouseWheel += Wf_MouseWheel;
-
+            // Its clicks and wheel go to WfSPLOverDistance_MouseClick/MouseWheel (MappingPanel.xaml).
             wfSPLOverDistance.MouseDown += (object o, System.Windows.Forms.MouseEventArgs r) =>
             {
                 App.winforms_MouseDown();
@@ -668,6 +665,7 @@ namespace LAC3
             if (data != null)
             {
                 SpinVScrollBar(data.Index,this.Lac.BoxAtt_Scroll,e);
+                data.OnPropertyChanged(nameof(data.BoxGain));
             }
         }
 
