@@ -427,6 +427,8 @@ namespace ELRITRA
             // An unchanged value counts as success and skips the costly recalculation.
             if (sAg == val) return true;
             sAg = val;
+            // The layout reads the splay in degrees, which the pin gives (as after a spin).
+            ArrayMdl.SetModelAngle(n, ArrayMdl.Speakers[n].Type, ArrayMdl.Speakers[n - TraverseOneBox].Type, true);
 
             BoxesInit();
 

@@ -7,10 +7,11 @@ namespace UnitTests
 {
     /// <summary>
     /// The array layout of the Mapping panel on a started engine (system VTX_25_II: S28, V25-II,
-    /// V20): the box types the cabinets are offered, the cabinet list after an open, Set All.
+    /// V20): the box types the cabinets are offered, the cabinet list after an open, a typed
+    /// splay, Set All.
     /// </summary>
     [TestFixture]
-    public class CabinetListTests
+    public class ArrayLayoutTests
     {
         private LAC lac;
 
@@ -52,6 +53,15 @@ namespace UnitTests
             Assert.IsTrue(lac.OpenProject(path, true));
             CollectionAssert.AreEqual(Enumerable.Range(0, 6), lac.ArrayVM.CabinetList.Select(c => c.Index));
             Assert.AreEqual("V25-II", lac.ArrayVM.CabinetList[5].BoxName);
+        }
+
+        [Test]
+        public void A_typed_splay_tilts_the_box()
+        {
+            lac.ArrayVM.Speakers[2].BoxAngleString.Text = "4"; // as BoxAngle_PreviewLostKeyboardFocus hands it on
+            Assert.IsTrue(lac.SA2A_Leave(2));
+            Assert.AreEqual(4f, lac.ArrayMdl.Speakers[2].AngDeg);
+            Assert.AreEqual(lac.ArrayMdl.Speakers[1].InclinationAngle + 4, lac.ArrayMdl.Speakers[2].InclinationAngle, 1e-4);
         }
 
         [Test]
