@@ -524,6 +524,7 @@ namespace ELRITRA
 		{
 			if (_model.IsCurrentSystemType(systemType)) return;
 			_model.SetCurrentSystemType(systemType);
+			_lac.SetBoxTypeOptions(true);
 			EvaluateSpeakerSettings(true);
 			_lac.DataChanged();
 			if (_lac.ArrayMdl.IsFlown) _lac.ConfigVM.Init(systemType);
