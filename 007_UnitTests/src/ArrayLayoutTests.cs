@@ -70,11 +70,13 @@ namespace UnitTests
             lac.ArrayVM.Speakers[2].BoxType.Value = "V20"; // the boxes below follow
             Assert.AreEqual(BoxTypes.VTX_V20, lac.ArrayMdl.Speakers[3].Type);
 
+            BoxTypes top = lac.ArrayMdl.Speakers[0].Type;
+            string name = lac.ArrayVM.Speakers[0].BoxType.Value;
             lac.SetAllA_Click();
             for (int i = 0; i < 4; i++)
             {
-                Assert.AreEqual(BoxTypes.VTX_V25_II, lac.ArrayMdl.Speakers[i].Type);
-                Assert.AreEqual("V25-II", lac.ArrayVM.Speakers[i].BoxType.Value);
+                Assert.AreEqual(top, lac.ArrayMdl.Speakers[i].Type);
+                Assert.AreEqual(name, lac.ArrayVM.Speakers[i].BoxType.Value);
             }
         }
     }
