@@ -638,8 +638,14 @@ namespace ELRITRA
             else if (clusterType == ClusterType.GroundStackOnEnd)
                 lac.SetGroundStackOnEnd(true);
 
-            // The systems offered follow the kind of array.
-            lac.SetBoxTypeOptions(false);
+            // The systems offered follow the kind of array; a kind that does not offer the current
+            // system starts from its own default system. The boxes take types the system offers.
+            ProductType product = lac.MappingMdl.ProductType;
+            if (!MappingModel.GetSystemDescriptions(clusterType, product).Contains(lac.MappingMdl.GetCurrentSystemType().GetDescription())
+                && MappingModel.GetAllowableDefaultSystemType(clusterType, product, out SystemTypes system))
+                lac.MappingVM.ChangeSystemType(system);
+            else
+                lac.SetBoxTypeOptions(true);
             lac.MappingVM.InitializeSPLMappingStep();
         }
 

@@ -33,6 +33,10 @@ namespace UnitTests
 
             Assert.AreEqual(choice, lac.ArrayMdl.ClusterType);
             Assert.Greater(lac.ArrayMdl.NumBoxes, 0);
+            // A system the kind offers, and boxes of it: each list shows its choice.
+            CollectionAssert.Contains(lac.MappingVM.SpeakerTypes.Options, lac.MappingVM.SpeakerTypes.Value);
+            for (int i = 0; i < lac.ArrayMdl.NumBoxes; i++)
+                CollectionAssert.Contains(lac.ArrayVM.Speakers[i].BoxType.Options, lac.ArrayVM.Speakers[i].BoxType.Value);
             Assert.AreEqual("Hall", lac.ProjMdl.Location);
         }
 
