@@ -857,6 +857,9 @@ namespace LAC3
         /// </summary>
         private void StartFreqSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            // While the XAML loads, SliderType="Freq" moves the slider to 1 kHz before its binding
+            // shows the index: no choice of the user's, so the range stays the view model's.
+            if (!IsLoaded) { return; }
             var newVal = (int) e.NewValue;
             var oldVal = ViewModel.StopFrequency.Index;
 
@@ -882,6 +885,7 @@ namespace LAC3
         /// </summary>
         private void StopFreqSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            if (!IsLoaded) { return; }  // as in StartFreqSlider_ValueChanged
             var newVal = (int) e.NewValue;
 
             if (newVal <= ViewModel.StartFrequency.Index)
@@ -1032,6 +1036,9 @@ namespace LAC3
 
         private void PlotZoom_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            // While the XAML loads, the bound Minimum moves the slider from 0 to 1; the zoom keeps
+            // the view model's value.
+            if (!IsLoaded) { return; }
             ViewModel.AttZoom_Scroll(sender, new System.Windows.Forms.ScrollEventArgs(System.Windows.Forms.ScrollEventType.ThumbPosition, (int)e.NewValue));
         }
 
