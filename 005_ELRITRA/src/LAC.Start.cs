@@ -456,6 +456,9 @@ namespace ELRITRA
         {
             SystemTypes system = MappingMdl.GetCurrentSystemType();
             MappingVM.SpeakerTypes.SetOptionsAndValueIfDifferent(system.GetDescription(), MappingModel.GetSystemDescriptions(ArrayMdl.ClusterType, MappingMdl.ProductType));
+            // A new list clears the mapping panel's system choice, which its binding shows again
+            // only when told, also when the system stays.
+            MappingVM.SpeakerTypes.OnPropertyChanged("Value");
             var names = new List<string>();
             var types = new List<BoxTypes>();
             MappingModel.GetAllowableBoxesForSystemType(MappingMdl.ProductType, system, ref names, ref types);
