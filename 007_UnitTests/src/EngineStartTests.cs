@@ -19,15 +19,7 @@ namespace UnitTests
         [SetUp]
         public void Init()
         {
-            lac = UnitTests.InitLac();
-            lac.CheckNumCabsChg(6);
-            for (int i = 0; i < 6; i++)
-            {
-                lac.SetBoxType(i, BoxTypes.VTX_A12, false);
-                lac.ArrayMdl.Speakers[i].AngPin = 3;
-                lac.SetAngle(i, BoxTypes.VTX_A12, BoxTypes.VTX_A12, true);
-            }
-            lac.BoxesInit();
+            lac = UnitTests.InitLac(6, BoxTypes.VTX_A12, 3);
         }
 
         [Test]

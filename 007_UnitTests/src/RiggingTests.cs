@@ -15,14 +15,7 @@ namespace UnitTests
         /// <summary>A flown array of eight V20, each splayed 2 degrees from the one above.</summary>
         static LAC EightV20()
         {
-            LAC lac = UnitTests.InitLac();
-            lac.CheckNumCabsChg(8);
-            for (int i = 0; i < 8; i++)
-            {
-                lac.SetBoxType(i, BoxTypes.VTX_V20, false);
-                lac.ArrayMdl.Speakers[i].AngPin = 2;
-                lac.SetAngle(i, BoxTypes.VTX_V20, BoxTypes.VTX_V20, true);
-            }
+            LAC lac = UnitTests.InitLac(8, BoxTypes.VTX_V20, 2);
             lac.SetFrameAngle(0); // the frame level
             lac.BoxesInit();
             return lac;

@@ -40,6 +40,21 @@ namespace UnitTests
             return lac;
         }
 
+        /// <summary>A started engine holding a flown array of n boxes of one type, each splayed by splay pins from the one above.</summary>
+        public static LAC InitLac(int n, BoxTypes type, int splay)
+        {
+            LAC lac = InitLac();
+            lac.CheckNumCabsChg(n);
+            for (int i = 0; i < n; i++)
+            {
+                lac.SetBoxType(i, type, false);
+                lac.ArrayMdl.Speakers[i].AngPin = splay;
+                lac.SetAngle(i, type, type, true);
+            }
+            lac.BoxesInit();
+            return lac;
+        }
+
         // Should NEVER be null, contains the lac
         public static MainVM InitMainVM(LAC lac)
         {
