@@ -140,10 +140,10 @@ namespace ELRITRA
 
 		private void FilterCircuitInfoHandler()
 		{
-			// Stays on the current circuit if it still exists, otherwise falls back to the first
-			// key; First throws if the circuit map comes back empty. Regrouping replaces the map.
+			// Regrouping replaces and renumbers the map: the window stays on the circuit of the
+			// cabinet it has open (circuit 0 when that cabinet is gone).
 			_circuitInformation = Lac.MappingVM.CircuitFilterInfo;
-			SelectCircuit(_circuitInformation.ContainsKey(CurrentCircuit) ? CurrentCircuit : _circuitInformation.Keys.First());
+			SelectCircuit(_circuitInformation.FirstOrDefault(c => c.Value.Contains(Lac.nDlgEq + 1)).Key);
 		}
 
 		private void ConfigureFilterForProductType(LAC lac)
@@ -265,7 +265,7 @@ namespace ELRITRA
         }
 
 		#region Circuit selection
-		private int _currentCircuit;
+		private int _currentCircuit = -1; // none yet: the first circuit set is loaded and cached
 		public int CurrentCircuit
 		{
 			get { return _currentCircuit; }
@@ -372,6 +372,7 @@ namespace ELRITRA
 				Lac.InitEqFilters();
 				Lac.InitEqControls(cabinetIndex);
 				_bypassPropertyChanged = false;
+				Lac._bEQclick = false; // so a master bypass below reaches the prediction
 				Cache();
 				EvaluateMasterBypass();
 			}
