@@ -653,11 +653,16 @@ namespace ELRITRA
 			OnPropertyChanged("NumCabinets");
 		}
 
-		/// <summary>An edit in the EQ window: the filter goes into the bank of every cabinet on the open box's circuit.</summary>
+		/// <summary>
+		/// An edit in the EQ window: the open box's filters (the curve every cabinet on its circuit
+		/// is given) go into the bank of each of them.
+		/// </summary>
 		public void Eqgraph_CurveChanged(object sender, int filterIndex, filter value)
 		{
 			if (_lac.nDlgEq < 0) return; // no box open in the EQ dialog yet
-			foreach (int box in CircuitOf(_lac.nDlgEq)) _lac.Flts[box - 1, filterIndex] = value;
+			_lac.Flts[_lac.nDlgEq, filterIndex] = value;
+			foreach (int box in CircuitOf(_lac.nDlgEq))
+				for (int k = 0; k < 5; k++) _lac.Flts[box - 1, k] = _lac.Flts[_lac.nDlgEq, k];
 			_lac.DataChanged();
 		}
 
