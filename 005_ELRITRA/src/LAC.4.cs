@@ -890,6 +890,8 @@ namespace ELRITRA
 					EQGraphControl.EQGraphControl.ResetFilterToDefault(j, ref Flts[i, j], MappingMdl.ProductType == ProductType.OLD);
 				}
 			}
+			// The open rows show the reset filters (flattening left their frequency, Q and type).
+			for(var j = 0; j < 5; j++) eqgraph.updateControls(j, Flts[Math.Max(nDlgEq, 0), j]);
 
 			// The prediction loses the old boost: curves from the reset filters, acoustics restarted.
 			RebuildEqCurves();

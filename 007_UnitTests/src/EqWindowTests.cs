@@ -60,6 +60,35 @@ namespace UnitTests
 
             lac.MasterResetEQFilters(); // MasterResetCommand, once its message box is answered
             Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
+            Assert.AreEqual(3000, vm.UPEQ1.Freq.Value); // the row shows the reset filter
+        }
+
+        [Test]
+        public void Master_bypass_on_the_first_cabinet_takes_its_edit_out_of_the_prediction()
+        {
+            var vm = OpenEq(0);
+            Boost(vm);
+            vm.MasterBypass = true;
+            Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
+            vm.MasterBypass = false;
+            Assert.Greater(lac._levFR[0, 16], before + 1);
+        }
+
+        [Test]
+        public void A_group_takes_the_open_cabinets_filters_and_the_window_keeps_its_cabinet_on_regrouping()
+        {
+            OpenEq(1).UPEQ2.BtnEnable.Command.Execute(null); // cabinet 2's own filter
+            for (int i = 0; i < 6; i++) lac.bGrNum[i] = i < 2;
+            lac.AddGroupToolStripMenuItem_Click();
+            lac.MappingVM.EvaluateCircuitsFilterInfo();
+            Boost(OpenEq(0));
+            Assert.IsFalse(lac.Flts[1, 2].enable); // cabinet 1's filters, whose curve the group is given
+
+            var vm = OpenEq(3);
+            lac._nGr = 0;
+            lac.RemoveGroupToolStripMenuItem_Click();
+            lac.MappingVM.EvaluateCircuitsFilterInfo(); // circuit 2 is now cabinet 3's
+            Assert.AreEqual("Cabinet(s): 4", vm.BoxNumbersText);
         }
 
         [Test]
