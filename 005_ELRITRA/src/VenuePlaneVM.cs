@@ -221,6 +221,12 @@ namespace ELRITRA
                 {
                     OnPropertyChanged("PlaneColor");
                 }
+                // A plane moved up by a delete, or read from an import or paste, shows its own
+                // type and hidden state.
+                else if (e.PropertyName == "PlaneType" || e.PropertyName == "IsHidden")
+                {
+                    OnPropertyChanged(e.PropertyName);
+                }
                 UpdateCoordinates();
             };
             PropertyChanged += (o, e) =>
