@@ -868,7 +868,9 @@ namespace ELRITRA
 
 
             // Planes read before an error are kept, and the list follows them with one row per
-            // plane.
+            // plane; probes on planes past them are cleared, as a deleted plane's are.
+            foreach (var probe in VenueMdl.FreqProbes)
+                if (probe.plane >= VenueMdl.NumPlanes) probe.Clear();
             this.VenueVM.UpdatePlanes();
 
             _bRedraw = true;
