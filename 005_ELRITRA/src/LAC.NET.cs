@@ -103,6 +103,9 @@ namespace ELRITRA
         {
             int PlaneNum = VenueVM.SelectedPlaneIndex;    // old ColMapNum
 
+            // The probe goes on the plane chosen in the venue; with none chosen (a fresh start, an
+            // opened project) there is no plane to put it on.
+            if (PlaneNum < 0) return;
             if (VenueMdl.VenuePlanes[PlaneNum].IsArchitectural) return; // never be the case
 
             var plane = VenueVM.PlaneList[PlaneNum];
