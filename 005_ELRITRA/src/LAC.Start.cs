@@ -395,6 +395,7 @@ namespace ELRITRA
             if (ArrayMdl.ClusterType != ClusterType.GSoE) return;
             BoxesInit();
             ConfigVM.CalcBoxes();
+            MappingGSoEVM.SubwooferArrayLength.ConstructText(Form03);
             ArrayMdl.VerDistTop = -ArrayMdl.LastSpkY / 2;
             ResetDelays();
         }
