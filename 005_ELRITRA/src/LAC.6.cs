@@ -312,7 +312,7 @@ namespace ELRITRA
                     BusyOp = false;
                     return false;
                 }
-                if (ArrayVM.StackType == ClusterType.eContainer)
+                if (ArrayVM.StackType == ClusterType.GSoE)
                 {
                     MappingVM.SubSpacingCtoC = FileIO.SubSpacingCtoC;
                 }
@@ -348,6 +348,7 @@ namespace ELRITRA
                 MappingGSoEMdl.CoverAngle = FileIO.CoverAngle;
                 MappingGSoEMdl.numSubStacks = FileIO.nCont;
                 MappingGSoEMdl.nSubsNum = FileIO.nSubs;
+                MappingGSoEMdl.ContDistance = FileIO.ContDist;
                 bFreqAver = FileIO.bFreqAver;
                 nDspPreset = FileIO.nDspPreset;
                 nSubDspPreset = FileIO.nSubDspPreset;

@@ -90,11 +90,17 @@ namespace ELRITRA
             this.ConfigVM.TopCGChart = UnitsFeet ? 1.5239257f : 2f;
 
             this.ConfigVM.CalcBoxes();
-            if (ArrayMdl.ClusterType == ClusterType.Ground_StereoPair)
+            if (ArrayMdl.ClusterType == ClusterType.GSoE)
             {
                 this.MappingGSoEVM.SubwooferArrayLength.ConstructText(Form03);
                 Switch2panelRoom();
                 this.MappingGSoEVM.CalcMethod.Index = bFreqAver ? 1 : 0;
+                // The ground subs' fields show the file's containers, spacing, coverage and orientation.
+                this.MappingGSoEVM.NumContainers.Value = MappingGSoEMdl.numSubStacks;
+                this.MappingGSoEVM.NumSubsPerContainer.Value = MappingGSoEMdl.nSubsNum;
+                this.MappingGSoEVM.Spacing.ConstructText(Form03);
+                this.MappingGSoEVM.CoverageAngle.ConstructText(null);
+                this.MappingVM.GSOrientation.Index = ArrayMdl.HorizontalGSoEBoxes ? 1 : 0;
             }
 
             RebuildEqCurves();

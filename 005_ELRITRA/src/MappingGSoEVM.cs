@@ -159,8 +159,8 @@ namespace ELRITRA
             Spacing = new FloatVM(new ValueType<MappingGSoEModel, float>( _model, x => x.ContDistance ), optionsMdl.distanceConverter);
 			// These two counts are not tied to the model here, unlike the spacing and length
 			// values.
-			NumContainers = new ScrollableInteger();
-			NumSubsPerContainer = new ScrollableInteger();
+			NumContainers = new ScrollableInteger { Value = _model.numSubStacks };
+			NumSubsPerContainer = new ScrollableInteger { Value = _model.nSubsNum };
 			SubwooferArrayLength = new FloatVM(new ValueType<MappingGSoEModel,float>( _model, x => x.SubArrayLength), optionsMdl.distanceConverter);
         }
     }

@@ -176,7 +176,7 @@ namespace ELRITRA
             grMess = tbMess.CreateGraphics();
 
             GSOrientation = new LACUtilities.ItemSelectionVM();
-            GSOrientation.Options.AddStrings(new[] { ON_END, HORIZONTAL });
+            GSOrientation.SetOptionsAndIndex(ON_END, HORIZONTAL);
 
             MappingType = new LACUtilities.ItemSelectionVM();
             MappingType.PropertyChanged += (o, e) => { _model.MappingGraphType = (MappingModel.GraphType)MappingType.Index; };

@@ -435,6 +435,8 @@ namespace ELRITRA
 
 		void Orient_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			// The choice shown again for the subs as they stand (an opened project) moves none.
+			if (_lac.ArrayMdl.HorizontalGSoEBoxes == IsOrientationHorizontal) return;
 			_lac.ArrayMdl.HorizontalGSoEBoxes = IsOrientationHorizontal;
 			OnPropertyChanged("IsOrientationHorizontal");
 			_lac.RelaySubContainers();
