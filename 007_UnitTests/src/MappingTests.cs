@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using ELRITRA;
 using LACModel;
@@ -87,7 +88,6 @@ namespace UnitTests
         public void Mapping_ProbeMenuPlacesAndHidesTheClickedProbe()
         {
             SetUpArrayOverFloor();
-            lac.VenueVM.SelectedPlaneIndex = 0;
             var room = lac.MappingVM.MappingPanel.PanelRoom;
             Assert.AreSame(lac.contMenuFR1, room.ContextMenuStrip);
             lac.MappingVM.PanelScale.CalcAutoSize();
@@ -95,8 +95,14 @@ namespace UnitTests
             var at = lac.MappingVM.PanelScale.ToPanel(plane.P1L.X + 10f, plane.P1L.Y);
             var click = new MouseEventArgs(MouseButtons.Right, 1, (int)at.X, (int)at.Y, 0);
 
+            // No venue plane chosen yet (a fresh start): there is no plane to put a probe on.
             lac.ProbeMenu_MouseDown(room, click);
             lac.contMenuFR1.Items[0].PerformClick(); // Show Frequency Response
+            Assert.IsFalse(lac.VenueMdl.FreqProbes[0].enabled);
+
+            lac.VenueVM.SelectedPlaneIndex = 0;
+            lac.ProbeMenu_MouseDown(room, click);
+            lac.contMenuFR1.Items[0].PerformClick();
             Assert.IsTrue(lac.VenueMdl.FreqProbes[0].enabled);
             Assert.AreEqual(10f, lac.VenueMdl.FreqProbes[0].pos.X, 0.2f);
 
@@ -137,6 +143,29 @@ namespace UnitTests
             lac.MappingGSoEVM.Spacing.UserText = "4";
             lac.CalcAnglesOrDelays();
             Assert.Greater(s[0].Del, outer + 0.5f);
+        }
+
+        [Test]
+        public void Mapping_GSoEProjectReopensWithItsLayoutDelaysAndFields()
+        {
+            // Lying subs, 3 m between the containers' sides, their delays worked out.
+            SetUpGroundSubs();
+            lac.MappingGSoEVM.Spacing.UserText = "3";
+            lac.MappingVM.GSOrientation.Index = 1;
+            lac.MappingVM.SpacingOptions.Index = 1;
+            lac.CalcAnglesOrDelays();
+            string Layout(LAC l) => string.Join(" ", Enumerable.Range(0, 8).Select(i => $"{l.ArrayMdl.Speakers[i].YTopOfBox:0.000}/{l.ArrayMdl.Speakers[i].Del:0.000}"));
+            string saved = Layout(lac), length = lac.MappingGSoEVM.SubwooferArrayLength.Text;
+            string file = UnitTests.TestFile("GroundSubs.lac3");
+            lac.WriteProject(file);
+
+            var reopened = UnitTests.InitLac();
+            Assert.IsTrue(reopened.OpenProject(file, true));
+            Assert.AreEqual(saved, Layout(reopened));
+            var gsoe = reopened.MappingGSoEVM;
+            Assert.AreEqual(new[] { 4, 2 }, new[] { gsoe.NumContainers.Value, gsoe.NumSubsPerContainer.Value });
+            Assert.AreEqual(new[] { length, "3.000 m", "90°", "Horizontal", "Edge to Edge" },
+                new[] { gsoe.SubwooferArrayLength.Text, gsoe.Spacing.Text, gsoe.CoverageAngle.Text, reopened.MappingVM.GSOrientation.Value, reopened.MappingVM.SpacingOptions.Value });
         }
 
         [Test]

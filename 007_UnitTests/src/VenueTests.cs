@@ -113,6 +113,29 @@ namespace UnitTests
         }
 
         [Test]
+        public void Venue_PlanesMovedOrGone_TheirRowsAndProbesFollow()
+        {
+            string one = lac.GCF2Clipboard();
+            lac.VenueVM.AddPlane();
+            lac.VenueVM.AddPlane();
+            lac.VenueVM.PlaneList[1].IsHidden = true;
+            var first = lac.VenueVM.PlaneList[0];
+            bool shown = false;
+            first.PropertyChanged += (o, e) => shown |= e.PropertyName == "IsHidden" && first.IsHidden;
+
+            // The hidden plane moves up into the first row, which shows it hidden.
+            lac.VenueVM.DeletePlane(0);
+            Assert.IsTrue(shown);
+
+            // A probe on the second plane, then one plane pasted: the probe's plane is gone.
+            var probe = lac.VenueMdl.FreqProbes[0];
+            probe.enabled = probe.activated = true;
+            probe.plane = 1;
+            lac.GCFfromClipbord(one);
+            Assert.IsFalse(probe.enabled);
+        }
+
+        [Test]
         public void Venue_CornerText_IsCheckedBeforeItIsStored()
         {
             var plane = lac.VenueMdl.VenuePlanes[0];
