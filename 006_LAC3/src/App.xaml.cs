@@ -38,6 +38,7 @@ namespace LAC3
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.LostFocusEvent, new RoutedEventHandler(UnselectText));
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.KeyUpEvent, new KeyEventHandler(TextBox_KeyUp));
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(SelectivelySelectText));
+            EventManager.RegisterClassHandler(typeof(TextBox), Control.MouseDoubleClickEvent, new MouseButtonEventHandler(DoubleClickSelectsNumberPart));
 
 
             // Only the first argument is kept as the project file; later ones are ignored.
