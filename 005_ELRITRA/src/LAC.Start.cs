@@ -85,6 +85,9 @@ namespace ELRITRA
             ArrayMdl.VerDistTop = 12.192f;
             SetDefaultFloor(3.048f, 0, 38.1f, 1.524f, false);
             SetFlown(this, true, MappingVM, ArrayVM, VenueVM, ConfigVM, false);
+            // The boxes are offered the system's types, and the cabinet list has a row per box.
+            SetBoxTypeOptions(false);
+            ArrayVM.BoxesFromOld(this);
             ConfigVM.SetSuspensionPoints(system, SuspensionPointType.None);
             // The model's rig points are the ones the attach-point pickers show.
             ConfigMdl.FrontRigPoint = ConfigVM.FrontAttachPoint.IntValue;

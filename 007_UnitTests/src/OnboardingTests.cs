@@ -1,3 +1,4 @@
+using System.Linq;
 using ELRITRA;
 using LACModel;
 using NUnit.Framework;
@@ -44,6 +45,7 @@ namespace UnitTests
         public void New_leaves_the_project_of_a_fresh_start()
         {
             LAC lac = UnitTests.InitLac();
+            AssertCabinetsListed(lac);
             float bottom = lac.ArrayMdl.VerDistBot, front = lac.ConfigMdl.FrontLoadMetric;
             lac.CheckNumCabsChg(12);
             lac.VenueMdl.VenuePlanes[0].P2F.Set(30f, 0f);
@@ -52,11 +54,20 @@ namespace UnitTests
 
             lac.NewProject();
             Assert.AreEqual(3, lac.ArrayMdl.NumBoxes);
+            AssertCabinetsListed(lac);
             Assert.AreEqual(bottom, lac.ArrayMdl.VerDistBot, 1e-4);
             Assert.AreEqual(front, lac.ConfigMdl.FrontLoadMetric, 1e-3);
             Assert.AreEqual(38.1, lac.VenueMdl.VenuePlanes[0].P2F.X, 1e-4);
             Assert.AreEqual("", lac.ProjMdl.Name);
             Assert.IsFalse(lac.FileChange);
+        }
+
+        /// <summary>A row per box, each offered its system's types with its own chosen.</summary>
+        static void AssertCabinetsListed(LAC lac)
+        {
+            Assert.AreEqual(lac.ArrayMdl.NumBoxes, lac.ArrayVM.CabinetList.Count);
+            foreach (var cabinet in lac.ArrayVM.CabinetList)
+                Assert.AreEqual(cabinet.BoxName, cabinet.BoxType.Options.ElementAtOrDefault(cabinet.BoxIndex));
         }
     }
 }
