@@ -230,6 +230,7 @@ namespace ELRITRA
                 ArrayMdl.Angle = 0;
                 NumBoxes = MappingGSoEMdl.nSubsNum * MappingGSoEMdl.numSubStacks;
                 AddSubsControls(true);
+                ArrayVM.BoxesFromOld(this);
             }
             ArrangeCluster(_bRedraw);
         }

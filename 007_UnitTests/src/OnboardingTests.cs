@@ -30,6 +30,7 @@ namespace UnitTests
             else if (onboarding.ClusterType == ClusterType.GroundSubsOne) lac.InitVenuePlanesGSoE();
             LAC.SelectedArrayTypeChanged(lac, onboarding.ClusterType);
             lac.TabArrayConf_Enter();
+            Assert.AreEqual(lac.ArrayMdl.NumBoxes, lac.ArrayVM.CabinetList.Count); // the Config tab's list (QR code, exports)
             lac.TabMapping_Enter();
 
             Assert.AreEqual(choice, lac.ArrayMdl.ClusterType);
