@@ -404,9 +404,11 @@ namespace ELRITRA
                 LACdataReady = false;
                 PrepareFileData(FileIO);
                 ProcessFileData(FileIO);
-                // The boxes are offered the file's system's types, and the list has a row per box.
+                // The boxes are offered the file's system's types, and the list has a row per box
+                // showing the splay read from the file.
                 SetBoxTypeOptions(false);
                 ArrayVM.BoxesFromOld(this);
+                for (int i = 0; i < ArrayMdl.NumBoxes; i++) ArrayVM.Speakers[i].BoxAngleString.ConstructText(null);
                 FileChange = false;
             }
 

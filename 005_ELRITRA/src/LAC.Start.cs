@@ -435,14 +435,15 @@ namespace ELRITRA
 
         /// <summary>
         /// Grows or shrinks the box lists from oldNum to newNum boxes: the boxes that leave or join
-        /// the array lose their type, boxes that join take one the system offers, and the cabinet
-        /// list gets a row per box.
+        /// the array lose their type, boxes that join take one the system offers and show their
+        /// splay, and the cabinet list gets a row per box.
         /// </summary>
         public void TabInit(int oldNum, int newNum)
         {
             for (int i = Math.Min(oldNum, newNum); i < Math.Max(oldNum, newNum) && i < ArrayMdl.Speakers.Length; i++) ArrayMdl.Speakers[i].Type = BoxTypes.UNDEFINED;
             SetBoxTypeOptions(newNum > oldNum);
             for (int i = 0; i < newNum; i++) ConfigVM.SetBoxData(i, false, i == newNum - 1);
+            for (int i = oldNum; i < newNum; i++) ArrayVM.Speakers[i].BoxAngleString.ConstructText(null);
             if (ArrayVM.CabinetList.Count != newNum) ArrayVM.BoxesFromOld(this);
             MappingVM.OnPropertyChanged("NumCabinets");
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using ELRITRA;
 using LACModel;
 using NUnit.Framework;
+using System.Windows.Forms;
 
 namespace UnitTests
 {
@@ -29,6 +30,7 @@ namespace UnitTests
             lac.NumBoxes = 2; // as a shorter project read from a file leaves boxes 2 and 3
             lac.CheckNumCabsChg(4); // they join again as the box above them, not as they were
             Assert.AreEqual(BoxTypes.VTX_V25_II, lac.ArrayMdl.Speakers[3].Type);
+            Assert.AreEqual("0", lac.ArrayVM.CabinetList[3].BoxAngle);
             CollectionAssert.AreEqual(new[] { "V25-II", "V20" }, lac.ArrayVM.Speakers[3].BoxType.Options);
 
             lac.MappingVM.ChangeSystemType(SystemTypes.VTX_A12);
@@ -45,14 +47,17 @@ namespace UnitTests
         public void An_opened_project_lists_a_cabinet_per_box()
         {
             lac.CheckNumCabsChg(6);
+            lac.SA2A_Scroll(2, new ScrollEventArgs(ScrollEventType.SmallIncrement, 0)); // a splay of 9
             string path = UnitTests.TestFile("UnitTest.CabinetList.lac3");
             lac.WriteProject(path);
+            lac.SA2A_Scroll(2, new ScrollEventArgs(ScrollEventType.SmallIncrement, 0));
             lac.CheckNumCabsChg(2);
             lac.MarkDirty(false);
 
             Assert.IsTrue(lac.OpenProject(path, true));
             CollectionAssert.AreEqual(Enumerable.Range(0, 6), lac.ArrayVM.CabinetList.Select(c => c.Index));
             Assert.AreEqual("V25-II", lac.ArrayVM.CabinetList[5].BoxName);
+            Assert.AreEqual("9", lac.ArrayVM.CabinetList[2].BoxAngle);
         }
 
         [Test]
