@@ -752,7 +752,8 @@ namespace ELRITRA
             }
             else
             {
-                if (boxNum > 1)
+                // Every box with one before it (the top box of a flown array has none).
+                if (boxNum - TraverseOneBox >= 0)
                 {
                     if (!GetSA(boxNum, ref ArrayMdl.Speakers[boxNum].AngPin, 1))
                     {

@@ -63,10 +63,11 @@ namespace UnitTests
         [Test]
         public void A_typed_splay_tilts_the_box()
         {
-            lac.ArrayVM.Speakers[2].BoxAngleString.Text = "4"; // as BoxAngle_PreviewLostKeyboardFocus hands it on
-            Assert.IsTrue(lac.SA2A_Leave(2));
-            Assert.AreEqual(4f, lac.ArrayMdl.Speakers[2].AngDeg);
-            Assert.AreEqual(lac.ArrayMdl.Speakers[1].InclinationAngle + 4, lac.ArrayMdl.Speakers[2].InclinationAngle, 1e-4);
+            // The second cabinet, the first with a box above it; as BoxAngle_PreviewLostKeyboardFocus hands it on.
+            lac.ArrayVM.Speakers[1].BoxAngleString.Text = "4";
+            Assert.IsTrue(lac.SA2A_Leave(1));
+            Assert.AreEqual(4f, lac.ArrayMdl.Speakers[1].AngDeg);
+            Assert.AreEqual(lac.ArrayMdl.Speakers[0].InclinationAngle + 4, lac.ArrayMdl.Speakers[1].InclinationAngle, 1e-4);
         }
 
         [Test]
