@@ -40,6 +40,7 @@ namespace ELRITRA
             for (i = 1; i < ArrayMdl.NumBoxes; i++)
             {
                 ArrayMdl.Speakers[i].AngPin = 0;
+                ArrayMdl.Speakers[i].AngDeg = 0; // the angle BoxesInit lays the box out by
                 ArrayVM.Speakers[i].BoxAngleString.Text = "0";
                 ArrayVM.Speakers[i].BoxAngleStringC.Text = "0";
             }

@@ -1,6 +1,7 @@
 using System.Linq;
 using ELRITRA;
 using LACModel;
+using LACUtilities;
 using NUnit.Framework;
 using System.Windows.Forms;
 
@@ -68,6 +69,15 @@ namespace UnitTests
             Assert.IsTrue(lac.SA2A_Leave(1));
             Assert.AreEqual(4f, lac.ArrayMdl.Speakers[1].AngDeg);
             Assert.AreEqual(lac.ArrayMdl.Speakers[0].InclinationAngle + 4, lac.ArrayMdl.Speakers[1].InclinationAngle, 1e-4);
+        }
+
+        [Test]
+        public void Calculated_angles_below_the_sub_lay_out_the_splays_the_cabinets_show()
+        {
+            lac.CalcAnglesOrDelays(); // CalcAngleBtn_Click
+            for (int i = 1; i < 4; i++)
+                Assert.AreEqual(lac.ArrayVM.CabinetList[i].BoxAngle.NumberWithoutUnits(),
+                    lac.ArrayMdl.Speakers[i].InclinationAngle - lac.ArrayMdl.Speakers[i - 1].InclinationAngle, 1e-3);
         }
 
         [Test]
