@@ -1281,7 +1281,8 @@ namespace LAC3
                 if (textBox != null)
                 {
                     // On rejected input the previous model value is restored, where Studio
-                    // clusters show Del and other clusters Att, and focus is kept in the box.
+                    // clusters show Del and other clusters the gain (Att negated, as BoxGain
+                    // shows it), and focus is kept in the box.
                     if (!Lac.BoxAttEd_Leave(textBox.Text.NumberStringWithoutUnits(), data.Index))
                     {
                         if(Lac.ArrayMdl.ClusterType == ClusterType.Studio)
@@ -1290,7 +1291,7 @@ namespace LAC3
                         }
                         else
                         {
-                            textBox.Text = Lac.ArrayMdl.Speakers[data.Index].Att.ToString();
+                            textBox.Text = data.BoxGain.ToString();
                         }
                         textBox.Focus();
                         textBox.SelectAll();
