@@ -169,6 +169,8 @@ namespace ELRITRA
                 {
                     //default 0 for new box
                     ArrayVM.Speakers[NumBoxes - 1].BoxAngleString.Text = "0";
+                    ArrayMdl.Speakers[NumBoxes - 1].AngPin = 0;
+                    ArrayMdl.Speakers[NumBoxes - 1].AngDeg = 0;
                 }
 
                 var warnMessage = IsCabinetChangeValid(boxNum);

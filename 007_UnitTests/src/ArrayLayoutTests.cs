@@ -9,8 +9,8 @@ namespace UnitTests
 {
     /// <summary>
     /// The array layout of the Mapping panel on a started engine (system VTX_25_II: S28, V25-II,
-    /// V20): the box types the cabinets are offered, the cabinet list after an open, a typed
-    /// splay, Set All.
+    /// V20): the box types the cabinets are offered, the cabinet list after an open, the splays
+    /// the cabinets show (typed, calculated, when a ground stack grows), Set All.
     /// </summary>
     [TestFixture]
     public class ArrayLayoutTests
@@ -69,6 +69,16 @@ namespace UnitTests
             Assert.IsTrue(lac.SA2A_Leave(1));
             Assert.AreEqual(4f, lac.ArrayMdl.Speakers[1].AngDeg);
             Assert.AreEqual(lac.ArrayMdl.Speakers[0].InclinationAngle + 4, lac.ArrayMdl.Speakers[1].InclinationAngle, 1e-4);
+        }
+
+        [Test]
+        public void A_ground_stack_grows_below_its_bottom_box_at_the_splay_shown()
+        {
+            lac.CheckNumCabsChg(3); // the fresh project's boxes, 10 degrees apart
+            LAC.SelectedArrayTypeChanged(lac, ClusterType.GroundStack);
+            lac.CheckNumCabsChg(4);
+            Assert.AreEqual("0", lac.ArrayVM.CabinetList[2].BoxAngle);
+            Assert.AreEqual(lac.ArrayMdl.Speakers[3].InclinationAngle, lac.ArrayMdl.Speakers[2].InclinationAngle, 1e-4);
         }
 
         [Test]
