@@ -169,6 +169,8 @@ namespace ELRITRA
                 {
                     //default 0 for new box
                     ArrayVM.Speakers[NumBoxes - 1].BoxAngleString.Text = "0";
+                    ArrayMdl.Speakers[NumBoxes - 1].AngPin = 0;
+                    ArrayMdl.Speakers[NumBoxes - 1].AngDeg = 0;
                 }
 
                 var warnMessage = IsCabinetChangeValid(boxNum);
@@ -752,7 +754,8 @@ namespace ELRITRA
             }
             else
             {
-                if (boxNum > 1)
+                // Every box with one before it (the top box of a flown array has none).
+                if (boxNum - TraverseOneBox >= 0)
                 {
                     if (!GetSA(boxNum, ref ArrayMdl.Speakers[boxNum].AngPin, 1))
                     {

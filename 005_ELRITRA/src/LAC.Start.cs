@@ -85,6 +85,9 @@ namespace ELRITRA
             ArrayMdl.VerDistTop = 12.192f;
             SetDefaultFloor(3.048f, 0, 38.1f, 1.524f, false);
             SetFlown(this, true, MappingVM, ArrayVM, VenueVM, ConfigVM, false);
+            // The boxes are offered the system's types, and the cabinet list has a row per box.
+            SetBoxTypeOptions(false);
+            ArrayVM.BoxesFromOld(this);
             ConfigVM.SetSuspensionPoints(system, SuspensionPointType.None);
             // The model's rig points are the ones the attach-point pickers show.
             ConfigMdl.FrontRigPoint = ConfigVM.FrontAttachPoint.IntValue;
@@ -227,6 +230,7 @@ namespace ELRITRA
                 ArrayMdl.Angle = 0;
                 NumBoxes = MappingGSoEMdl.nSubsNum * MappingGSoEMdl.numSubStacks;
                 AddSubsControls(true);
+                ArrayVM.BoxesFromOld(this);
             }
             ArrangeCluster(_bRedraw);
         }
@@ -432,14 +436,15 @@ namespace ELRITRA
 
         /// <summary>
         /// Grows or shrinks the box lists from oldNum to newNum boxes: the boxes that leave or join
-        /// the array lose their type, boxes that join take one the system offers, and the cabinet
-        /// list gets a row per box.
+        /// the array lose their type, boxes that join take one the system offers and show their
+        /// splay, and the cabinet list gets a row per box.
         /// </summary>
         public void TabInit(int oldNum, int newNum)
         {
             for (int i = Math.Min(oldNum, newNum); i < Math.Max(oldNum, newNum) && i < ArrayMdl.Speakers.Length; i++) ArrayMdl.Speakers[i].Type = BoxTypes.UNDEFINED;
             SetBoxTypeOptions(newNum > oldNum);
             for (int i = 0; i < newNum; i++) ConfigVM.SetBoxData(i, false, i == newNum - 1);
+            for (int i = oldNum; i < newNum; i++) ArrayVM.Speakers[i].BoxAngleString.ConstructText(null);
             if (ArrayVM.CabinetList.Count != newNum) ArrayVM.BoxesFromOld(this);
             MappingVM.OnPropertyChanged("NumCabinets");
         }
