@@ -233,8 +233,6 @@ namespace ELRITRA
             nBottomMargin0 = VenueVM.panelTextV.Height - VenueVM.panelRoomV.Bottom;
             MappingVM.MappingPanel.GLwin.Location = new System.Drawing.Point((int)(25.0f / dpiScale), 14);
 
-            // The current system's boxes are offered from the start.
-            SetBoxTypeOptions(false);
             //Check for a command line arguments
             if (useCommandLineArguments && asCmdLn.Length > 1)
             {
