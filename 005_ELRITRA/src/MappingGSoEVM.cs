@@ -157,8 +157,8 @@ namespace ELRITRA
         	// and halving is applied.
         	CoverageAngle = new ScrollableFloatVM(new ValueType<MappingGSoEVM, float>(this ,x => x.CoverageAngleValue), null) { Units = LAC.strSymDeg };
             Spacing = new FloatVM(new ValueType<MappingGSoEModel, float>( _model, x => x.ContDistance ), optionsMdl.distanceConverter);
-			// These two counts are not tied to the model here, unlike the spacing and length
-			// values.
+			// These two counts start from the model's but are not tied to it, unlike the spacing
+			// and length values.
 			NumContainers = new ScrollableInteger { Value = _model.numSubStacks };
 			NumSubsPerContainer = new ScrollableInteger { Value = _model.nSubsNum };
 			SubwooferArrayLength = new FloatVM(new ValueType<MappingGSoEModel,float>( _model, x => x.SubArrayLength), optionsMdl.distanceConverter);
