@@ -257,9 +257,8 @@ namespace ELRITRA
         /// </summary>
         public void RebuildEqCurves()
         {
-            // Ground stacks store EQ rows in reverse box order. With four boxes, b is 3, so box 0
-            // fills row 3 and box 3 fills row 0.
-            int j, a = 0, b = ArrayMdl.NumBoxes - 1;
+            // EQ rows follow box order for every kind of array: box i fills row i.
+            int j;
 
             for (int i = 0; i < ArrayMdl.NumBoxes; i++)
             {
@@ -271,21 +270,12 @@ namespace ELRITRA
 
                 eqgraphCalc.GetGainPhase(_frequency, Dat_dB, Dat_Ph);
 
-                if (ArrayMdl.ClusterType == ClusterType.Ground)
-                {
-                    a = b - i;
-                }
-                else
-                {
-                    a = i;
-                }
-
                 // GainEQ and PhaseEQ need at least Dat_dB.Length columns. Dat_Ph must be as long
                 // as Dat_dB.
                 for (j = 0; j < Dat_dB.Length; j++)
                 {
-                    GainEQ[a, j] = Dat_dB[j];
-                    PhaseEQ[a, j] = Dat_Ph[j];
+                    GainEQ[i, j] = Dat_dB[j];
+                    PhaseEQ[i, j] = Dat_Ph[j];
                 }
             }
         }

@@ -1,5 +1,7 @@
 using System.Drawing;
 using ELRITRA;
+using ELRITRA.SGF;
+using ELRITRA.UCF;
 using LACModel;
 using NUnit.Framework;
 
@@ -61,6 +63,30 @@ namespace UnitTests
             lac.MasterResetEQFilters(); // MasterResetCommand, once its message box is answered
             Assert.AreEqual(before, lac._levFR[0, 16], 0.01);
             Assert.AreEqual(3000, vm.UPEQ1.Freq.Value); // the row shows the reset filter
+        }
+
+        [Test]
+        public void A_ground_stacks_edit_stays_on_its_cabinet_after_reopening_and_in_the_exports()
+        {
+            LAC.SelectedArrayTypeChanged(lac, ClusterType.GroundStack); // six V25-II standing on the floor
+            Boost(OpenEq(1));
+            float live = lac._levFR[0, 16];
+            string path = UnitTests.TestFile("UnitTest.GroundStackEq.lac3");
+            lac.WriteProject(path);
+
+            lac.MarkDirty(false);
+            lac.NewProject();
+            lac.MarkDirty(false);
+            Assert.IsTrue(lac.OpenProject(path, true));
+            lac.CalcFR();
+            Assert.AreEqual(live, lac._levFR[0, 16], 0.01);
+
+            lac.ArrayVM.BoxesFromOld(lac); // the cabinet list, as MainVM builds it
+            var sgf = new SGFOperations(new SGFProvider(lac)).GenerateSGF().Groups[0].Arrays[0].Filters.CircuitGroup[1].Equalizers[0];
+            var ucf = new UCFOperations(new UCFProvider(lac));
+            var user = ucf.ParseUCF(ucf.GenerateUCF()).Groups[0].Arrays[0].UcfFilters.CircuitGroup[1].User[0];
+            Assert.AreEqual("1000 Hz 12 dB True", $"{sgf.Frequency} Hz {sgf.Gain} dB {sgf.IsEnabled}"); // circuit 2, first user EQ
+            Assert.AreEqual("1000 Hz 12 dB True", $"{user.Frequency} Hz {user.Gain} dB {user.IsEnabled}");
         }
 
         [Test]

@@ -250,11 +250,9 @@ namespace ELRITRA.SGF
 
                 processedFilters.Add(filterInfo.CircuitNumber);
 
-                // Flts rows follow box order for Flown and reverse box order otherwise; with 10
-                // boxes, cabinet 0 reads row 9.
-                var index = _lac.ArrayMdl.ClusterType == ClusterType.Flown ? cabinetIndex : _lac.ArrayMdl.NumBoxes - 1 - cabinetIndex;
-                var minEQ = _lac.Flts[index, minEQIndex];
-                var eqs = new filter[] { _lac.Flts[index, eq1Index], _lac.Flts[index, eq2Index] };
+                // Flts rows follow box order for every kind of array.
+                var minEQ = _lac.Flts[cabinetIndex, minEQIndex];
+                var eqs = new filter[] { _lac.Flts[cabinetIndex, eq1Index], _lac.Flts[cabinetIndex, eq2Index] };
                 var minEQFilters = GetFilters(minEQ);
                 var equalizers = from eq in eqs
                                  select GetFilters(eq);
