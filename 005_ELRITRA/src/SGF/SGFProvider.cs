@@ -226,8 +226,11 @@ namespace ELRITRA.SGF
         private SGFFilters GetFilters()
         {
             var filters = new SGFFilters();
-            var arraySizeComepensation = _lac.Flts[0, arraySizeCompensationIndex];
-            var atmosphericAbsorptionCompesation = _lac.Flts[0, atmosphericAbsorptionCompesationIndex];
+            // The array-wide filters are kept on the first box that is a speaker, as the EQ window
+            // keeps them (row 0 when no box is).
+            var firstSpeaker = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).FirstOrDefault(i => _lac.ArrayMdl.Speakers[i].IsSpeaker);
+            var arraySizeComepensation = _lac.Flts[firstSpeaker, arraySizeCompensationIndex];
+            var atmosphericAbsorptionCompesation = _lac.Flts[firstSpeaker, atmosphericAbsorptionCompesationIndex];
 
             filters.ArraySizeCompensation = new ArraySizeCompensation
             {

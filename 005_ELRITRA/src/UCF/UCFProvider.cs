@@ -113,14 +113,16 @@ namespace ELRITRA.UCF
         }
 
         /// <summary>
-        /// Filter row 0 holds the array-wide filters: column 0 is array size and column 3 is air
+        /// The row of the first box that is a speaker (row 0 when no box is) holds the array-wide
+        /// filters, as the EQ window keeps them: column 0 is array size and column 3 is air
         /// absorption. Per-box rows hold trims in columns 1 and 2 and the group filter in column 4.
         /// </summary>
         public UCFFilters GetFilters()
         {
             UCFFilters filters = new UCFFilters();
-            filter arraySizeCompensation = _lac.Flts[0, 0];
-            filter atomosphericAbsorptionCompensation = _lac.Flts[0, 3];
+            int firstSpeaker = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).FirstOrDefault(i => _lac.ArrayMdl.Speakers[i].IsSpeaker);
+            filter arraySizeCompensation = _lac.Flts[firstSpeaker, 0];
+            filter atomosphericAbsorptionCompensation = _lac.Flts[firstSpeaker, 3];
 
             filters.ArraySizeCompensation = new ArraySizeCompensation()
             {
