@@ -277,6 +277,7 @@ namespace ELRITRA
                 if (fs == null)
                 {
                     _bRedraw = true;
+                    BusyOp = false;
                     return false;
                 }
                 // Rebuilds the four frequency lists from _frequency only when their size differs
@@ -304,10 +305,11 @@ namespace ELRITRA
                 // Setup and FltsArray must be set before FileIO.OpenProject reads the stream.
                 FileIOLogic.Setup(FileIO, this);
                 FileIO.FltsArray = Flts0;
-                // A failed read or failed essentials clears FileChange and BusyOp. _bRedraw stays
-                // false on this early return.
+                // A failed read or failed essentials is reported and clears FileChange and BusyOp.
+                // _bRedraw stays false on this early return.
                 if (!FileIO.OpenProject(fs, fname) || !SetEssentialsFromFile())
                 {
+                    BaseMessageBox.Show($"\"{Path.GetFileName(fname)}\" is not a project of this version, or it is damaged.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     FileChange = false;
                     BusyOp = false;
                     return false;

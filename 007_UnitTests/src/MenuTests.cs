@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using LACUtilities;
 using NUnit.Framework;
 
 namespace UnitTests
@@ -25,6 +27,28 @@ namespace UnitTests
             Assert.IsFalse(lac.FileChange);
             var reopened = UnitTests.InitLac();
             Assert.IsTrue(reopened.OpenProject(path, true));
+            Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
+        }
+
+        [Test]
+        public void A_failed_open_says_why_and_Save_still_writes()
+        {
+            var lac = UnitTests.InitLac();
+            var shown = new List<string>();
+            BaseMessageBox.AlternateShowMethod = (t, c, b, i, d) => { shown.Add(t); return System.Windows.Forms.DialogResult.OK; };
+            string junk = UnitTests.TestFile("UnitTest.MenuJunk.lac3");
+            File.WriteAllText(junk, "not a project");
+
+            Assert.IsFalse(lac.OpenProject(junk)); // the project is now an empty one named after it
+            Assert.IsFalse(lac.OpenProject(UnitTests.TestFile("UnitTest.NoSuchFile.lac3"))); // a stale recent entry
+            Assert.AreEqual(2, shown.Count);
+            StringAssert.Contains("UnitTest.NoSuchFile.lac3", shown[1]);
+            lac.ArrayMdl.VerDistTop = 7.5f;
+            lac.MarkDirty(true);
+            lac.SaveToolStripButton_Click(); // Save_Click
+
+            var reopened = UnitTests.InitLac();
+            Assert.IsTrue(reopened.OpenProject(junk, true));
             Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
         }
     }

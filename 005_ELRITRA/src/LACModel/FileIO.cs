@@ -148,7 +148,7 @@ namespace LACModel
         public string SGFData = "";
         #endregion
 
-        /// <summary>The file's stream for reading; null when it cannot be opened.</summary>
+        /// <summary>The file's stream for reading; null, after a message saying why, when it cannot be opened.</summary>
         public FileStream OpenFileForRead(string fname)
         {
             try
@@ -157,6 +157,7 @@ namespace LACModel
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
             {
+                BaseMessageBox.Show(e.Message, "ERROR", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 fs = null;
             }
             return fs;
