@@ -538,6 +538,8 @@ namespace ELRITRA
                         DataCopy?.Invoke(this, new EventArgs());
                     }
 					FileChange = false;
+					// The title (MainVM.ProjectTitle) follows the saved name, now unmarked.
+					SetDirty?.Invoke(this, new EventArgs());
 					BusyOp = false;
                 }
             }

@@ -51,5 +51,22 @@ namespace UnitTests
             Assert.IsTrue(reopened.OpenProject(junk, true));
             Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
         }
+
+        [Test]
+        public void Save_and_SaveAs_show_the_saved_name_unmarked()
+        {
+            var lac = UnitTests.InitLac();
+            string title = null;
+            lac.SetDirty += (o, e) => title = lac.Text; // MainVM raises ProjectTitle, which shows lac.Text
+            lac.WriteProject(UnitTests.TestFile("UnitTest.MenuTitle.lac3"));
+            lac.MarkDirty(true);
+
+            lac.SaveToolStripButton_Click(); // Save_Click
+            Assert.AreEqual("LAC II - UnitTest.MenuTitle.lac3", title);
+
+            lac.MarkDirty(true);
+            lac.WriteProject(UnitTests.TestFile("UnitTest.MenuTitleAs.lac3")); // Save As, past its dialog
+            Assert.AreEqual("LAC II - UnitTest.MenuTitleAs.lac3", title);
+        }
     }
 }
