@@ -93,5 +93,15 @@ namespace UnitTests
             Assert.IsFalse(lac.OpenProject(UnitTests.TestFile("UnitTest.NoSuchFile.lac3"), true));
             Assert.AreEqual(6, lac.ArrayMdl.NumBoxes);
         }
+
+        [Test]
+        public void The_S25_sample_shows_the_type_of_every_cabinet()
+        {
+            var lac = UnitTests.InitLac();
+            Assert.IsTrue(lac.OpenProject(UnitTests.TestFile("S25 w V20 Susp.lac3"), true));
+            Assert.AreEqual(12, lac.ArrayVM.CabinetList.Count);
+            Assert.IsTrue(lac.ArrayVM.CabinetList.All(c => c.BoxIndex != -1));
+            Assert.AreEqual("S25", lac.ArrayVM.CabinetList[0].BoxName);
+        }
     }
 }
