@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using LACUtilities;
 using NUnit.Framework;
 
 namespace UnitTests
@@ -26,6 +28,45 @@ namespace UnitTests
             var reopened = UnitTests.InitLac();
             Assert.IsTrue(reopened.OpenProject(path, true));
             Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
+        }
+
+        [Test]
+        public void A_failed_open_says_why_and_Save_still_writes()
+        {
+            var lac = UnitTests.InitLac();
+            var shown = new List<string>();
+            BaseMessageBox.AlternateShowMethod = (t, c, b, i, d) => { shown.Add(t); return System.Windows.Forms.DialogResult.OK; };
+            string junk = UnitTests.TestFile("UnitTest.MenuJunk.lac3");
+            File.WriteAllText(junk, "not a project");
+
+            Assert.IsFalse(lac.OpenProject(junk)); // the project is now an empty one named after it
+            Assert.IsFalse(lac.OpenProject(UnitTests.TestFile("UnitTest.NoSuchFile.lac3"))); // a stale recent entry
+            Assert.AreEqual(2, shown.Count);
+            StringAssert.Contains("UnitTest.NoSuchFile.lac3", shown[1]);
+            lac.ArrayMdl.VerDistTop = 7.5f;
+            lac.MarkDirty(true);
+            lac.SaveToolStripButton_Click(); // Save_Click
+
+            var reopened = UnitTests.InitLac();
+            Assert.IsTrue(reopened.OpenProject(junk, true));
+            Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
+        }
+
+        [Test]
+        public void Save_and_SaveAs_show_the_saved_name_unmarked()
+        {
+            var lac = UnitTests.InitLac();
+            string title = null;
+            lac.SetDirty += (o, e) => title = lac.Text; // MainVM raises ProjectTitle, which shows lac.Text
+            lac.WriteProject(UnitTests.TestFile("UnitTest.MenuTitle.lac3"));
+            lac.MarkDirty(true);
+
+            lac.SaveToolStripButton_Click(); // Save_Click
+            Assert.AreEqual("LAC II - UnitTest.MenuTitle.lac3", title);
+
+            lac.MarkDirty(true);
+            lac.WriteProject(UnitTests.TestFile("UnitTest.MenuTitleAs.lac3")); // Save As, past its dialog
+            Assert.AreEqual("LAC II - UnitTest.MenuTitleAs.lac3", title);
         }
     }
 }
