@@ -211,6 +211,7 @@ namespace ELRITRA
         {
             if (e.PropertyName == "Index")
             {
+                _speaker.RefreshFlownSubDelay();
                 OnPropertyChanged("BoxIndex");
                 OnPropertyChanged("BoxName");
                 OnPropertyChanged("ShowDSPButton");

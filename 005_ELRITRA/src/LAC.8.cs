@@ -194,6 +194,13 @@ namespace ELRITRA
                 // valid number of boxes
                 int oldNum = NumBoxes;
                 NumBoxes = boxNum;
+                if (boxNum < oldNum && ArrayMdl.ClusterType == ClusterType.Ground)
+                {
+                    // the new bottom box stands at 0, as the old one does when the stack grows
+                    ArrayVM.Speakers[boxNum - 1].BoxAngleString.Text = "0";
+                    ArrayMdl.Speakers[boxNum - 1].AngPin = 0;
+                    ArrayMdl.Speakers[boxNum - 1].AngDeg = 0;
+                }
                 TabInit(oldNum, boxNum);
 
                 ConfigVM.CalcBoxes();

@@ -104,7 +104,7 @@ namespace ELRITRA
 		public bool InSPLOverDistanceMode => MappingGraphType == MappingModel.GraphType.SPLOverDistance;
 		public bool IsGSoE => _lac.ArrayMdl.ClusterType == ClusterType.GSoE;
 		public bool IsOrientationHorizontal => GSOrientation != null && GSOrientation.Value == HORIZONTAL;
-		public bool IsFrameAngleDisplayed => !IsGSoE && _lac.ArrayMdl.IsFlown;
+		public bool IsFrameAngleDisplayed => !IsGSoE && (_lac.ArrayMdl.IsFlown || _lac.ArrayMdl.IsGroundStacked);
 		public string FrameAngleString => _lac.ArrayVM.FrameAngleString.Value;
 		/// <summary>No DDA data ships with this program, so the DDA button stays hidden.</summary>
 		public bool HasDDA => false;
@@ -390,7 +390,9 @@ namespace ELRITRA
 		{
 			string s = (text ?? "").NumberStringWithoutUnits();
 			if (s == string.Empty) return false;
-			float v = Local.parseUIFloat(s);
+			float v;
+			try { v = Local.parseUIFloat(s); }
+			catch (FormatException) { return false; }
 			if (v < MIN_SUB_COVERAGE || v > MAX_SUB_COVERAGE) return false;
 			FlownSubwooferCoverageAngle.Value = v;
 			FlownSubwooferCoverageAngle.ConstructText();
@@ -399,7 +401,7 @@ namespace ELRITRA
 
 		void FlownSubCoverageAngle_Scroll(object sender, ScrollEventArgs e)
 		{
-			float v = FlownSubwooferCoverageAngle.Value + (e.NewValue > e.OldValue ? SUB_COVERAGE_SCROLL_STEPS : -SUB_COVERAGE_SCROLL_STEPS);
+			float v = FlownSubwooferCoverageAngle.Value + (e.Type == ScrollEventType.SmallDecrement ? SUB_COVERAGE_SCROLL_STEPS : -SUB_COVERAGE_SCROLL_STEPS);
 			FlownSubwooferCoverageAngle.Value = Math.Max(MIN_SUB_COVERAGE, Math.Min(MAX_SUB_COVERAGE, v));
 			FlownSubwooferCoverageAngle.ConstructText();
 		}
