@@ -103,6 +103,29 @@ namespace UnitTests
             Assert.AreNotEqual(data, qr.BuildQRCodeData());
         }
 
+        /// <summary>
+        /// A ground stack made as onboarding makes one is written as a ground stack: no top frame,
+        /// although the Config panel still holds the flown array's frame.
+        /// </summary>
+        [Test]
+        public void QRCode_AGroundStackIsWrittenAsOne()
+        {
+            LAC lac = UnitTests.InitLac();
+            var onboarding = new OnboardingVM(lac);
+            onboarding.CopyIn(ClusterType.Suspended);
+            onboarding.ClusterType = ClusterType.Stack;
+            // onboard.xaml.cs Continue_Click, then the Config tab's entry.
+            onboarding.CopyOut(lac);
+            lac.InitVenuePlanesGS();
+            LAC.SelectedArrayTypeChanged(lac, onboarding.ClusterType);
+            lac.TabArrayConf_Enter();
+
+            string[] fields = new ConfigQrCodeBuilder(lac.ConfigVM, lac).BuildQRCodeData().Split(',');
+            Assert.AreEqual(ClusterType.GroundStack, lac.ArrayMdl.ClusterType);
+            Assert.AreEqual("V25 AF", lac.ConfigVM.ArrayFrameTop.Value);
+            Assert.AreEqual("0", fields[6]); // TopFrameType
+        }
+
         [Test]
         public void QRCode_PayloadIsTheSameInEveryCulture()
         {
