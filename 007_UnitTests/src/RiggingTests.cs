@@ -104,6 +104,34 @@ namespace UnitTests
         }
 
         /// <summary>
+        /// Every hole the Config panel's rear picker offers has a position: the extension bar
+        /// holes 12 to 14 of the V20 AF + EB and the A12 AF's holes up to 20 carry on behind hole
+        /// 11 at the hole spacing, so a pick there gives a span and loads by the lever rule.
+        /// </summary>
+        [TestCase(SystemTypes.VTX_V20, BoxTypes.VTX_V20, "V20 AF + EB", 13)]
+        [TestCase(SystemTypes.VTX_A12, BoxTypes.VTX_A12, "A12 AF", 20)]
+        public void Rigging_EveryRearHoleOfferedCarriesTheLoad(SystemTypes system, BoxTypes box, string frame, int hole)
+        {
+            LAC lac = UnitTests.InitLac(8, box, 2);
+            lac.SetFrameAngle(0);
+            lac.BoxesInit();
+            ConfigVM v = lac.ConfigVM;
+            v.Init(system);
+            v.ArrayFrameTop.Value = frame;
+            v.FrontAttachPoint.Value = "1";
+            v.RearAttachPoint.Value = hole.ToString();
+
+            var c = lac.ConfigMdl;
+            var d = new Data();
+            float span = (hole - 2) * d.HoleSpacing + d.AFHole6_7Spacing;
+            Assert.AreEqual(span, c.AttachmentPointSpan, 0.001);
+            float front = c.THX[0], rear = front - span, cg = c.CGXYaxisX1;
+            Assert.AreEqual(c.TotalWeight * (cg - rear) / span, c.FrontLoadMetric, 0.1);
+            Assert.AreEqual(c.TotalWeight * (front - cg) / span, c.RearLoadMetric, 0.1);
+            Assert.AreEqual("> 10 : 1", v.DesignFactor.Text);
+        }
+
+        /// <summary>
         /// A ground stack made as onboarding makes one is written as a ground stack: no top frame,
         /// although the Config panel still holds the flown array's frame.
         /// </summary>

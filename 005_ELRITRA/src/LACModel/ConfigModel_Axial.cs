@@ -854,10 +854,12 @@ namespace LACModel
 				bottomHoleY -= Data.Hole1Height * ApaCos;
 			}
 			Data.FrameChartTopHolesInit(ClusterType == ClusterType.GroundStack, RiggingTop, Reversing == ReverseMode.ReverseTopFrame && !bRevTopFrNo, ArrayMdl.BoxZero.Type, ExtBarLocation);
-			// Generic frames: hole 0 sits Hole1Inset back from holeBase and holes 1..4 follow at
-			// HoleSpacing. The wider AF gap falls between holes 5 and 6, or after hole 6 when
-			// reversed.
-			if (RiggingTop > Rigging.NoRigging && RiggingTop < Rigging.V25AFT)
+			// Generic frames and the A12 AF: hole 0 sits Hole1Inset back from holeBase and the
+			// holes behind it follow at HoleSpacing. The wider AF gap falls between holes 5 and 6,
+			// or after hole 6 when reversed. Holes 12 to 14 (the extension bar the V20 AF + EB
+			// pickers offer) and the A12 AF's holes 15 to 20 carry on at HoleSpacing.
+			int lastHole = FrameTop == FrameCtrlType.A12Frame ? 20 : 14;
+			if ((RiggingTop > Rigging.NoRigging && RiggingTop < Rigging.V25AFT) || FrameTop == FrameCtrlType.A12Frame)
 			{
 				float cos = _apa1Cos;
 				THX[0] = holeBaseX - Data.Hole1Inset * cos;
@@ -893,6 +895,10 @@ namespace LACModel
 					THX[8] = THX[7] - holeStep;
 					THX[9] = THX[8] - holeStep;
 					THX[10] = THX[9] - holeStep;
+					for (int j = 11; j < lastHole; j++)
+					{
+						THX[j] = THX[j - 1] - holeStep;
+					}
 				}
 				// Index 14 holds the bottom pick point: hole 0 when a SubFrame hangs alone,
 				// otherwise measured from the bottom hole with SFframeRearHole.
@@ -1033,7 +1039,7 @@ namespace LACModel
 			else
 			{
 				float sin = _apa1Sin;
-				if (RiggingTop > Rigging.NoRigging && RiggingTop < Rigging.V25AFT)
+				if ((RiggingTop > Rigging.NoRigging && RiggingTop < Rigging.V25AFT) || FrameTop == FrameCtrlType.A12Frame)
 				{
 					float holeStep = Data.HoleSpacing * sin;
 					THY[0] = holeBaseY + holeStep;
@@ -1068,6 +1074,10 @@ namespace LACModel
 						THY[8] = THY[7] + holeStep;
 						THY[9] = THY[8] + holeStep;
 						THY[10] = THY[9] + holeStep;
+						for (int n = 11; n < lastHole; n++)
+						{
+							THY[n] = THY[n - 1] + holeStep;
+						}
 					}
 				}
 				if ((RiggingTop == Rigging.ArrayFrame || RiggingTop == Rigging.SubFrame) && RiggingBot == Rigging.NoRigging)
@@ -2165,6 +2175,10 @@ namespace LACModel
 								else if (RiggingBot == Rigging.Bracket25InR)
 								{
 									holeIndex = 14;
+								}
+								else if (FrameTop == FrameCtrlType.A12Frame)
+								{
+									holeLimit = 20;
 								}
 								if (TRrRPHoleChoice <= holeLimit)
 								{
