@@ -1087,25 +1087,16 @@ namespace LAC3
             Lac.InitEqHandlers(circuit);
             Lac.InitEqFilters();
 
-            // Stays null when no box in the array is a speaker, in which case no EQ values are
-            // copied.
-            int? firstSpeakerIndex = null;
-            for (int i = 0; i < Lac.ArrayMdl.NumBoxes; ++i)
-            {
-                if (Lac.ArrayMdl.Speakers[i].IsSpeaker)
-                {
-                    firstSpeakerIndex = i;
-                    break;
-                }
-            }
+            // -1 when no box in the array is a speaker, in which case no EQ values are copied.
+            int firstSpeakerIndex = Lac.ArrayMdl.IndexOfFirstSpeaker;
 
             // Only circuits after the first speaker inherit its filter entries 0 and 3; the first
             // speaker itself and earlier boxes keep their own values.
-            if (firstSpeakerIndex != null && circuit > firstSpeakerIndex)
+            if (firstSpeakerIndex >= 0 && circuit > firstSpeakerIndex)
             {
                 // Set initial EQ values to match the first speaker.
-                Lac.Flts[circuit, 0] = Lac.Flts[firstSpeakerIndex.Value, 0];
-                Lac.Flts[circuit, 3] = Lac.Flts[firstSpeakerIndex.Value, 3];
+                Lac.Flts[circuit, 0] = Lac.Flts[firstSpeakerIndex, 0];
+                Lac.Flts[circuit, 3] = Lac.Flts[firstSpeakerIndex, 3];
             }
 
             // Captured before InitEqControls and restored afterwards, so that opening the EQ

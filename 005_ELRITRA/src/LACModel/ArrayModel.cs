@@ -176,6 +176,9 @@ namespace LACModel
         public SpeakerModel FirstBox { get { return Speakers[Math.Max(0, IndexOfFirstBox)]; } }
         public SpeakerModel BoxAtEnd { get { return Speakers[Math.Max(0, IndexOfBoxAtEnd)]; } }
 
+        /// <summary>The first box in list order that is a speaker, or -1; the EQ window keeps the array-wide filters on it.</summary>
+        public int IndexOfFirstSpeaker { get { return Array.FindIndex(Speakers, 0, NumBoxes, s => s.IsSpeaker); } }
+
         /// <summary>
         /// The box in slot 0 and the box in the last used slot, whatever the walking order.
         /// </summary>

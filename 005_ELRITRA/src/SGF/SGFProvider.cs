@@ -228,7 +228,7 @@ namespace ELRITRA.SGF
             var filters = new SGFFilters();
             // The array-wide filters are kept on the first box that is a speaker, as the EQ window
             // keeps them (row 0 when no box is).
-            var firstSpeaker = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).FirstOrDefault(i => _lac.ArrayMdl.Speakers[i].IsSpeaker);
+            var firstSpeaker = Math.Max(0, _lac.ArrayMdl.IndexOfFirstSpeaker);
             var arraySizeComepensation = _lac.Flts[firstSpeaker, arraySizeCompensationIndex];
             var atmosphericAbsorptionCompesation = _lac.Flts[firstSpeaker, atmosphericAbsorptionCompesationIndex];
 

@@ -120,7 +120,7 @@ namespace ELRITRA.UCF
         public UCFFilters GetFilters()
         {
             UCFFilters filters = new UCFFilters();
-            int firstSpeaker = Enumerable.Range(0, _lac.ArrayMdl.NumBoxes).FirstOrDefault(i => _lac.ArrayMdl.Speakers[i].IsSpeaker);
+            int firstSpeaker = Math.Max(0, _lac.ArrayMdl.IndexOfFirstSpeaker);
             filter arraySizeCompensation = _lac.Flts[firstSpeaker, 0];
             filter atomosphericAbsorptionCompensation = _lac.Flts[firstSpeaker, 3];
 
