@@ -170,7 +170,7 @@ namespace CustomWPFControls
                 newValue = (int)newValue;
                 // A move within the same index returns here without calling the base class, so no
                 // ValueChanged event is raised for it.
-                if (newValue == (int)oldValue) return;
+                if (newValue == (int)oldValue && oldValue != Value) return;
 
                 if (newValue < 0 || newValue > allowedFreqs.Count() - 1) 
                 {
