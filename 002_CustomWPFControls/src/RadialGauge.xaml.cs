@@ -34,7 +34,8 @@ namespace CustomWPFControls
           DependencyProperty.Register("GaugeLabel", typeof(string), typeof(RadialGauge));
 
         public static readonly DependencyProperty GaugeUnitsProperty =
-            DependencyProperty.Register("GaugeUnits", typeof(string), typeof(RadialGauge));
+            DependencyProperty.Register("GaugeUnits", typeof(string), typeof(RadialGauge),
+                new PropertyMetadata(null, (d, e) => ((RadialGauge)d).UpdateReadout()));
 
         #region Properties
         public Brush GaugeColor
