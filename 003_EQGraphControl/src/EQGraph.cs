@@ -230,7 +230,7 @@ namespace EQGraphControl
 		public Color MarginColor
 		{
 			get { return _marginColor; }
-			set { _marginColor = value; InvalidateEx(); }
+			set { _marginColor = value; _backgroundStale = true; InvalidateEx(); }
 		}
 
 		[Browsable(true)]
@@ -364,7 +364,7 @@ namespace EQGraphControl
 		public bool ShowTicks
 		{
 			get { return _showTicks; }
-			set { _showTicks = value; InvalidateEx(); }
+			set { _showTicks = value; _backgroundStale = true; InvalidateEx(); }
 		}
 
 		[Browsable(true)]
@@ -698,7 +698,7 @@ namespace EQGraphControl
 		public double HorizTickEachDb
 		{
 			get { return _horizTickEachDb; }
-			set { _horizTickEachDb = value; InvalidateEx();}
+			set { _horizTickEachDb = value; _backgroundStale = true; InvalidateEx();}
 		}
 
 		[Category("\t\t\t\tHorGridEachDb")]
@@ -708,7 +708,7 @@ namespace EQGraphControl
 		public double HorizGridEachDb
 		{
 			get { return _horizGridEachDb; }
-			set { _horizGridEachDb = value; InvalidateEx();}
+			set { _horizGridEachDb = value; _backgroundStale = true; InvalidateEx();}
 		}
 		#endregion
 
@@ -974,7 +974,7 @@ namespace EQGraphControl
 			{
 				// Assigning channels auto-selects channel 0, so a newly loaded graph always has a
 				// selected channel when the array is not empty.
-				_channels = value;
+				_channels = value ?? new EQChannel[0];
 				if (_channels != null && _channels.Length > 0)
 				{
 					_numChannels = _channels.Length;
