@@ -412,7 +412,7 @@ namespace EQGraphControl
                     {
                         item.ImageHash = MakeImageHash(item.Image);
                     }
-                    if (item.ImageHash.Equals(hash))
+                    if (!String.IsNullOrEmpty(hash) && item.ImageHash.Equals(hash))
                     {
                         return item; // image was a duplicate
                     }
