@@ -1398,6 +1398,12 @@ namespace EQGraphControl
                         diameter = _parentGraph.NubDiameter;
                     }
 
+                    // ComputeNubs places variable-Q width nubs with no diameter offset.
+                    if (genus == FilterGenus.VARIABLE_Q)
+                    {
+                        diameter = 0;
+                    }
+
                     // The diameter added in ComputeNubs is removed before converting, so the nub
                     // tracks the true Q frequency. If removing it crosses the edges over, the
                     // narrowest Q of 35 is used.
@@ -1461,6 +1467,11 @@ namespace EQGraphControl
                     else
                     {
                         diameter = _parentGraph.NubDiameter;
+                    }
+
+                    if (genus == FilterGenus.VARIABLE_Q)
+                    {
+                        diameter = 0;
                     }
 
                     // Same as the left nub, with the dragged edge on the right and the diameter
