@@ -282,8 +282,8 @@ namespace ELRITRA
         public static int GetAngTMax(this ArrayModel ArrayMdl, int n)
         {
             BoxTypes bt = ArrayMdl.Speakers[n].Type;
-            // -1 is not a real box type, so it matches no comparison when there is no previous
-            // box.
+            // -1 is not a real box type: it marks that there is no previous box, where a V20 takes
+            // its full pin range.
             BoxTypes btPrev = (BoxTypes)(-1);
 
             if (ArrayMdl.ClusterType == ClusterType.Compact)
@@ -300,10 +300,12 @@ namespace ELRITRA
             int AngTMax = 0;
             if (bt == BoxTypes.V20)
             {
-                if (btPrev == BoxTypes.V20)
+                if (btPrev == BoxTypes.V20 || btPrev == (BoxTypes)(-1))
                     AngTMax = 12;
                 else if (btPrev == BoxTypes.T12)
                     AngTMax = 1;
+                else if (btPrev == BoxTypes.V12 || btPrev == BoxTypes.V12D)
+                    AngTMax = 3;
             }
             else if (bt == BoxTypes.V18SW || bt == BoxTypes.CWT)
             {
