@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 /// <summary>
@@ -163,10 +164,9 @@ namespace ELRITRA
 
 				if (nCode == 70) // plane edge attribute
 				{
-					// Int32.Parse and float.Parse throw on malformed text and use the current
-					// culture, so a comma decimal separator setting can change how point values
-					// are read.
-					plane.nIE = Int32.Parse(String);
+					// Int32.Parse and float.Parse throw on malformed text and use the invariant
+					// culture, since DXF text does not depend on regional settings.
+					plane.nIE = Int32.Parse(String, CultureInfo.InvariantCulture);
 				}
 				else if (nCode == 8) // Plane Type 
 				{
@@ -197,7 +197,7 @@ namespace ELRITRA
 
 							if (nCode == 10) // x
 							{
-							    float tmp1 = float.Parse(String);
+							    float tmp1 = float.Parse(String, CultureInfo.InvariantCulture);
 							    // Values below 0.0001 in file units are set to zero before
 							    // scaling, so the threshold does not change with Factor; for
 							    // example 0.00005 becomes 0 while 0.0002 times a Factor of 1000
@@ -208,14 +208,14 @@ namespace ELRITRA
 							}
 							else if (nCode == 20) // Y
 							{
-							    float tmp2 = float.Parse(String);
+							    float tmp2 = float.Parse(String, CultureInfo.InvariantCulture);
                                 if (Math.Abs(tmp2) < (0.0001))
 							        tmp2 = 0;
 								plane.Pnts[nTmp].Y = tmp2 * Factor;
 							}
 							else		// Z
 							{
-							    float tmp3 = float.Parse(String);
+							    float tmp3 = float.Parse(String, CultureInfo.InvariantCulture);
 							    if (Math.Abs(tmp3) < (0.0001))
 							        tmp3 = 0;
 								plane.Pnts[nTmp].Z = tmp3 * Factor;
