@@ -197,6 +197,8 @@ namespace ELRITRA
             // Rows are valid only from 0 to 8, which is AngleValue 5 down to -15.
             int nRow = (int)((-ArrayMdl.Speakers[nBox].Accessory.AngleValue + 5) / 2.5f);
 
+            if (!MathHelper.InRangeExcludingMax(0, nRow, Th1.Length)) return;
+
             if (Lac.PanelVM.CurPanelMode == PanelVM.PanelModes.Mapping || Lac.PanelVM.CurPanelMode == PanelVM.PanelModes.Venue)
             {
                 Xoffs = 0;
