@@ -597,7 +597,7 @@ namespace ELRITRA
                     }
                     for (int Th = 0; Th < TopFrTypOff; Th++)
                     {
-                        if (Util.Distance(new PointF(THX[Th] * UnitsCF, THY[Th] * UnitsCF), pMouse) < Radius)
+                        if (Util.Distance(new PointF(THX[Th], THY[Th]), pMouse) < Radius)
                         {
                             Dx = THX[Th]; Dy = THY[Th]; Found = true;
                             break;
