@@ -141,11 +141,11 @@ namespace ELRITRA
                                     if (ClusterType == ClusterType.Flown)
                                     {
 #pragma warning disable CS0618 // Type or member is obsolete
-                                        // The old index is clamped to 0..6 so it can be kept when
+                                        // The old index is clamped to 0..8 so it can be kept when
                                         // the option list is already the right size. If the list
                                         // has to be rebuilt, the selection restarts at the first
                                         // point.
-                                        int mtrind = MathHelper.Clamp(0, FrontAttachPoint.Index, 6);
+                                        int mtrind = MathHelper.Clamp(0, FrontAttachPoint.Index, 8);
 #pragma warning restore CS0618 // Type or member is obsolete
                                         // A front list of any other length comes from a different
                                         // rig, so its selection index means nothing here.
