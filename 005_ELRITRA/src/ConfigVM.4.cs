@@ -199,8 +199,8 @@ namespace ELRITRA
                 else
                 {
                     // With no requested value, these systems default to Normal and all others
-                    // default to Quad. Every branch of GetSuspensionPoints contains the default
-                    // for the matching system, so IndexOf below finds it.
+                    // default to Quad. A default that the list does not contain falls back to
+                    // the first point in the list.
                     if (systemType.IsOneOf(SystemTypes.MFB, SystemTypes.A12_BL, SystemTypes.A12_FR_BL, SystemTypes.VT_DF, SystemTypes.VT_DF_EB))
                     {
                         suspentionPointValue = SuspensionPointType.Normal;
@@ -213,7 +213,7 @@ namespace ELRITRA
 
                 SuspensionPoints.SetOptionsAndIndexIfDifferent(
                     0,
-                    suspensionPoints.IndexOf(suspentionPointValue.Value),
+                    Math.Max(0, suspensionPoints.IndexOf(suspentionPointValue.Value)),
                     suspensionPoints.Select(r => r.GetDescription()).ToArray());
 
                 // The user can change the point only when there is more than one choice. For
