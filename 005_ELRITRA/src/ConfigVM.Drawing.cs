@@ -289,7 +289,7 @@ namespace ELRITRA
                         nX2 = (int)(cxTemp + 0.5f);
                         nY2 = (int)(dYPos + 0.5f);
                         _frameVM.FillEllipse(GetBlackBrush(bPrint), new RectangleF((float)nX2 - fFigDia, (float)nY2 - fFigDia, 2 * fFigDia, 2 * fFigDia));
-                        if (Model.nErrHole1 == 1) // "3"
+                        if (Model.nErrHole1 == 2) // "3"
                             _frameVM.DrawString("3", frnt1,
                                 ColorUtility.Instance.GetDrawingBrush("RedColor"), cxTemp, dTextYPos, strForm);
                         else
@@ -307,7 +307,7 @@ namespace ELRITRA
                         nX2 = (int)(cxTemp + 0.5f);
                         _frameVM.FillEllipse(GetBlackBrush(bPrint), new RectangleF((float)nX2 - fFigDia, (float)nY2 - fFigDia, 2 * fFigDia, 2 * fFigDia));
 
-                        if (Model.nErrHole1 == 0) // "2"
+                        if (Model.nErrHole1 == 1) // "2"
                             _frameVM.DrawString("2", frnt1,
                                 ColorUtility.Instance.GetDrawingBrush("RedColor"), cxTemp, dTextYPos, strForm);
                         else
