@@ -887,29 +887,38 @@ namespace ELRITRA
 			}
 
 			sr = new StreamReader(FileName);
-			while (true)
+			try
 			{
-				// DXFReadSection returns 1 at EOF or end of input, -1 when the structure is
-				// malformed, and 0 at a section start with String holding its name.
-				var N = DXFReadSection();
-				if (N == 1)
+				while (true)
 				{
-					break;
+					// DXFReadSection returns 1 at EOF or end of input, -1 when the structure is
+					// malformed, and 0 at a section start with String holding its name.
+					var N = DXFReadSection();
+					if (N == 1)
+					{
+						break;
+					}
+					if (N == -1)
+					{
+						BaseMessageBox.Show("DXF File Corrupted", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						sr.Close();
+						return false;
+					}
+					if (String == "ENTITIES")
+					{
+						DXFReadEntities();
+					}
+					else
+					{
+						DXFReadEOS();
+					}
 				}
-				if (N == -1)
-				{
-					BaseMessageBox.Show("DXF File Corrupted", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					sr.Close();
-					return false;
-				}
-				if (String == "ENTITIES")
-				{
-					DXFReadEntities();
-				}
-				else
-				{
-					DXFReadEOS();
-				}
+			}
+			catch (FormatException)
+			{
+				BaseMessageBox.Show("DXF File Corrupted", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				sr.Close();
+				return false;
 			}
 
 			return true;
