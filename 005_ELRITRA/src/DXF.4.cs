@@ -54,7 +54,7 @@ namespace ELRITRA
 			float fFrX = 0f;						// Front 
 			if (!this.ConfigMdl.bRevTopFrNo)
 				fFrX = 0.2145f * fScale;	// Rear 
-			float fAD = 0.001f / fScale;		// All
+			float fAD = 0.001f * fScale;		// All
 			float fx1 = 0.0636f * fScale;		// Front top, rear bottom
 			float fx2 = 0.011f * fScale;		// Front bottom, rear top
 			float fBX = 0.516f * fScale;		// mid frame baffle step length
@@ -563,7 +563,7 @@ namespace ELRITRA
 			float fAD = 0.001f * fScale;		// Front 
 			if (!this.ConfigMdl.bRevTopFrNo)
 				fAD = 0.1862f * fScale;		// Rear 
-			float fW = 0.0051f / fScale;		// All
+			float fW = 0.0051f * fScale;		// All
 			float fx1 = 0.078f * fScale;		// Front top, rear bottom
 			float fx2 = 0.011f * fScale;		// Front bottom, rear top
 			float fBX = 0.565f * fScale;		// mid frame baffle step length
