@@ -55,7 +55,7 @@ namespace ELRITRA
                         // matters.
                         for (int j = 1; j <= i; j++)
                         {
-                            if (ArrayMdl.Speakers[j].Orientation != ArrayMdl.Speakers[j - 1].Orientation)
+                            if (ArrayMdl.Speakers[N - i + j].Orientation != ArrayMdl.Speakers[N - i + j - 1].Orientation)
                                 P1[0].Z += d - flt;
                         }
                     }
@@ -94,7 +94,7 @@ namespace ELRITRA
                     {
                         for (int j = 1; j <= i; j++)
                         {
-                            if (ArrayMdl.Speakers[j].Orientation != ArrayMdl.Speakers[j - 1].Orientation)
+                            if (ArrayMdl.Speakers[N - i + j].Orientation != ArrayMdl.Speakers[N - i + j - 1].Orientation)
                                 P1[1].Z += d - flt;
                         }
                     }
