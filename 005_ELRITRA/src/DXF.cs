@@ -540,8 +540,8 @@ namespace ELRITRA
             var sa = (float)Math.Sin(angle);
             float offset = 0.004F * UnitsCF;
             var i = ArrayMdl.NumBoxes - 1;
-            var xref = _xb4[i] * UnitsCF;
-            var yref = _yb4[i] * UnitsCF;
+            var xref = _xb4[i];
+            var yref = _yb4[i];
 
 
             // The profile has 22 points, offset from the last box's bottom point and scaled by
