@@ -35,7 +35,7 @@ namespace ELRITRA
     internal struct NMHDR
     {
         public IntPtr hwndFrom;
-        public int idFrom;
+        public IntPtr idFrom;
         public int code;
     }
     internal struct RECT
@@ -56,9 +56,9 @@ namespace ELRITRA
         public UInt32 dwDrawStage;
         public IntPtr hdc;
         public RECT rc;
-        public UInt32 dwItemSpec;
+        public UIntPtr dwItemSpec;
         public int uItemState;
-        public int lItemlParam;
+        public IntPtr lItemlParam;
     }
     internal enum CDDS
     {
@@ -144,7 +144,7 @@ namespace ELRITRA
                 {
                     NMCUSTOMDRAW nmcd = (NMCUSTOMDRAW)m.GetLParam(typeof(NMCUSTOMDRAW));
                     UInt32 dwDrawStage = nmcd.dwDrawStage;
-                    UInt32 dwItemSpec = nmcd.dwItemSpec;
+                    UInt32 dwItemSpec = (UInt32)nmcd.dwItemSpec.ToUInt64();
 
                     switch (dwDrawStage)
                     {
