@@ -474,6 +474,8 @@ namespace ELRITRA
                                         // which the segment meets the bottom edge.
                                         points[0].X = (float)(Pf.X + X * (Ps.X - Pf.X));
                                         points[0].Y = (float)(Pf.Y + X * (Ps.Y - Pf.Y));
+                                        points[1] = Ps;
+                                        kmin = 2;
                                     }
                                     else
                                     {
