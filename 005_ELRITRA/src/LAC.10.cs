@@ -423,7 +423,7 @@ namespace ELRITRA
 							SetBoxType(n, dataTMprev[n], false);
 							return false;
 						}
-						if ((S28_exists || V25_exists) && (ArrayMdl.Speakers[n - 1].Type == BoxTypes.VERTEC_II_S28 || ArrayMdl.Speakers[n - 1].Type == BoxTypes.VERTEC_II_V25))
+						if (S28_exists && ArrayMdl.Speakers[n - 1].Type == BoxTypes.VERTEC_II_S28)
 
 						{
 							BaseMessageBox.Show("V20 cabinets cannot be suspended under S28 subwoofers.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
