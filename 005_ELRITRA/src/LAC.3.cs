@@ -666,7 +666,7 @@ namespace ELRITRA
                                     ArrayMdl.Speakers[j].AngPin = (k1 > minA) ? k1 - 1 : minA;
                                 }
 
-                                SetAngle(b1, ty1, ty2, true);
+                                SetAngle(j, ty1, ty2, true);
                                 break;
                             }
                             else
@@ -677,7 +677,7 @@ namespace ELRITRA
                                 if (k1 == maxA)
                                 {
                                     ArrayMdl.Speakers[j].AngPin = k1;
-                                    SetAngle(b1, ty1, ty2, true);
+                                    SetAngle(j, ty1, ty2, true);
                                 }
                             }
                         }
