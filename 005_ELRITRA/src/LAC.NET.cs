@@ -300,17 +300,18 @@ namespace ELRITRA
       // called even if the position didn't change
       if (e.Type == ScrollEventType.EndScroll || n >= ArrayMdl.NumBoxes) return;
 
-      // Att is held in 0..100 in fStep increments. The bound is checked before stepping, so an
-      // fStep that does not divide evenly can push Att slightly past 100.
+      // Att is held in 0..100 in fStep increments; a step that would pass either end stops at it.
       if (e.Type == ScrollEventType.SmallDecrement)
       {
-        if (ArrayMdl.Speakers[n].Att == 0) return;
+        if (ArrayMdl.Speakers[n].Att <= 0) return;
         ArrayMdl.Speakers[n].Att -= fStep;
+        if (ArrayMdl.Speakers[n].Att < 0) ArrayMdl.Speakers[n].Att = 0;
       }
       else if (e.Type == ScrollEventType.SmallIncrement)
       {
         if (ArrayMdl.Speakers[n].Att >= 100) return;
         ArrayMdl.Speakers[n].Att += fStep;
+        if (ArrayMdl.Speakers[n].Att > 100) ArrayMdl.Speakers[n].Att = 100;
       }
 
       if (ColGroups.Count > 0)
