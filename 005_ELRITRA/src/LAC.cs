@@ -344,7 +344,7 @@ namespace ELRITRA
                     _bSetAll = true;
                     ArrayVM.Speakers[ind + j].cbSubsArr.SetOptionsAndValueIfDifferent(GetStrType(subBoxType), strBt.ToArray());
                     _bSetAll = false;
-                    UpdatedComboBox?.Invoke(ArrayVM.Speakers[ind].cbSubsArr, new System.EventArgs());
+                    UpdatedComboBox?.Invoke(ArrayVM.Speakers[ind + j].cbSubsArr, new System.EventArgs());
                     ConfigVM.SetBoxData(ind + j, false, true);
                 }
                 _bRedraw = rdr;
