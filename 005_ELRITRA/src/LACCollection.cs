@@ -42,7 +42,7 @@ namespace ELRITRA
                     break;
                 case 4:
                     // In this set 7.5 degrees is stored as 8. So maxAng of 8 permits 0 to 6 and
-                    // 7.5, and the range check still rejects 7.
+                    // 7.5, and the check for more than 6 below rejects 7.
                     mess = "Whole numbers from 0 to 6 or " + FormValidAngleMessage("7.5");
                     maxAng = 8;
                     break;
@@ -112,7 +112,7 @@ namespace ELRITRA
                         {
                             val = 8;
                         }
-                        else if (Local.parseUIFloat(tbSAg.Text) > 7.5)
+                        else if (Local.parseUIFloat(tbSAg.Text) > 6)
                         {
                             ShowWarningForWrongAngle(mess, tbSAg);
                             // Restores the text from the last accepted value, turning code 8 back
@@ -729,7 +729,7 @@ namespace ELRITRA
                 {
                     SetBoxType(n, bt, false); return;
                 }
-                else if (ArrayMdl.Speakers[n - 1].Type == BoxTypes.A12)
+                else if (n > 0 && ArrayMdl.Speakers[n - 1].Type == BoxTypes.A12)
                 {
                     SetBoxType(n, bt, false); return;
                 }
