@@ -65,7 +65,7 @@ namespace LACModel
                         // This scan looks for the pair of neighbouring holes that contains the CG
                         // X. Once a pair is found, the position is measured against the span of
                         // the whole frame, not against that pair.
-                        while (nFrameIndex <= fd._numHoles)
+                        while (nFrameIndex < fd._numHoles - 1)
                         {
                             if (MathHelper.InBetween(THX[nFrameIndex + 1], THX[nFrameIndex], CGXYaxisX1))
                             {
@@ -543,6 +543,7 @@ namespace LACModel
             switch (boxType)
             {
                 case (BoxTypes._PUMA_4889):
+                case (BoxTypes._JUNIOUR_4889_V25_28):
                 case (BoxTypes._4889_BASS_BUMP):
                 case (BoxTypes._JUNIOUR_4889_V25_25):
                 ld1 = 1;
