@@ -758,6 +758,8 @@ namespace LACModel
                 }
                 if (RiggingBot != Rigging.NONE)
                     Ax += BottomFrameCGX * BottomFrameWeight;//the 0,0 reference is the front of the beacon.   
+                if (RiggingBot != Rigging.NONE)
+                    TotalWeight += BottomFrameWeight;
                 Ax /= TotalWeight;
 
                 Beta = ArrayMdl.Speakers[i].ActualPointingAngle;//Beta equals the rigging angle of the speaker we're calculating
