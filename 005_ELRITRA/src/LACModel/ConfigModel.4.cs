@@ -330,9 +330,10 @@ namespace LACModel
                 }
                 if (RiggingBot != Rigging.None)    // adjust xgravity CG for bottom half rigging
                 {
-                    // The bottom frame's moment goes into the CG numerator, but its weight is not
-                    // added to totalWt at line 290, unlike line 94.
+                    // The bottom frame's moment goes into the CG numerator, and its weight is
+                    // added to totalWt, as at line 94.
                     weight = weight + BottomFrameCGX * BottomFrameWeight;
+                    totalWt = totalWt + BottomFrameWeight;
                 }
                 weight = weight / totalWt;  // calculate CG total
                 tilt = ArrayMdl.Speakers[index].ActualPointingAngle;
@@ -697,6 +698,7 @@ namespace LACModel
                 if (RiggingBot != Rigging.None)    // adjust xgravity CG for bottom half rigging
                 {
                     weight = weight + BottomFrameCGX * BottomFrameWeight;
+                    totalWt = totalWt + BottomFrameWeight;
                 }
 
                 weight = weight / totalWt;  // calculate CG total
