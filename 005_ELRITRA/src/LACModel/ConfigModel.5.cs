@@ -182,9 +182,9 @@ namespace LACModel
                     btmBoxXtop = btmBoxXtop + (ArrayMdl.Speakers[bs].XGravityX * RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[bs], Data));
                     BtmBoxWt = BtmBoxWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[bs], Data);
                 }
-                // Unlike the loop above, the bottom frame weight is added to the moment but not to
-                // BtmBoxWt, so the average here is taken over box weight only.
-                if (RiggingBot != Rigging.RigNoFrame) { btmBoxXtop = btmBoxXtop + (BottomFrameCGX * BottomFrameWeight); }
+                // As in the loop above, the bottom frame weight is added to both the moment and
+                // BtmBoxWt, so the average here includes the frame.
+                if (RiggingBot != Rigging.RigNoFrame) { btmBoxXtop = btmBoxXtop + (BottomFrameCGX * BottomFrameWeight); BtmBoxWt = BtmBoxWt + BottomFrameWeight; }
                 btmBoxXtop = btmBoxXtop / BtmBoxWt;
                 // The hinge geometry is rebuilt from this box's own pointing angle, because each
                 // box tilts differently.
@@ -198,7 +198,7 @@ namespace LACModel
                 xRr = TopOfBoxX - RearRigPointaxisX1;
                 BotWt = BtmBoxWt;
                 // Same moment balance as the whole-array case, with the top frame weight no longer
-                // subtracted since only boxes hang below this hinge.
+                // subtracted since only boxes and the bottom frame hang below this hinge.
                 P5Ganged_UX2 = (nBtmCG * BotWt - xRr * PBXvalue) / (CosOrientAngle * (1 + (TanOrientAngle * TanOrientAngle)));
                 P5Ganged_LY2 = -P5Ganged_UX2 * TanOrientAngle;
                 P4Ganged_UY2 = BotWt - P5Ganged_UX2 - PBXvalue;
