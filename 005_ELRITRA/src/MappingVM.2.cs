@@ -600,13 +600,13 @@ namespace ELRITRA
                 }
 
 
-                // The second-to-last row also falls back to a 3-point mean. This needs nAng of at
-                // least 3 so that nAng-3 is a valid index.
-                splsms[nAng - 2, iFr] = (spls[nAng - 1, iFr]
-                                         + spls[nAng - 2, iFr]
-                                         + spls[nAng - 3, iFr]) /
+                // The second-to-last row also falls back to a 3-point mean. This needs Limit of at
+                // least 1 so that Limit-1 is a valid index.
+                splsms[Limit, iFr] = (spls[Limit + 1, iFr]
+                                         + spls[Limit, iFr]
+                                         + spls[Limit - 1, iFr]) /
                                         3.0f;
-                splsms[nAng - 1, iFr] = spls[nAng - 1, iFr];
+                splsms[Limit + 1, iFr] = spls[Limit + 1, iFr];
 
                 if (MaxSPL[iFr] < splsms[iAng - 2, iFr])
                 {
@@ -663,6 +663,10 @@ namespace ELRITRA
                 }
 
                 var Limit = nAng - 2;
+                if (Limit >= iNum - 1)
+                {
+                    Limit = iNum - 2;
+                }
                 for (iAng = 2;
                     iAng < Limit;
                     iAng++)
@@ -683,11 +687,11 @@ namespace ELRITRA
                 }
 
 
-                splsms[nAng - 2, iFr] = (spls[nAng - 1, iFr]
-                                         + spls[nAng - 2, iFr]
-                                         + spls[nAng - 3, iFr]) /
+                splsms[Limit, iFr] = (spls[Limit + 1, iFr]
+                                         + spls[Limit, iFr]
+                                         + spls[Limit - 1, iFr]) /
                                         3.0f; //Last points
-                splsms[nAng - 1, iFr] = spls[nAng - 1, iFr];
+                splsms[Limit + 1, iFr] = spls[Limit + 1, iFr];
                 if (MaxSPL[iFr] < splsms[iAng - 1, iFr])
                 {
                     MaxSPL[iFr] = splsms[iAng - 1, iFr];
