@@ -110,7 +110,7 @@ namespace ELRITRA
             }
             int iStart = 0;
             int iEnd = nP;
-            // On the plane with the largest drawing end angle, leading points more than 12 dB down
+            // On the plane with the smallest drawing start angle, leading points more than 12 dB down
             // are skipped. prevX/prevY are seeded with the first in-range point so that clipping
             // starts from it.
             if (EndPlane == iPl)
@@ -136,7 +136,7 @@ namespace ELRITRA
                     }
                 }
             }
-            // On the plane with the smallest drawing start angle, trailing points more than 12 dB
+            // On the plane with the largest drawing end angle, trailing points more than 12 dB
             // down are trimmed. iEnd becomes one past the last point within 12 dB. The search
             // stops at iStart, so at least the start point is always kept.
             if (StPlane == iPl)
@@ -521,11 +521,11 @@ namespace ELRITRA
                             }
                         }
                     }
-                    // prevX/prevY only advance on off-panel points. Inside the panel, only points
-                    // that cross back to the outside need a previous point for clipping.
-                    prevX = ptX;
-                    prevY = ptY;
                 }
+                // prevX/prevY advance on every point, so both the entry and the exit clip start
+                // from the point just before the border crossing.
+                prevX = ptX;
+                prevY = ptY;
             }
             // bL appends the crossing point shared with the previous plane (PntsCr at iPl - 1).
             // This joins this plane's line to its neighbour's. The caller reserves an extra buffer
@@ -625,7 +625,7 @@ namespace ELRITRA
             int num = 0;
             int num2 = 0;
             // num ends as the plane with the largest nAngDrawE, and num2 as the one with the
-            // smallest nAngDrawS. DrawSPLline trims low-level leading points on num and trailing
+            // smallest nAngDrawS. DrawSPLline trims low-level trailing points on num and leading
             // points on num2. With a single plane both stay 0.
             if (this.VenueMdl.NumPlanes > 1)
             {
@@ -702,7 +702,7 @@ namespace ELRITRA
                                 {
                                     if (k == numPlanes)
                                     {
-                                        if (this.bCr[numPlanes])
+                                        if (this.bCr[numPlanes - 1])
                                         {
                                             this.pntsSPL = new PointF[num3 + 1];
                                             be = true;
