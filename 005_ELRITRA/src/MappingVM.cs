@@ -210,8 +210,6 @@ namespace ELRITRA
 				plStart[pl] = new PointF(plane.P1L.X, plane.P1L.Y);
 				plEnd[pl] = new PointF(plane.P2L.X, plane.P2L.Y);
 				PlAng[pl] = (float)VenueMdl.VenuePlanes[pl].Angle();
-				var prevParam = 0d;
-				var first = true;
 				bool blocked;
 				for (var box = _lac.nGrSt; box < _lac.nGrEnd && box < boxAngles.Length; box++)
 				{
@@ -229,14 +227,8 @@ namespace ELRITRA
 					rayPt.Y = boxPt.Y + (float)(10d * Math.Sin(angRad));
 					if (!Util.LineSLineS(plStart[pl], plEnd[pl], boxPt, rayPt, out param))
 						continue;
-					if (first)
-					{
-						prevParam = param;
-						first = false;
-					}
-					hitPt.X = (float)(plStart[pl].X + prevParam * (plEnd[pl].X - plStart[pl].X));
-					hitPt.Y = (float)(plStart[pl].Y + prevParam * (plEnd[pl].Y - plStart[pl].Y));
-					prevParam = param;
+					hitPt.X = (float)(plStart[pl].X + param * (plEnd[pl].X - plStart[pl].X));
+					hitPt.Y = (float)(plStart[pl].Y + param * (plEnd[pl].Y - plStart[pl].Y));
 					var dist = Util.Distance(boxPt, hitPt);
 					blocked = false;
 					// Another plane crossing the ray closer to the box than this plane counts as
@@ -323,7 +315,7 @@ namespace ELRITRA
 						blocked = false;
 						for (var other = 0; other < VenueMdl.NumPlanes; other++)
 						{
-							if (other == pl || VenueMdl.VenuePlanes[other].IsArchitectural)
+							if (other == pl || VenueMdl.VenuePlanes[other].IsArchitectural || VenueMdl.VenuePlanes[other].IsHidden || VenueMdl.VenuePlanes[other].IsVirtual)
 								continue;
 							var otherPlane = _lac.VenueVM.PlaneList[other];
 							otherStart.X = otherPlane.P1L.X;
@@ -364,11 +356,12 @@ namespace ELRITRA
 							botLimit = maxDeg - 5f;
 						// When the limit is at or past the box angle at nGrEnd, the end index
 						// becomes nGrEnd.
-						if (botLimit >= boxAngles[_lac.nGrEnd])
-							nAngE[pl] = _lac.nGrEnd;
+						var endIdx = Math.Min(_lac.nGrEnd, boxAngles.Length - 1);
+						if (botLimit >= boxAngles[endIdx])
+							nAngE[pl] = endIdx;
 						else
 						{
-							for (var box = _lac.nGrEnd; box > nAngE[pl] && box < boxAngles.Length; box--)
+							for (var box = endIdx; box > nAngE[pl] && box < boxAngles.Length; box--)
 							{
 								if (botLimit > boxAngles[box])
 								{
@@ -637,7 +630,7 @@ namespace ELRITRA
 					var plane = _lac.VenueVM.PlaneList[pl];
 					var dx = pt * delX_OD;
 					var pos = new PointF(plane.P1L.X + dx,
-						plane.P1L.Y + dx / (plane.P2L.X - plane.P1L.X) * (plane.P2L.Y - plane.P1L.Y));
+						plane.P2L.X == plane.P1L.X ? plane.P1L.Y : plane.P1L.Y + dx / (plane.P2L.X - plane.P1L.X) * (plane.P2L.Y - plane.P1L.Y));
 					if (SignalTypeCollection.ModelValue == SignalType.Correlated)
 					{
 						// power average over the frequency band
