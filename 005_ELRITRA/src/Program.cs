@@ -27,9 +27,8 @@ namespace ELRITRA
             }
             int nSubsPerContainerOld = MappingGSoEMdl.NumSubsPerContainer;
 
-            // InRange is called with 0 as the lower bound, so the check accepts 0 even though the
-            // message says 1 to 12.
-            if (!MathHelper.InRange(0, N, 12))
+            // InRange is called with 1 as the lower bound, matching the message of 1 to 12.
+            if (!MathHelper.InRange(1, N, 12))
             {
                 // The value is set to 0 before the old count is put back. A second assignment of
                 // the same value might not raise a change notice, so this forces the control to
@@ -53,11 +52,10 @@ namespace ELRITRA
             {
                 for (int j = 1; j < MappingGSoEMdl.NumContainers; j += 1)
                 {
-                    // Box heights are read at the new stride N, but the boxes have not been moved
-                    // yet. With N different from the old count, these indices can land inside a
-                    // stack rather than at its first box.
-                    var heightN1 = RiggingSpeakerModel.BoxHeight(ArrayMdl.Speakers[(j - 1) * N], ConfigVM.Data, false);
-                    var heightN2 = RiggingSpeakerModel.BoxHeight(ArrayMdl.Speakers[j * N], ConfigVM.Data, false);
+                    // Box heights are read at the old stride, because the boxes have not been
+                    // moved yet, so these indices land at the first box of each stack.
+                    var heightN1 = RiggingSpeakerModel.BoxHeight(ArrayMdl.Speakers[(j - 1) * nSubsPerContainerOld], ConfigVM.Data, false);
+                    var heightN2 = RiggingSpeakerModel.BoxHeight(ArrayMdl.Speakers[j * nSubsPerContainerOld], ConfigVM.Data, false);
 
                     if ((heightN1 + heightN2) * N / 2 > MappingGSoEMdl.ContDistance)
                     {
@@ -579,16 +577,15 @@ namespace ELRITRA
             {
                 if (e.Type == ScrollEventType.SmallDecrement)
                 {
-                    // Exact equality on ±90 relies on the repeated 0.1 steps landing exactly on
-                    // the limit. The scroll bar uses half-degree units offset by 180, so -90..90
-                    // maps to 0..360.
-                    if (ArrayMdl.Angle == 90.0f) return;
-                    ArrayMdl.Angle += 0.1f;
+                    // The angle is clamped to ±90 after each 0.1 step. The scroll bar uses
+                    // half-degree units offset by 180, so -90..90 maps to 0..360.
+                    if (ArrayMdl.Angle >= 90.0f) return;
+                    ArrayMdl.Angle = Math.Min(ArrayMdl.Angle + 0.1f, 90.0f);
                 }
                 else if (e.Type == ScrollEventType.SmallIncrement)
                 {
-                    if (ArrayMdl.Angle == -90.0f) return;
-                    ArrayMdl.Angle -= 0.1f;
+                    if (ArrayMdl.Angle <= -90.0f) return;
+                    ArrayMdl.Angle = Math.Max(ArrayMdl.Angle - 0.1f, -90.0f);
                 }
                 ArrayVM.SbSA1.Value = (int)(ArrayMdl.Angle * 2) + 180;
             }
