@@ -178,8 +178,9 @@ namespace ELRITRA
             return;
           this.BoxActual = num;
           this._BoxActualString = num.GetNoNonSenseNumericValue("F02");
-          // Raises a notification named after the method, not after BoxActualString. Listeners
-          // must subscribe to this name to see the new text.
+          this.OnPropertyChanged(nameof (BoxActualString));
+          // Also raises a notification named after the method. Listeners may subscribe to
+          // this name to see the new text.
           base.OnPropertyChanged("SetBoxActual");
         }
 
