@@ -324,8 +324,10 @@ namespace ELRITRA
                     case 0:
                         // Scales the vertex along its ray from the range finder. For example, with
                         // a current distance of 5 and an input of 10, scale is 2 and the vertex
-                        // moves twice as far in the same direction. A zero distance gives an
-                        // infinite scale.
+                        // moves twice as far in the same direction. A zero distance leaves the
+                        // vertex in place.
+                        if (distance == 0f)
+                            break;
                         scale = Local.parseUIFloat(value) / UnitsCF / distance;
                         _planeMdl.P1F.Set(((vertex.X - rangeFinder.X) * scale) + rangeFinder.X, ((vertex.Y - rangeFinder.Y) * scale) + rangeFinder.Y);
                         break;
@@ -338,6 +340,8 @@ namespace ELRITRA
                             break;
                         }
                     case 2:
+                        if (distance == 0f)
+                            break;
                         scale = Local.parseUIFloat(value) / UnitsCF / distance;
                         _planeMdl.P2F.Set(((vertex.X - rangeFinder.X) * scale) + rangeFinder.X, ((vertex.Y - rangeFinder.Y) * scale) + rangeFinder.Y);
                         break;
@@ -367,7 +371,7 @@ namespace ELRITRA
             mousePos.X *= unitScale;
             mousePos.Y *= unitScale;
             PointF[] handles = new PointF[3] { plane.P1F.Get(), plane.P2F.Get(), plane.CenterPtF };
-            bool[] hoverFlags = new bool[3];
+            bool[] hoverFlags = new bool[3] { OnFrontHandle, OnRearHandle, OnMoveHandle };
             bool onPlane;
             // Locked planes skip the handle checks, so the handle flags keep their previous
             // values.
