@@ -465,6 +465,8 @@ namespace LAC3
                 if (e.PropertyName == "ClusterType")
                 {
                     OnPropertyChanged("StackType");
+                    OnPropertyChanged("EnableExportGLL");
+                    OnPropertyChanged("EnableExportSGF");
                 }
             };
 
