@@ -362,9 +362,15 @@ namespace LAC3
                 case Key.Return:
                     // If one of our buttons is focused, then let them handle the return, otherwise
                     // focus on the textbox
-                    if (IncreaseButton.IsFocused || DecreaseButton.IsFocused)
+                    if ((IncreaseButton != null && IncreaseButton.IsFocused)
+                        || (DecreaseButton != null && DecreaseButton.IsFocused))
                     {
                         e.Handled = true;
+                        break;
+                    }
+
+                    if (TextDisplayEdit == null)
+                    {
                         break;
                     }
 
