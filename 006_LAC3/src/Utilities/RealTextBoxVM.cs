@@ -179,7 +179,6 @@ namespace LAC3.Utilities
 
 		public void Spin(object sender, SpinEventArgs e)
 		{
-			double newValue = Convert.ToDouble(_tb.Text) + (double)((e.Direction == LACUtilities.SpinDirection.SpinUp) ? 1 : (-1));
 			if (_vsb != null && _scroll != null)
 			{
 				ScrollEventType type = ((e.Direction == LACUtilities.SpinDirection.SpinUp) ? ScrollEventType.SmallDecrement : ScrollEventType.SmallIncrement);
@@ -188,6 +187,12 @@ namespace LAC3.Utilities
 			else
 			{
 				// Steps by exactly 1, e.g. 2.5 becomes 3.5.
+				double current;
+				if (!double.TryParse(_tb.Text, out current))
+				{
+					return;
+				}
+				double newValue = current + (double)((e.Direction == LACUtilities.SpinDirection.SpinUp) ? 1 : (-1));
 				_tb.Text = newValue.ToString();
 				DoLeave();
 			}
