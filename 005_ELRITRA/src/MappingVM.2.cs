@@ -147,7 +147,8 @@ namespace ELRITRA
                 //if its the plane emitting the beam
                 if (VenueMdl.VenuePlanes[iPl].IsArchitectural
                     || iPl == nPl
-                    || VenueMdl.VenuePlanes[iPl].IsHidden)
+                    || VenueMdl.VenuePlanes[iPl].IsHidden
+                    || VenueMdl.VenuePlanes[iPl].IsVirtual)
                 {
                     continue;
                 }
