@@ -498,7 +498,7 @@ namespace ELRITRA
 								{
 									ArrayMdl.Speakers[j].AngPin = (m > imaxangPrev) ? (m - 1) : imaxangPrev;
 								}
-								SetAngle(iClusterBoxL, nb, cb, true);
+								SetAngle(j, nb, cb, true);
 								break;
 							}
 							else
@@ -507,7 +507,7 @@ namespace ELRITRA
 								if(m == imaxangNew)
 								{
 									ArrayMdl.Speakers[j].AngPin = m;
-									SetAngle(iClusterBoxL, nb, cb, true);
+									SetAngle(j, nb, cb, true);
 								}
 							}
 						}
