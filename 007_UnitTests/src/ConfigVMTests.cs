@@ -263,5 +263,38 @@ namespace UnitTests
             Assert.AreEqual(1, ConfigVM.SuspensionPoints.Options.Count, "SuspensionPoints Options count is not 1");
             Assert.AreEqual("Dual-Point Front-Back", ConfigVM.SuspensionPoints.Value, "SuspensionPoints value is not Dual-Point Front-Back");
         }
+
+        /// <summary>
+        /// An A6 base plate tilted 8 to 10 degrees, past the rows of its chart, is left out of the
+        /// Config drawing instead of stopping it.
+        /// </summary>
+        [Test]
+        public void A6_base_plate_at_its_steepest_tilt_is_drawn()
+        {
+            LAC lac = UnitTests.InitLac();
+            var plate = lac.ArrayMdl.Speakers[lac.ArrayMdl.NumBoxes - 1].Accessory;
+            plate.Value = AccessoryType.SeriesA6Base;
+            plate.AngleValue = 10;
+            lac.ConfigVM.CalcBoxes();
+            using (var bitmap = new System.Drawing.Bitmap(10, 10))
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                Assert.DoesNotThrow(() => lac.ConfigVM.DrawAdapterFrames(graphics, false, 0, 0));
+        }
+
+        /// <summary>
+        /// The A8 MF frame offers no Dual-Point Front-Back, the A8 systems' default point: the
+        /// picker then takes its first point, and the model follows it.
+        /// </summary>
+        [Test]
+        public void A8_MF_frame_falls_back_to_a_suspension_point_it_offers()
+        {
+            ConfigVM = UnitTests.InitLac(4, BoxTypes.VTX_A8, 2).ConfigVM;
+            ConfigVM.Init(SystemTypes.A8Control);
+            ConfigVM.ArrayFrameTop.Value = "A8 MF";
+            ConfigVM.SetConfigOptions(SystemTypes.A8Control); // as a new top cabinet does
+            Assert.AreEqual(0, ConfigVM.SuspensionPoints.Index);
+            Assert.AreEqual("Single-Point", ConfigVM.SuspensionPoints.Value);
+            Assert.AreEqual(SuspensionPointType.Normal, ConfigVM.Model.SuspensionPoint);
+        }
     }
 }

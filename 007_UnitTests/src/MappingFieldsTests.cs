@@ -96,5 +96,20 @@ namespace UnitTests
             Assert.IsTrue(lac.ArrayVM.CabinetList[1].ShowFlownSubDelay);
             Assert.AreEqual("0 ms", lac.ArrayVM.CabinetList[1].FlownSubDelay.Text);
         }
+
+        [Test]
+        public void Gain_and_frame_angle_spins_stop_at_the_ends_of_their_range()
+        {
+            LAC lac = Start(ClusterType.Suspended);
+            Assert.IsTrue(lac.BoxAttEd_Leave("-0.3", 1)); // a gain off the spinner's 0.5 dB steps
+            lac.BoxAtt_Scroll(1, new ScrollEventArgs(ScrollEventType.SmallDecrement, 0)); // Gain spin, up
+            lac.BoxAtt_Scroll(1, new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
+            Assert.AreEqual(0f, lac.ArrayMdl.Speakers[1].Att);
+
+            lac.ArrayMdl.Angle = 89.95f;
+            lac.ArrayAng_Scroll(null, new ScrollEventArgs(ScrollEventType.SmallDecrement, 0)); // FrameAngle_Spin, up
+            lac.ArrayAng_Scroll(null, new ScrollEventArgs(ScrollEventType.SmallDecrement, 0));
+            Assert.AreEqual(90f, lac.ArrayMdl.Angle);
+        }
     }
 }

@@ -169,6 +169,15 @@ namespace UnitTests
 
         #endregion // Updating Venue Planes
 
+        [Test]
+        public void A_distance_typed_for_a_vertex_on_the_range_finder_leaves_it_there()
+        {
+            lac.VenueMdl.IsDisplayCoordinates = false; // distance and angle, as a project may store it
+            lac.VenueMdl.VenuePlanes[0].P1F.Set(lac.VenueMdl.RangeFinderPt.Get());
+            lac.VenueVM.PlaneList[0].FrontX = "5";
+            Assert.AreEqual(lac.VenueMdl.RangeFinderPt.Get(), lac.VenueMdl.VenuePlanes[0].P1F.Get());
+        }
+
         #region Unit changes
 
         [Test(Author = "Legacy Code")]
