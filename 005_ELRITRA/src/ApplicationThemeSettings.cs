@@ -6,7 +6,7 @@ namespace ELRITRA
 {
     /// <summary>
     /// Applies the light or dark theme to the program's windows: the theme the user chose in the
-    /// options (ApplicationThemeSettings.2.cs reads it from the engine's options), or, without a
+    /// options (ApplicationThemeSettings.UserTheme.cs reads it from the engine's options), or, without a
     /// choice, the Windows apps theme (AppsUseLightTheme), followed while the program runs.
     /// No field holds a WPF type, so the engine can call ApplyTheme where WPF is absent; the WPF
     /// work runs only after Initialize.
@@ -96,7 +96,7 @@ namespace ELRITRA
                 ApplyToApplication();
         }
 
-        /// <summary>Reads the user's theme choice from the engine (ApplicationThemeSettings.2.cs).</summary>
+        /// <summary>Reads the user's theme choice from the engine (ApplicationThemeSettings.UserTheme.cs).</summary>
         partial void ReadUserTheme();
 
         /// <summary>

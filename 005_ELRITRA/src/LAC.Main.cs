@@ -13,7 +13,7 @@ namespace ELRITRA
     /// <summary>
     /// The engine's state: the models and view models every other part reads, the flags that
     /// steer recalculation and redraw, the geometry of the laid-out array, and the delegates of
-    /// the native acoustic engine (bound in GetExportedFuncs, LAC.2.cs).
+    /// the native acoustic engine (bound in GetExportedFuncs, LAC.DllLoad.cs).
     /// </summary>
     public partial class LAC : Form, IFileManager, IClipboardManager, IErrMessage, INotifyPropertyChanged
     {

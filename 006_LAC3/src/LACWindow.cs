@@ -97,7 +97,7 @@ namespace LAC3
             }
         }
 
-        /// <summary>Joins the full-screen toggle to the program's full-screen command (LACWindow.2.cs).</summary>
+        /// <summary>Joins the full-screen toggle to the program's full-screen command (LACWindow.FullScreen.cs).</summary>
         partial void HookFullScreen(ButtonBase fullScreenButton);
 
         private static void Hook(TitleBarUC titleBar, string name, System.Action action)

@@ -1,6 +1,6 @@
 /*
  * Stand-in for LACprima.dll, the native acoustic engine that ELRITRA.LAC loads with
- * LoadLibrary/GetProcAddress (LAC.2.cs DllLoad) and calls through the delegates of LAC.10.cs.
+ * LoadLibrary/GetProcAddress (LAC.DllLoad.cs DllLoad) and calls through the delegates of LAC.BoxChangeRules.cs.
  * Built with gcc into a shared object named LACprima.dll (stubs/native.targets).
  *
  * A point-source prediction in the vertical section of the array. Each component (box) is a
