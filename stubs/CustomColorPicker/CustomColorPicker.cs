@@ -1,5 +1,5 @@
 // Stand-in for DropDownCustomColorPicker.CustomColorPicker (assembly CustomColorPicker), which is not served.
-// Only what 006 uses: a drop-down colour button whose SelectedColorChanged passes the picked colour
+// Only what LAC3 uses: a drop-down colour button whose SelectedColorChanged passes the picked colour
 // (Venue.xaml: SelectedColorChanged="CustomColorPicker_SelectedColorChanged", handler (Color)).
 using System;
 using System.Linq;

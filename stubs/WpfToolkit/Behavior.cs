@@ -1,5 +1,5 @@
 // Stand-in for System.Windows.Interactivity (Blend SDK) Behavior<T>, which the registry does not serve.
-// Only what 006's behaviours use: AssociatedObject, OnAttached and OnDetaching, plus Attach/Detach.
+// Only what LAC3's behaviours use: AssociatedObject, OnAttached and OnDetaching, plus Attach/Detach.
 using System;
 using System.Windows;
 

@@ -1,6 +1,6 @@
 // Stand-in for the Extended WPF Toolkit spinner (Spinner, SpinEventArgs, ValidSpinDirections, Location),
-// which the registry does not serve. Only what 006 uses (NumericEditBox derives from Spinner).
-// The direction is LACUtilities.SpinDirection, the type 006's handlers pass on to the view models.
+// which the registry does not serve. Only what LAC3 uses (NumericEditBox derives from Spinner).
+// The direction is LACUtilities.SpinDirection, the type LAC3's handlers pass on to the view models.
 using System;
 using System.Windows;
 using System.Windows.Controls;

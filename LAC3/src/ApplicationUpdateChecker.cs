@@ -9,7 +9,7 @@ using ApplicationUpdater.Utilities;
 namespace LAC3
 {
 	/// <summary>
-	/// Asks the update server (001's VersionUtilities) for the latest LAC3. When it is newer than this one,
+	/// Asks the update server (ApplicationUpdater's VersionUtilities) for the latest LAC3. When it is newer than this one,
 	/// ApplicationCheckerView offers it, and Update starts the updater (ApplicationUpdater.exe beside LAC3.exe).
 	/// </summary>
 	public static class ApplicationUpdateChecker

@@ -12,7 +12,7 @@ namespace UnitTests
     /// not carry into the next.
     /// </summary>
     [TestFixture]
-    [Category("Wpf")] // InitMainVM loads 006 MainVM/MainWindow (WPF), which Mono cannot run
+    [Category("Wpf")] // InitMainVM loads LAC3's MainVM/MainWindow (WPF), which Mono cannot run
     public class ArrayTests
     {
         private LAC lac;

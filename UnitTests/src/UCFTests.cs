@@ -13,7 +13,7 @@ using NUnit.Framework;
 
 namespace UnitTests
 {
-    [Category("Wpf")] // InitMainVM loads 006 MainVM/MainWindow (WPF), which Mono cannot run
+    [Category("Wpf")] // InitMainVM loads LAC3's MainVM/MainWindow (WPF), which Mono cannot run
     class UCFTests
     {
         #region MARK: Private Data

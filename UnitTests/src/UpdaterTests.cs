@@ -19,7 +19,7 @@ using UpdateServerStandIn;
 namespace UnitTests
 {
     /// <summary>
-    /// The updater (001) against the update server stand-in on 127.0.0.1 (a free port).
+    /// The updater (ApplicationUpdater) against the update server stand-in on 127.0.0.1 (a free port).
     /// </summary>
     [TestFixture]
     public class UpdaterTests
