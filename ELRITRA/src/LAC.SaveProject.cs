@@ -208,11 +208,11 @@ namespace ELRITRA
                 }
             }
 
-            // Issue #6173 Always turn this off since user must choose between it and attenuation graph type
+            // Always turn this off since user must choose between it and attenuation graph type
             MappingVM.bDataSPL = false;
             MappingVM.bDataSPL_OD = false;           
 
-            // b6174 - array picture in PanelSPL does not completely draw when do a "open project" but when
+            // The array picture in PanelSPL does not completely draw when do a "open project" but when
             // user closes PanelSPL and re-opens using SPL button, then arrays are drawn completely
             // both for old and new file formats.  So force PanelSPL to reset
             bRestartAcoust = true;
@@ -472,8 +472,8 @@ namespace ELRITRA
 
             FileIO.SuspensionMode = ConfigMdl.SuspensionMode;
             FileIO.SuspensionPoint = ConfigMdl.SuspensionPoint;
-            FileIO.FrameOrientation = this.ConfigVM.FrameOrientation.ModelValue; //Added for Task642            
-            FileIO.PullBackOption = this.ConfigVM.PullBackOptions.ModelValue; //Added for Task642
+            FileIO.FrameOrientation = this.ConfigVM.FrameOrientation.ModelValue;
+            FileIO.PullBackOption = this.ConfigVM.PullBackOptions.ModelValue;
 
             FileIO.ZoomWinV = this.VenueVM.PanelScale.ZoomWin;
             // The saved shift is the panel delta multiplied by HorShift or VerShift, not the raw
@@ -609,7 +609,7 @@ namespace ELRITRA
                     {
                         // File point numbers are 1-based and stored 0-based, so "XYZ5" fills
                         // pt[4]. The CORNERS indices below rely on the same shift.
-                        p = int.Parse(temp[q].TrimStart('X', 'Y', 'Z')) - 1;// -1; Problem Reading planes .gcf files.  Task9819.
+                        p = int.Parse(temp[q].TrimStart('X', 'Y', 'Z')) - 1;
                         break;
                     }
                 }
@@ -631,7 +631,7 @@ namespace ELRITRA
                     }
                     else if (!bY)
                     {
-                        // Task 9899 Skip the middle coordinate and take the Y from the next
+                        // Skip the middle coordinate and take the Y from the next
                         bY = true;
                         continue;
                     }
@@ -641,7 +641,7 @@ namespace ELRITRA
                     }
                 }
             }
-            // If we are here and don't have a keyword, we failed Task 9899
+            // If we are here and don't have a keyword, the file holds no plane
             if (!s.Contains("[PLANE"))
             {
                 sr.Close();
@@ -705,10 +705,10 @@ namespace ELRITRA
                         // read, because corners 3 and 4 repeat P2 and P1 at the other middle
                         // coordinate.
                         string[] corners = s.Remove(0, 11).Trim('/').Split(' ');
-                        int point = int.Parse(corners[0]) - 1;// -1; Problem Reading planes .gcf files.  Task 9819.
+                        int point = int.Parse(corners[0]) - 1;
                         VenueMdl.VenuePlanes[PlanePt].P1F.Set(pt[point]);
 
-                        point = int.Parse(corners[1]) - 1; // -1; Problem Reading planes .gcf files.  Task 9819.
+                        point = int.Parse(corners[1]) - 1;
                         VenueMdl.VenuePlanes[PlanePt].P2F.Set(pt[point]);
                     }
                 }

@@ -164,7 +164,7 @@ namespace ELRITRA
 
                     // In a fill cluster, a sub, or a box whose next angle field is disabled, ends
                     // the whole scan with nothing selected.
-                    if (ArrayMdl.ClusterType == ClusterType.fill)//#169
+                    if (ArrayMdl.ClusterType == ClusterType.fill)
                     {
                         if (ArrayMdl.Speakers[i].IsSub)
                         {
