@@ -118,9 +118,9 @@ namespace ELRITRA
 
             // The view model expects exactly 144 speaker slots and indexes Model.Speakers up to
             // 143; a model with fewer slots throws here.
-            Speakers = new SpeakerVM[144];
+            Speakers = new SpeakerVM[ArrayModel.MaxBoxes];
 
-            for (int i = 0; i < 144; i++)
+            for (int i = 0; i < ArrayModel.MaxBoxes; i++)
             {
                 Speakers[i] = new SpeakerVM(Model.Speakers[i], lac, i, null);
                 Speakers[i].BoxType.IndexChanged += lac.BoxA_SelectedIndexChanged;
@@ -169,7 +169,7 @@ namespace ELRITRA
 
             // Every slot is reset, including those past NumBoxes, so no stale box or sub selection
             // survives a reload.
-            for (int j = 0; j < 144; j++) //refreshes speaker array and combos
+            for (int j = 0; j < ArrayModel.MaxBoxes; j++) //refreshes speaker array and combos
             {
                 //Type
                 if (Speakers[j]._model.Type == BoxTypes.None)

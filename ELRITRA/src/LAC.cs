@@ -87,8 +87,8 @@ namespace ELRITRA
             try
             {
                 SpData = new SpeakerData();
-                nPresetNum = new int[144];
-                for (int nb = 0; nb < 144; nb++) nPresetNum[nb] = -1;
+                nPresetNum = new int[LACModel.ArrayModel.MaxBoxes];
+                for (int nb = 0; nb < LACModel.ArrayModel.MaxBoxes; nb++) nPresetNum[nb] = -1;
                 eqgraph = new EQGraphControl.EQGraphControl(5, true, RunningLAC3) { Owner = this, ShowInTaskbar = false, MinimizeBox = false };
                 eqgraph.CurveChanged += MappingVM.Eqgraph_CurveChanged;
                 eqgraph.UpdateGraph += Eqgraph_UpdateGraph;
@@ -97,13 +97,13 @@ namespace ELRITRA
                 eqgraph.CloseCancel += Eqgraph_CloseCancel;
                 eqgraphCalc = new EQGraphControl.EQGraphControl(5, true, RunningLAC3);
 
-                Flts = new LACUtilities.filter[144, 8];
-                Flts0 = new LACUtilities.filter[144, 8];
-                GainEQ = new float[144, FREQUENCY_SIZE];
-                PhaseEQ = new float[144, FREQUENCY_SIZE];
+                Flts = new LACUtilities.filter[LACModel.ArrayModel.MaxBoxes, 8];
+                Flts0 = new LACUtilities.filter[LACModel.ArrayModel.MaxBoxes, 8];
+                GainEQ = new float[LACModel.ArrayModel.MaxBoxes, FREQUENCY_SIZE];
+                PhaseEQ = new float[LACModel.ArrayModel.MaxBoxes, FREQUENCY_SIZE];
                 FiltersInit();
-                bEnableAllBtn = new bool[144];
-                bEnableAllBtn0 = new bool[144];
+                bEnableAllBtn = new bool[LACModel.ArrayModel.MaxBoxes];
+                bEnableAllBtn0 = new bool[LACModel.ArrayModel.MaxBoxes];
                 for (int na = 0; na < 24; na++) bEnableAllBtn[na] = true;
             }
             catch (Exception e)
@@ -136,7 +136,7 @@ namespace ELRITRA
         /// </summary>
         public void FiltersInit()
         {
-            for (int n = 0; n < 144; n++)
+            for (int n = 0; n < LACModel.ArrayModel.MaxBoxes; n++)
             {
                 // init hi/lo-pass filters
                 InitBoxFilters(n);
@@ -463,7 +463,7 @@ namespace ELRITRA
         string strBuf = "";
         int NContMax = 12;
         public readonly LACModel.BoxTypes[] dataContSubs = new LACModel.BoxTypes[12];
-        readonly LACModel.BoxTypes[] dataTMprev = new LACModel.BoxTypes[144];
+        readonly LACModel.BoxTypes[] dataTMprev = new LACModel.BoxTypes[LACModel.ArrayModel.MaxBoxes];
         public Color[] ClrLines = new Color[8];
         bool bSetAllSubs = true;
 
@@ -471,7 +471,7 @@ namespace ELRITRA
 
         #region Options for new calculation
 
-        private readonly bool[] _bOrientationPM = new bool[144];
+        private readonly bool[] _bOrientationPM = new bool[LACModel.ArrayModel.MaxBoxes];
 
         #region Graph for 3D plot EQ
 

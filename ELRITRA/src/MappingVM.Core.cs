@@ -769,7 +769,7 @@ namespace ELRITRA
 				var pts = new List<PointF>();
 				for (int b = _lac.nGrSt; b < _lac.nGrEnd && b < _lac.BoxAngles.Length && b < R1sm.GetLength(0); b++)
 				{
-					double a = -_lac.BoxAngles[b] / 57.29578f;
+					double a = -_lac.BoxAngles[b] / LAC.RadToDeg;
 					float x = ArrayMdl.HorDistTop + _lac.BoxPoints[b].X, y = ArrayMdl.VerDistTop + _lac.BoxPoints[b].Y;
 					pts.Add(PanelScale.ToPanel(x + (float)(R1sm[b, f] / UnitsCF * Math.Cos(a)), y + (float)(R1sm[b, f] / UnitsCF * Math.Sin(a))));
 				}
@@ -1034,7 +1034,7 @@ namespace ELRITRA
 		float CalcPlanesSPLmax(int iFr)
 		{
 			float max = 0f;
-			var lev = new float[29];
+			var lev = new float[LAC.FREQUENCY_SIZE];
 			for (int pl = 0; pl < VenueMdl.NumPlanes; pl++)
 			{
 				var plane = VenueMdl.VenuePlanes[pl];
@@ -1065,7 +1065,7 @@ namespace ELRITRA
 		void DrawCircle(float x, float z, int size)
 		{
 			float r = size * 300f / Math.Max(1, PanelHeight);
-			GL.glBegin(2U);
+			GL.glBegin(GL.GL_LINE_LOOP);
 			for (int k = 0; k < 24; k++)
 			{
 				double a = k * Math.PI / 12;
@@ -1152,7 +1152,7 @@ namespace ELRITRA
 			using (var font = new Font("Arial", 7f))
 			using (var brush = new SolidBrush(ColorUtility.Instance.GetDrawingColor("BlackColor")))
 			{
-				string band = _lac.bFreqAver ? "Average" : Frequencies[0].Options[Math.Max(0, Math.Min(28, _legendFr))] + " Hz";
+				string band = _lac.bFreqAver ? "Average" : Frequencies[0].Options[Math.Max(0, Math.Min(LAC.FREQUENCY_SIZE - 1, _legendFr))] + " Hz";
 				e.Graphics.DrawString(band, font, brush, 0, 0);
 				for (int c = 0; c < R3.Length; c++)
 					e.Graphics.DrawString((Pmax - c * DbPerColour).ToString("0"), font, brush, bar.Right + 2, bar.Top + c * h - 4);

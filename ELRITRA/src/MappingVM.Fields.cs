@@ -79,11 +79,11 @@ namespace ELRITRA
         /// 144 slots per box, shared by the selection, angle, attenuation and delay arrays below;
         /// they are indexed together.
         /// </summary>
-        public readonly int[] BoxSelSet = new int[144];
-        private readonly int[] BoxSelCalc = new int[144];
-        private readonly int[] BoxAngCalc = new int[144];
-        private readonly float[] BoxAttCalc = new float[144];
-        private readonly float[] BoxDelCalc = new float[144];
+        public readonly int[] BoxSelSet = new int[ArrayModel.MaxBoxes];
+        private readonly int[] BoxSelCalc = new int[ArrayModel.MaxBoxes];
+        private readonly int[] BoxAngCalc = new int[ArrayModel.MaxBoxes];
+        private readonly float[] BoxAttCalc = new float[ArrayModel.MaxBoxes];
+        private readonly float[] BoxDelCalc = new float[ArrayModel.MaxBoxes];
 
         /// <summary>
         /// Starts high so the first smaller pressure value found replaces it.

@@ -93,7 +93,7 @@ namespace ELRITRA
             var ShadowFlag = false;
 
             //Find the beam angle
-            BeamAngle = -_lac.BoxAngles[iAng] / 57.29578f;
+            BeamAngle = -_lac.BoxAngles[iAng] / LAC.RadToDeg;
 
             //Find Pnt(Drvier location)
             PntD = new PointF
@@ -833,7 +833,7 @@ namespace ELRITRA
                 //By mutipliyuing teh plot attenuation factor with the SPL strip
                 R = splAng * cf;
                 //Find the angle of the strip calculated in the previous steps
-                Ang = _lac.BoxAngles[iAng] / 57.29578f;
+                Ang = _lac.BoxAngles[iAng] / LAC.RadToDeg;
                 //Find the pint in x and y axis(midpoints)
                 pntB = new PointF
                 {
@@ -931,22 +931,22 @@ namespace ELRITRA
             //Convert the 3, 6 and 9 dB points at both ends of the plane
             if (nHPl == iPl)
             {
-                Ang1 = _lac.BoxAngles[nTopAng] / 57.29578f;
+                Ang1 = _lac.BoxAngles[nTopAng] / LAC.RadToDeg;
                 ang1 = nTopAng - nAngS[iPl];
             }
             else
             {
-                Ang1 = _lac.BoxAngles[nAngS[iPl]] / 57.29578f;
+                Ang1 = _lac.BoxAngles[nAngS[iPl]] / LAC.RadToDeg;
                 ang1 = 0;
             }
             if (nLPl == iPl)
             {
-                Ang2 = _lac.BoxAngles[nBotAng] / 57.29578f;
+                Ang2 = _lac.BoxAngles[nBotAng] / LAC.RadToDeg;
                 ang2 = nBotAng - nAngS[iPl];
             }
             else
             {
-                Ang2 = _lac.BoxAngles[nAngE[iPl]] / 57.29578f;
+                Ang2 = _lac.BoxAngles[nAngE[iPl]] / LAC.RadToDeg;
                 ang2 = nAngE[iPl] - nAngS[iPl];
             }
             AngPl1 = Ang1 + PlAng[iPl];

@@ -215,9 +215,9 @@ namespace ELRITRA
 				{
 					if (_bgWorkerAtten.CancellationPending)
 						return false;
-					// Box angles are held in degrees (57.29578 = 180/π) and negated to match the Y
+					// Box angles are held in degrees (LAC.RadToDeg = 180/π) and negated to match the Y
 					// direction used for the rays.
-					var angRad = -boxAngles[box] / 57.29578f;
+					var angRad = -boxAngles[box] / LAC.RadToDeg;
 					boxPt.X = ArrayMdl.HorDistTop + boxPoints[box].X;
 					boxPt.Y = ArrayMdl.VerDistTop + boxPoints[box].Y;
 					// This is a ray 10 units long from the box along its aim. LineSLineS decides
@@ -273,7 +273,7 @@ namespace ELRITRA
 				{
 					nTopAng = nAngS[pl];
 					var topLimit = boxAngles[nAngS[pl]] - 30f;
-					var plDeg = (float)VenueMdl.VenuePlanes[pl].Angle() * 57.29578f;
+					var plDeg = (float)VenueMdl.VenuePlanes[pl].Angle() * LAC.RadToDeg;
 					if (topLimit < -(plDeg - 5f))
 						topLimit = -plDeg + 5f;
 					if (topLimit <= boxAngles[_lac.nGrSt])
@@ -302,7 +302,7 @@ namespace ELRITRA
 					{
 						if (_bgWorkerAtten.CancellationPending)
 							return false;
-						var angRad = -boxAngles[box] / 57.29578f;
+						var angRad = -boxAngles[box] / LAC.RadToDeg;
 						boxPt.X = ArrayMdl.HorDistTop + boxPoints[box].X;
 						boxPt.Y = ArrayMdl.VerDistTop + boxPoints[box].Y;
 						rayPt.X = boxPt.X + (float)(10d * Math.Cos(angRad));
@@ -351,7 +351,7 @@ namespace ELRITRA
 						if (VenueMdl.VenuePlanes[pl].P2F.X == VenueMdl.VenuePlanes[pl].P1F.X)
 							maxDeg = 90f;
 						else
-							maxDeg = 180f - (float)VenueMdl.VenuePlanes[pl].Angle() * 57.29578f;
+							maxDeg = 180f - (float)VenueMdl.VenuePlanes[pl].Angle() * LAC.RadToDeg;
 						if (botLimit > maxDeg - 5f)
 							botLimit = maxDeg - 5f;
 						// When the limit is at or past the box angle at nGrEnd, the end index
@@ -439,7 +439,7 @@ namespace ELRITRA
 					}
 					else
 						mid = (nAngS[pl - 1] + nAngE[pl]) / 2;
-					ang = boxAngles[mid] / 57.29578f;
+					ang = boxAngles[mid] / LAC.RadToDeg;
 					if (ang + PlAng[pl - 1] == 0f)
 						ZoomN[pl] = 0f;
 					else
@@ -532,7 +532,7 @@ namespace ELRITRA
 						_bgWorkerAtten.ReportProgress(nextProgress);
 						nextProgress += 5;
 					}
-					var angRad = -boxAngles[box] / 57.29578f;
+					var angRad = -boxAngles[box] / LAC.RadToDeg;
 					boxPt.X = ArrayMdl.HorDistTop + _lac.BoxPoints[box].X;
 					boxPt.Y = ArrayMdl.VerDistTop + _lac.BoxPoints[box].Y;
 					// A 100-unit ray is used here, against 10 in the search, so every box already

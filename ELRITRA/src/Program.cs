@@ -139,7 +139,7 @@ namespace ELRITRA
             ArrayMdl.NumBoxes = MappingGSoEMdl.nSubsNum * MappingGSoEMdl.numSubStacks;
             // The speaker array is handled as 144 slots in total. Everything past the active boxes
             // is marked Undefined.
-            for (int n = ArrayMdl.NumBoxes; n < 144; n++) ArrayMdl.Speakers[n].Type = BoxTypes.Undefined;
+            for (int n = ArrayMdl.NumBoxes; n < ArrayModel.MaxBoxes; n++) ArrayMdl.Speakers[n].Type = BoxTypes.Undefined;
             ArrayMdl.HorDistTop = 0.0f;
             DoRecalc = true;
             BoxesInit();

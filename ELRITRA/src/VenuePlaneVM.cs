@@ -267,9 +267,9 @@ namespace ELRITRA
                     return str + lengthString;
                 }
                 // Angle of the vertex as seen from the range finder. Atan2 gives radians in the
-                // range -π to π, and 57.29578 converts them to degrees, so π/2 shows as 90.
+                // range -π to π, and RadToDeg converts them to degrees, so π/2 shows as 90.
                 var angleString = ((float)Math.Atan2(vertexPos.Y - _model.RangeFinderPt.Get().Y,
-                    vertexPos.X - _model.RangeFinderPt.Get().X) * 57.29578f).ToString(Form01);
+                    vertexPos.X - _model.RangeFinderPt.Get().X) * LAC.RadToDeg).ToString(Form01);
                 return angleString + OptionsModel.DegreeSymbol;
             }
         }
@@ -333,9 +333,9 @@ namespace ELRITRA
                         break;
                     case 1:
                         {
-                            // 0.0174532924 converts degrees to radians. The vertex keeps its
+                            // DegToRad converts degrees to radians. The vertex keeps its
                             // distance and is rotated about the range finder to the entered angle.
-                            angleRad = (double)(Local.parseUIFloat(value) * 0.0174532924f);
+                            angleRad = (double)(Local.parseUIFloat(value) * LAC.DegToRad);
                             _planeMdl.P1F.Set((float)(distance * Math.Cos(angleRad)) + rangeFinder.X, (float)(distance * Math.Sin(angleRad)) + rangeFinder.Y);
                             break;
                         }
@@ -347,7 +347,7 @@ namespace ELRITRA
                         break;
                     case 3:
                         {
-                            angleRad = (Local.parseUIFloat(value) * 0.0174532924f);
+                            angleRad = (Local.parseUIFloat(value) * LAC.DegToRad);
                             _planeMdl.P2F.Set((float)(distance * Math.Cos(angleRad)) + rangeFinder.X, (float)(distance * Math.Sin(angleRad)) + rangeFinder.Y);
                             break;
                         }

@@ -216,8 +216,8 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            // 57.29578 converts radians to degrees. The same factor appears in the methods below.
-            this.Amin = (float)(Math.Atan(Dmin / (Yg + 60.0f / 1000.0f)) * 57.295780181884766);
+            // RadToDeg converts radians to degrees. The same factor appears in the methods below.
+            this.Amin = (float)(Math.Atan(Dmin / (Yg + 60.0f / 1000.0f)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -275,7 +275,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -360,9 +360,9 @@ namespace LACModel
             // With the BS base, the pivot is 224 mm lower, so the effective height grows by that
             // amount.
             if(ArrayMdl.Speakers[Nb].Accessory.Value == AccessoryType.Underhung_w__BSBase)
-                this.Amin = (float)(Math.Atan(Dmin / (Yg + 224.0f / 1000.0f)) * 57.295780181884766);
+                this.Amin = (float)(Math.Atan(Dmin / (Yg + 224.0f / 1000.0f)) * Data.RadToDeg);
             else
-                this.Amin = (float)(Math.Atan(Dmin / (Yg)) * 57.295780181884766);
+                this.Amin = (float)(Math.Atan(Dmin / (Yg)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -414,7 +414,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -464,7 +464,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -513,7 +513,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg + 48.9f / 1000.0f)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg + 48.9f / 1000.0f)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -556,7 +556,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg + 0.015f)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg + 0.015f)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -599,7 +599,7 @@ namespace LACModel
 
             float Dmin = DLeft < DRight ? DLeft : DRight;
 
-            this.Amin = (float)(Math.Atan(Dmin / (Yg + 48.9f / 1000.0f)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (Yg + 48.9f / 1000.0f)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
@@ -676,7 +676,7 @@ namespace LACModel
 
             // Unlike the other methods, the height uses the CG Y directly, CGXYaxisY1, and the
             // parameter Yg is ignored.
-            this.Amin = (float)(Math.Atan(Dmin / (CGXYaxisY1 - YLForce)) * 57.295780181884766);
+            this.Amin = (float)(Math.Atan(Dmin / (CGXYaxisY1 - YLForce)) * Data.RadToDeg);
             this.Ft = Dmin * TotalWeight / H;
 
             if (bPushNew)
