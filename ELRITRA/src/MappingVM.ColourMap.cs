@@ -20,30 +20,30 @@ namespace ELRITRA
 		/// </summary>
 		private bool CalcIsoCoverBGW()
 		{
-			bool flag = true;
+			bool allGood = true;
 			float[] lev = _lac._lev4;
-			int num = _lac._nAng;
+			int nAng = _lac._nAng;
 			if ((double)PanelScale.BoundingWidth == 0)
 			{
 				PanelScale.CalcAutoSize();
 			}
 
-			int index1, index2;
+			int slot, sample;
 			// Nothing needs computing when every enabled slot already has good data, so the room
 			// and speaker setup below is skipped entirely.
-			for (index1 = 0; index1 < 4; ++index1)
+			for (slot = 0; slot < 4; ++slot)
 			{
-				if (Freq1to4[index1] && !bIsoDataGood[index1])
-					flag = false;
+				if (Freq1to4[slot] && !bIsoDataGood[slot])
+					allGood = false;
 			}
-			if (flag)
+			if (allGood)
 				return true;
 
 			_lac.SetSpData(_lac.SpData.IPValue);
 			_lac.SetRoom();
 			_lac.SetSpPosition0();
-			for (index1 = 0; index1 < 29; ++index1)
-				MaxSPL[index1] = 0.0f;
+			for (slot = 0; slot < 29; ++slot)
+				MaxSPL[slot] = 0.0f;
 
 			// R1 and R1sm are reallocated only when the box count changes. Otherwise old values
 			// for the other slots survive, which is what lets bIsoDataGood skip them.
@@ -54,120 +54,120 @@ namespace ELRITRA
 				R1sm = new float[ang, 4];
 			}
 			int cB = _lac.nGrEnd - _lac.nGrSt;
-			for (index1 = 0; index1 < 4; ++index1)
+			for (slot = 0; slot < 4; ++slot)
 			{
-				if (!bIsoDataGood[index1] && Freq1to4[index1])
+				if (!bIsoDataGood[slot] && Freq1to4[slot])
 				{
-					int index3 = FreqInd1to4[index1];
+					int freqIndex = FreqInd1to4[slot];
 
-					if (index3 >= 0)
+					if (freqIndex >= 0)
 					{
-						float f1 = CalcPlanesSPLmax(index3);
+						float threshold = CalcPlanesSPLmax(freqIndex);
 						// A zero threshold means there is nothing to contour against, so the slot
 						// is left not-good and will be retried on the next run.
-						if((double)f1 != 0)
+						if((double)threshold != 0)
 						{
 							int nGrSt = _lac.nGrSt;
-							// Box angles are in degrees; 57.29578 is 180/pi. The sign is negated
+							// Box angles are in degrees; LAC.RadToDeg is 180/pi. The sign is negated
 							// to match the rotation convention used by GetSPL4.
-							float radians = -_lac.BoxAngles[nGrSt] / 57.29578f;
+							float radians = -_lac.BoxAngles[nGrSt] / LAC.RadToDeg;
 							PointF boxPoint = _lac.BoxPoints[nGrSt];
 							double CosA = Math.Cos((double)radians);
 							double SinA = Math.Sin((double)radians);
-							// f2 is 1% of the bounding width. GetSPL4 fills lev[0..3] at four
-							// points spaced f2 apart, so one coarse step of f3 = 4*f2 covers one
-							// whole batch. For example, a width of 5000 gives f2 = 50 and f3 =
-							// 200.
-							float f2 = (float)PanelScale.BoundingWidth / 100f;
-							float f3 = 4f * f2;
+							// sampleStep is 1% of the bounding width. GetSPL4 fills lev[0..3] at
+							// four points spaced sampleStep apart, so one coarse step of coarseStep =
+							// 4*sampleStep covers one whole batch. For example, a width of 5000 gives
+							// sampleStep = 50 and coarseStep = 200.
+							float sampleStep = (float)PanelScale.BoundingWidth / 100f;
+							float coarseStep = 4f * sampleStep;
 							float distance;
 							// Coarse march outward until the farthest of the four samples is at or
 							// below the threshold. The 10000 cap stops the march if the level
 							// never drops.
-							for(distance = 0.0f; (double)distance < 10000.0; distance += f3)
+							for(distance = 0.0f; (double)distance < 10000.0; distance += coarseStep)
 							{
 								if (BgWorkerIso.CancellationPending)
 									return false;
-								GetSPL4(distance, CosA, SinA, boxPoint, f2, lev, index3);
-								if ((double)lev[3] <= (double)f1)
+								GetSPL4(distance, CosA, SinA, boxPoint, sampleStep, lev, freqIndex);
+								if ((double)lev[3] <= (double)threshold)
 									break;
 							}
 
 							// The level was already at or below the threshold at the start. The
 							// contour can still lie beyond the loudest of the four samples, so the
-							// search resumes from that sample's index. Note that index4 starts at
-							// 1, not 0.
+							// search resumes from that sample's index. Note that loudestIndex starts
+							// at 1, not 0.
 							if((double)distance == 0.0)
 							{
-								int index4 = 1;
-								float f4 = lev[0];
-								for (index2 = 1; index2 < 4; ++index2)
+								int loudestIndex = 1;
+								float loudest = lev[0];
+								for (sample = 1; sample < 4; ++sample)
 								{
-									if ((double)lev[index2] > (double)f4)
+									if ((double)lev[sample] > (double)loudest)
 									{
-										f4 = lev[index2];
-										index4 = index2;
+										loudest = lev[sample];
+										loudestIndex = sample;
 									}
 								}
-								distance = (float)index4 * f2;
-								for (index2 = index4; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
-									distance += f2;
+								distance = (float)loudestIndex * sampleStep;
+								for (sample = loudestIndex; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
+									distance += sampleStep;
 							}
 							else
 							{
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
-									distance += f2;
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
+									distance += sampleStep;
 							}
 							// Back off one step so distance sits on the last sample still above
 							// the threshold. A negative value means even the first sample was
 							// below it, and the radius is zero.
-							distance -= f2;
+							distance -= sampleStep;
 							float step;
 							if ((double)distance < 0.0)
 							{
-								R1[nGrSt, index1] = 0.0f;
+								R1[nGrSt, slot] = 0.0f;
 							}
 							else
 							{
-								// Three refinement passes, each dividing the step by 5 (f2/5,
-								// f2/25, f2/125). Each pass probes four points just past the last
-								// good point. With f2 = 50 the final resolution is 0.4.
-								step = f2 / 5f;
+								// Three refinement passes, each dividing the step by 5 (sampleStep/5,
+								// sampleStep/25, sampleStep/125). Each pass probes four points just past
+								// the last good point. With sampleStep = 50 the final resolution is 0.4.
+								step = sampleStep / 5f;
 								distance += step;
-								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								distance -= step;
 								step /= 5f;
 								distance += step;
-								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								distance -= step;
 								step /= 5f;
 								distance += step;
-								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA, SinA, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								distance -= step;
 								// The 0.99 factor pulls the contour slightly inside the true
 								// crossing so it sits within the covered area.
-								R1[nGrSt, index1] = distance * 0.99f;
+								R1[nGrSt, slot] = distance * 0.99f;
 							}
 							int percent = 5;
 							BgWorkerIso.ReportProgress(0);
 
 							// Each later box starts from the previous box's final distance as a
 							// warm start, rather than scanning from zero again.
-							for (int index5 = _lac.nGrSt + 1; index5 < _lac.nGrEnd; ++index5)
+							for (int box = _lac.nGrSt + 1; box < _lac.nGrEnd; ++box)
 							{
-								if (index5 >= _lac.BoxAngles.Length || index5 >= _lac.BoxAngles.Length) break;
+								if (box >= _lac.BoxAngles.Length || box >= _lac.BoxAngles.Length) break;
 								if (BgWorkerIso.CancellationPending)
 									return false;
 								// Progress is reported in 5% increments of the box range. cB is
 								// never zero here, because the loop only runs when nGrEnd > nGrSt
 								// + 1.
-								if (100 * (index5 - _lac.nGrSt) / cB > percent)
+								if (100 * (box - _lac.nGrSt) / cB > percent)
 								{
 									BgWorkerIso.ReportProgress(percent);
 									percent += 5;
@@ -177,26 +177,26 @@ namespace ELRITRA
 								if ((double)distance < 4.0)
 									distance = 4f;
 
-								float radians2 = -_lac.BoxAngles[index5] / 57.29578f;
-								boxPoint = _lac.BoxPoints[index5];
+								float radians2 = -_lac.BoxAngles[box] / LAC.RadToDeg;
+								boxPoint = _lac.BoxPoints[box];
 								double CosA2 = Math.Cos((double)radians2);
 								double SinA2 = Math.Sin((double)radians2);
-								step = f2 / 5f;
-								float maxDistance = step * 4f;
-								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
+								step = sampleStep / 5f;
+								float stride = step * 4f;
+								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
 								// If the nearest sample is above the threshold but the farthest is
 								// not, the crossing is already bracketed. If all four are above,
 								// the search marches outward in 4*step strides.
-								if ((double)lev[0] > (double)f1)
+								if ((double)lev[0] > (double)threshold)
 								{
-									if ((double)lev[3] > (double)f1)
+									if ((double)lev[3] > (double)threshold)
 									{
 										while ((double)distance < 10000.0)
 										{
-											GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
-											if ((double)lev[3] <= (double)f1)
+											GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
+											if ((double)lev[3] <= (double)threshold)
 												break;
-											distance += maxDistance;
+											distance += stride;
 										}
 									}
 								}
@@ -207,63 +207,63 @@ namespace ELRITRA
 									// split into four equal steps.
 									step = distance / 4f;
 									distance = 0.0f;
-									GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
+									GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
 								}
 								if ((double)distance == 0.0)
 								{
-									int index4 = 1;
-									float f4 = lev[0];
-									for (index2 = 1; index2 < 4; ++index2)
+									int loudestIndex = 1;
+									float loudest = lev[0];
+									for (sample = 1; sample < 4; ++sample)
 									{
-										if ((double)lev[index2] > (double)f4)
+										if ((double)lev[sample] > (double)loudest)
 										{
-											f4 = lev[index2];
-											index4 = index2;
+											loudest = lev[sample];
+											loudestIndex = sample;
 										}
 									}
 									// No sample reaches the threshold, so this box gets radius
 									// zero and the rest of the refinement is skipped.
-									if ((double)f4 < (double)f1)
+									if ((double)loudest < (double)threshold)
 									{
-										R1[index5, index1] = 0.0f;
+										R1[box, slot] = 0.0f;
 										continue;
 									}
-									distance = (float)index4 * step;
-									for (index2 = index4; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+									distance = (float)loudestIndex * step;
+									for (sample = loudestIndex; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 										distance += step;
 								}
 								else
 								{
-									for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+									for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 										distance += step;
 								}
 								distance -= step;
 								step /= 5f;
 								distance += step;
-								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								distance -= step;
 								step /= 5f;
 								distance += step;
-								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								distance -= step;
 								step /= 5f;
 								distance += step;
-								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, index3);
-								for (index2 = 0; index2 < 4 && (double)lev[index2] > (double)f1; ++index2)
+								GetSPL4(distance, CosA2, SinA2, boxPoint, step, lev, freqIndex);
+								for (sample = 0; sample < 4 && (double)lev[sample] > (double)threshold; ++sample)
 									distance += step;
 								// Unlike the first box, the final pass here does not back off one
 								// step before the 0.99 scaling.
-								R1[index5, index1] = distance * 0.99f;
+								R1[box, slot] = distance * 0.99f;
 							}
 							BgWorkerIso.ReportProgress(0);
 							// The slot is marked good before smoothing. nSmIso records which
 							// smoothing mode was used, so a later change to nSm can be detected.
-							bIsoDataGood[index1] = true;
-							SmoothISO(R1, R1sm, index1);
+							bIsoDataGood[slot] = true;
+							SmoothISO(R1, R1sm, slot);
 							nSmIso = nSm;
 						}
 					}
@@ -298,37 +298,37 @@ namespace ELRITRA
 			if (nSm == 1)
 			{
 				rsm[nGrSt, ind] = r[nGrSt, ind];
-				int num = nGrEnd - 1;
-				bool flag = true;
-				for (index = nGrSt + 1; index < num; ++index)
+				int innerEnd = nGrEnd - 1;
+				bool inBounds = true;
+				for (index = nGrSt + 1; index < innerEnd; ++index)
 				{
 					if ((index + 1) >= r.GetLength(0))
 					{
-						flag = false;
+						inBounds = false;
 						break;
 					}
 					// The weights add to 1 (0.15 + 0.7 + 0.15), so a constant radius is kept
 					// unchanged.
 					rsm[index,ind] = 0.15f * (r[index - 1, ind] + r[index + 1, ind]) + 0.7f * r[index, ind];
 				}
-				if (flag)
+				if (inBounds)
 					rsm[nGrEnd - 1, ind] = r[nGrEnd - 1, ind];
 			}else
 			if (nSm == 2)
 			{
 				rsm[nGrSt, ind] = r[nGrSt, ind];
-				int num = nGrEnd - 1;
-				bool flag = true;
-				for (index = nGrSt + 1; index < num; ++index)
+				int innerEnd = nGrEnd - 1;
+				bool inBounds = true;
+				for (index = nGrSt + 1; index < innerEnd; ++index)
 				{
 					if ((index + 1) >= r.GetLength(0))
 					{
-						flag = false;
+						inBounds = false;
 						break;
 					}
 					rsm[index,ind] = (r[index - 1, ind] + r[index, ind] + r[index + 1, ind]) / 3f;
 				}
-				if (flag)
+				if (inBounds)
 					rsm[nGrEnd - 1, ind] = r[nGrEnd - 1, ind];
 			}else
 			if (nSm == 3)
@@ -338,19 +338,19 @@ namespace ELRITRA
 				// entries therefore fall back to a 3-point mean. These lines assume at least three
 				// boxes in the range.
 				rsm[nGrSt + 1, ind] = (r[nGrSt, ind] + r[nGrSt + 1, ind] + r[nGrSt + 2, ind]) / 3f;
-				int num = nGrEnd - 2;
-				bool flag = true;
-				for (index = nGrSt + 2; index < num; ++index)
+				int innerEnd = nGrEnd - 2;
+				bool inBounds = true;
+				for (index = nGrSt + 2; index < innerEnd; ++index)
 				{
 					if ((index + 2) >= r.GetLength(0))
 					{
-						flag = false;
+						inBounds = false;
 						break;
 					}
 					// 3/4 + 2/8 = 1, so the kernel keeps the overall level.
 					rsm[index, ind] = (r[index - 1,ind] + r[index, ind] + r[index + 1, ind]) / 4f + (r[index - 2, ind] + r[index + 2, ind]) / 8f;
 				}
-				if (flag)
+				if (inBounds)
 				{
 					rsm[nGrEnd - 2, ind] = (r[nGrEnd - 1, ind] + r[nGrEnd - 2, ind] + r[nGrEnd - 3, ind]) / 3f;
 					rsm[nGrEnd - 1, ind] = r[nGrEnd - 1, ind];
@@ -360,18 +360,18 @@ namespace ELRITRA
 			{
 				rsm[nGrSt, ind] = r[nGrSt, ind];
 				rsm[nGrSt + 1, ind] = (r[nGrSt, ind] + r[nGrSt + 1, ind] + r[nGrSt + 2, ind]) / 3f;
-				int num = nGrEnd - 2;
-				bool flag = true;
-				for (index = nGrSt + 2; index < num; ++index)
+				int innerEnd = nGrEnd - 2;
+				bool inBounds = true;
+				for (index = nGrSt + 2; index < innerEnd; ++index)
 				{
 					if ((index + 2) >= r.GetLength(0))
 					{
-						flag = false;
+						inBounds = false;
 						break;
 					}
 					rsm[index, ind] = (r[index - 2, ind] + r[index - 1, ind] + r[index, ind] + r[index + 1, ind] + r[index + 2, ind]) / 5f;
 				}
-				if (flag)
+				if (inBounds)
 				{
 					rsm[nGrEnd - 2, ind] = (r[nGrEnd - 1, ind] + r[nGrEnd - 2, ind] + r[nGrEnd - 3, ind]) / 3f;
 					rsm[nGrEnd - 1, ind] = r[nGrEnd - 1, ind];
@@ -507,12 +507,12 @@ namespace ELRITRA
 		private bool SetMeshArr()
 		{
 			PanelScale.CalcScale();
-			int num1 = 2;
-			int num2 = 2;
+			int pxPerCellX = 2;
+			int pxPerCellZ = 2;
 			// Two pixels per mesh cell in each direction. Step0X and Step0Z are world units per
 			// cell.
-			this.npXrm = this.PanelWidth / num1;
-			this.npZrm = this.PanelHeight / num2;
+			this.npXrm = this.PanelWidth / pxPerCellX;
+			this.npZrm = this.PanelHeight / pxPerCellZ;
 			MappingVM.Step0X = this.Xlen / (float)this.npXrm;
 			MappingVM.Step0Z = this.Zlen / (float)this.npZrm;
 			// 32 cells of padding are added, then X is rounded up to a multiple of 32. Z is
@@ -520,10 +520,10 @@ namespace ELRITRA
 			// 352, and z = 250 gives 250 + 30 = 280.
 			int x = (int)((double)this.Xlen / (double)MappingVM.Step0X) + 32;
 			int z = (int)((double)this.Zlen / (double)MappingVM.Step0Z) + 32;
-			int num3 = x / 32 * 32;
-			MappingVM.nXb2dr = num3 == x ? x : num3 + 32;
-			int num4 = z / 4 * 4;
-			MappingVM.nZb2dr = num4 == z ? z : num4 + 32;
+			int xFloor32 = x / 32 * 32;
+			MappingVM.nXb2dr = xFloor32 == x ? x : xFloor32 + 32;
+			int zFloor4 = z / 4 * 4;
+			MappingVM.nZb2dr = zFloor4 == z ? z : zFloor4 + 32;
 			this.Xdim = MappingVM.nXb2dr;
 			this.Zdim = MappingVM.nZb2dr;
 			// Arrays only grow. Smaller meshes reuse the larger buffers, so the colour planes and
@@ -556,59 +556,59 @@ namespace ELRITRA
 
 		private void CalcDrawCoords()
 		{
-			float num1 = this.PanelScale.GraphMinX - this._lac.ArrayVM.ArrayTopX;
-			float num2 = this.PanelScale.GraphMinY - this._lac.ArrayVM.ArrayTopY;
+			float graphOffsetX = this.PanelScale.GraphMinX - this._lac.ArrayVM.ArrayTopX;
+			float graphOffsetY = this.PanelScale.GraphMinY - this._lac.ArrayVM.ArrayTopY;
 			float xlen = this.Xlen;
 			float zlen = this.Zlen;
-			int num3 = (int)((double)xlen / (double)MappingVM.Step0X) + 1;
-			int num4 = (int)((double)zlen / (double)MappingVM.Step0Z) + 1;
+			int cellsX = (int)((double)xlen / (double)MappingVM.Step0X) + 1;
+			int cellsZ = (int)((double)zlen / (double)MappingVM.Step0Z) + 1;
 			MappingVM.nXb1dr = 0;
 			MappingVM.nZb1dr = 0;
 			// npXrm leaves a 15-cell margin, and the draw end indices are rounded up to a multiple
 			// of 4.
 			this.npXrm = this.Xdim - 15;
-			int num5 = num3 / 4 * 4;
-			MappingVM.nXb2dr = num5 == num3 ? num3 : num5 + 4;
-			int num6 = num4 / 4 * 4;
-			MappingVM.nZb2dr = num6 == num4 ? num4 : num6 + 4;
+			int cellsXFloor4 = cellsX / 4 * 4;
+			MappingVM.nXb2dr = cellsXFloor4 == cellsX ? cellsX : cellsXFloor4 + 4;
+			int cellsZFloor4 = cellsZ / 4 * 4;
+			MappingVM.nZb2dr = cellsZFloor4 == cellsZ ? cellsZ : cellsZFloor4 + 4;
 		}
 
 		private void DrawPlaneSmooth()
 		{
-			float[] numArray = new float[3];
-			numArray[1] = 0.0f;
+			float[] vertex = new float[3];
+			vertex[1] = 0.0f;
 			if (this.Rp == null || this.Gp == null || (this.Bp == null || this.Mesh == null)) return;
 			// The upper bound is reduced by one step so that index+step stays inside the arrays
 			// when each quad's far corners are read.
 			MappingVM.nXb2dr = this.Xdim - this.GL_nStep;
 			MappingVM.nZb2dr = this.Zdim - this.GL_nStep;
-			int num1 = this.GL_nStep;
-			for (int index1 = MappingVM.nXb1dr; index1 < MappingVM.nXb2dr; index1 += num1)
+			int step = this.GL_nStep;
+			for (int ix = MappingVM.nXb1dr; ix < MappingVM.nXb2dr; ix += step)
 			{
 				// Each quad takes its corner colours from the four surrounding cells, and smooth
 				// shading blends between them. The Z of the third and fourth vertices comes from
 				// the far row.
-				GL.glBegin(7U);
-				for (int index2 = MappingVM.nZb1dr; index2 < MappingVM.nZb2dr; index2 += num1)
+				GL.glBegin(GL.GL_QUADS);
+				for (int iz = MappingVM.nZb1dr; iz < MappingVM.nZb2dr; iz += step)
 				{
-					numArray[0] = this.Mesh[index1, index2, 0];
-					int index3 = index1;
-					int index4 = index2;
-					GL.glColor3f(this.Rp[index3, index4], this.Gp[index3, index4], this.Bp[index3, index4]);
-					numArray[2] = this.Mesh[index1, index2, 1];
-					GL.glVertex3f(numArray[0], numArray[1], numArray[2]);
-					int index5 = index3 + num1;
-					GL.glColor3f(this.Rp[index5, index4], this.Gp[index5, index4], this.Bp[index5, index4]);
-					numArray[0] = this.Mesh[index5, index2, 0];
-					GL.glVertex3f(numArray[0], numArray[1], numArray[2]);
-					int index6 = index4 + num1;
-					GL.glColor3f(this.Rp[index5, index6], this.Gp[index5, index6], this.Bp[index5, index6]);
-					numArray[2] = this.Mesh[index5, index6, 1];
-					GL.glVertex3f(numArray[0], numArray[1], numArray[2]);
-					int index7 = index1;
-					GL.glColor3f(this.Rp[index7, index6], this.Gp[index7, index6], this.Bp[index7, index6]);
-					numArray[0] = this.Mesh[index1, index2, 0];
-					GL.glVertex3f(numArray[0], numArray[1], numArray[2]);
+					vertex[0] = this.Mesh[ix, iz, 0];
+					int ixNear = ix;
+					int izNear = iz;
+					GL.glColor3f(this.Rp[ixNear, izNear], this.Gp[ixNear, izNear], this.Bp[ixNear, izNear]);
+					vertex[2] = this.Mesh[ix, iz, 1];
+					GL.glVertex3f(vertex[0], vertex[1], vertex[2]);
+					int ixFar = ixNear + step;
+					GL.glColor3f(this.Rp[ixFar, izNear], this.Gp[ixFar, izNear], this.Bp[ixFar, izNear]);
+					vertex[0] = this.Mesh[ixFar, iz, 0];
+					GL.glVertex3f(vertex[0], vertex[1], vertex[2]);
+					int izFar = izNear + step;
+					GL.glColor3f(this.Rp[ixFar, izFar], this.Gp[ixFar, izFar], this.Bp[ixFar, izFar]);
+					vertex[2] = this.Mesh[ixFar, izFar, 1];
+					GL.glVertex3f(vertex[0], vertex[1], vertex[2]);
+					int ixNearLast = ix;
+					GL.glColor3f(this.Rp[ixNearLast, izFar], this.Gp[ixNearLast, izFar], this.Bp[ixNearLast, izFar]);
+					vertex[0] = this.Mesh[ix, iz, 0];
+					GL.glVertex3f(vertex[0], vertex[1], vertex[2]);
 				}
 				GL.glEnd();
 			}
@@ -626,10 +626,10 @@ namespace ELRITRA
 			{
 				// fRatio is width/height. The GL window is fitted inside the panel while keeping
 				// that ratio.
-				float num = (float)this.PanelHeight * this._lac.fRatio;
-				if ((double)this.PanelWidth > (double)num)
+				float fitWidth = (float)this.PanelHeight * this._lac.fRatio;
+				if ((double)this.PanelWidth > (double)fitWidth)
 				{
-					this.MappingPanel.GLwin.Width = (int)num;
+					this.MappingPanel.GLwin.Width = (int)fitWidth;
 					this.MappingPanel.GLwin.Height = this.PanelHeight;
 				}
 				else
@@ -705,15 +705,15 @@ namespace ELRITRA
 				// The colour of a cell near the mesh corner decides whether the following overlay
 				// is drawn black or white. The test mixes a lightness-style value with the green
 				// channel so the overlay stays readable.
-				float a = this.Rp[xdim, zdim] * 256f;
-				float num1 = this.Bp[xdim, zdim] * 256f;
-				float num2 = this.Gp[xdim, zdim] * 256f;
-				float num3 = 240f;
-				float num4 = 255f;
-				float num5 = Math.Max(Math.Max(a, num2), num1);
-				float num6 = Math.Min(Math.Min(a, num2), num1);
+				float red = this.Rp[xdim, zdim] * 256f;
+				float blue = this.Bp[xdim, zdim] * 256f;
+				float green = this.Gp[xdim, zdim] * 256f;
+				float hlsMax = 240f;
+				float rgbMax = 255f;
+				float maxChannel = Math.Max(Math.Max(red, green), blue);
+				float minChannel = Math.Min(Math.Min(red, green), blue);
 
-				if (((num5 + num6) * num3 + num4) / (2f * num4) > 120.0 || num2 > 160.0)
+				if (((maxChannel + minChannel) * hlsMax + rgbMax) / (2f * rgbMax) > 120.0 || green > 160.0)
 				{
 					GL.glColor3f(0.0f, 0.0f, 0.0f);
 					return;
@@ -725,7 +725,7 @@ namespace ELRITRA
 		private void DrawGLWinBoxHandles()
 		{
 			// UnitsCF converts box-model coordinates into display units.
-			float num = this._lac.UnitsCF;
+			float unitsCf = this._lac.UnitsCF;
 
 			GL.glLineWidth(2f);
 			GL.glColor3f(0.0f, 0.0f, 0.5f);
@@ -737,7 +737,7 @@ namespace ELRITRA
 			if (this.ArrayMdl.NumBoxes > 0 && this._lac.bBoxesBot)
 			{
 				GL.glColor3f(0.0f, 0.0f, 0.0f);
-				this.DrawCircle(this._lac.ArrayVM.ArrayTopX + this.ArrayMdl.LastBox.XBotOfBox * num - this.PanelScale.GraphMinX, this._lac.ArrayVM.ArrayTopY + this.ArrayMdl.LastBox.YBotOfBox * num - this.PanelScale.GraphMinY, 1);
+				this.DrawCircle(this._lac.ArrayVM.ArrayTopX + this.ArrayMdl.LastBox.XBotOfBox * unitsCf - this.PanelScale.GraphMinX, this._lac.ArrayVM.ArrayTopY + this.ArrayMdl.LastBox.YBotOfBox * unitsCf - this.PanelScale.GraphMinY, 1);
 			}
 		}
 
@@ -747,91 +747,91 @@ namespace ELRITRA
 			GL.glColor3f(1f, 1f, 0.0f);
 			// The cross size scales inversely with panel height so it keeps a roughly constant
 			// size on screen. It is made larger when locked.
-			float num1 = 600f / (float)this.PanelHeight;
+			float crossSize = 600f / (float)this.PanelHeight;
 			float x = (this._lac.UnitsFeet ? this.VenueMdl.RangeFinderPt.X : this.VenueMdl.RangeFinderPt.X) * unitsCf;
-			float num2 = (this._lac.UnitsFeet ? this.VenueMdl.RangeFinderPt.Y : this.VenueMdl.RangeFinderPt.Y) * unitsCf;
-			float num3 = x - this.PanelScale.GraphMinX;
-			float num4 = num2 - this.PanelScale.GraphMinY;
+			float y = (this._lac.UnitsFeet ? this.VenueMdl.RangeFinderPt.Y : this.VenueMdl.RangeFinderPt.Y) * unitsCf;
+			float centreX = x - this.PanelScale.GraphMinX;
+			float centreZ = y - this.PanelScale.GraphMinY;
 			if (this._lac.bSLock)
 			{
-				this.DrawCircle(num3, num4, 2);
-				num1 *= 1.25f;
+				this.DrawCircle(centreX, centreZ, 2);
+				crossSize *= 1.25f;
 			}
 			else
-				this.DrawCircle(num3, num4, 1);
-			float num5 = num1;
+				this.DrawCircle(centreX, centreZ, 1);
+			float arm = crossSize;
 			GL.glLineWidth(1f);
-			GL.glBegin(1U);
-			GL.glVertex3f(x - this.PanelScale.GraphMinX, 0.0f, (float)((double)num2 - (double)this.PanelScale.GraphMinY - (double)num5));
-			GL.glVertex3f(x - this.PanelScale.GraphMinX, 0.0f, (float)((double)num2 - (double)this.PanelScale.GraphMinY + (double)num5));
-			GL.glVertex3f((float)((double)x - (double)this.PanelScale.GraphMinX - (double)num5), 0.0f, num2 - this.PanelScale.GraphMinY);
-			GL.glVertex3f((float)((double)x - (double)this.PanelScale.GraphMinX + (double)num5), 0.0f, num2 - this.PanelScale.GraphMinY);
+			GL.glBegin(GL.GL_LINES);
+			GL.glVertex3f(x - this.PanelScale.GraphMinX, 0.0f, (float)((double)y - (double)this.PanelScale.GraphMinY - (double)arm));
+			GL.glVertex3f(x - this.PanelScale.GraphMinX, 0.0f, (float)((double)y - (double)this.PanelScale.GraphMinY + (double)arm));
+			GL.glVertex3f((float)((double)x - (double)this.PanelScale.GraphMinX - (double)arm), 0.0f, y - this.PanelScale.GraphMinY);
+			GL.glVertex3f((float)((double)x - (double)this.PanelScale.GraphMinX + (double)arm), 0.0f, y - this.PanelScale.GraphMinY);
 			GL.glEnd();
 		}
 
 		private void DrawGlWinPlanes()
 		{
-			GL.glEnable(2848U);
-			GL.glHint(3154U, 4354U);
-			GL.glEnable(3042U);
-			GL.glBlendFunc(770U, 771U);
-			for (int index1 = 0; index1 < this._lac.VenueMdl.NumPlanes; ++index1)
+			GL.glEnable(GL.GL_LINE_SMOOTH);
+			GL.glHint(GL.GL_LINE_SMOOTH_HINT, GL.GL_NICEST);
+			GL.glEnable(GL.GL_BLEND);
+			GL.glBlendFunc(GL.GL_SRC_ALPHA, GL.GL_ONE_MINUS_SRC_ALPHA);
+			for (int iPl = 0; iPl < this._lac.VenueMdl.NumPlanes; ++iPl)
 			{
-				if (this._lac.VenueMdl.VenuePlanes[index1].IsUsed && !this._lac.VenueMdl.VenuePlanes[index1].IsHidden)
+				if (this._lac.VenueMdl.VenuePlanes[iPl].IsUsed && !this._lac.VenueMdl.VenuePlanes[iPl].IsHidden)
 				{
-					VenuePlaneVM venuePlaneVm = this._lac.VenueVM.PlaneList[index1];
+					VenuePlaneVM venuePlaneVm = this._lac.VenueVM.PlaneList[iPl];
 					if (venuePlaneVm.OnFrontHandle || venuePlaneVm.OnMoveHandle || (venuePlaneVm.OnRearHandle || venuePlaneVm.IsHilited))
 					{
 						GL.glColor3f(1f, 0.0f, 0.0f);
 					}
 					else
 					{
-						Color color = this._lac.WpfColorToColor(this.VenueMdl.VenuePlanes[index1].Color);
+						Color color = this._lac.WpfColorToColor(this.VenueMdl.VenuePlanes[iPl].Color);
 						GL.glColor3f((float)color.R / (float)byte.MaxValue, (float)color.G / (float)byte.MaxValue, (float)color.B / (float)byte.MaxValue);
 					}
 					GL.glLineWidth(3f);
 					// Virtual planes are drawn stippled and thinner. Each enable of line stipple
 					// is paired with a disable before the next plane.
-					if (this._lac.VenueMdl.VenuePlanes[index1].IsVirtual)
+					if (this._lac.VenueMdl.VenuePlanes[iPl].IsVirtual)
 					{
 						GL.glLineWidth(2f);
-						GL.glEnable(2852U);
+						GL.glEnable(GL.GL_LINE_STIPPLE);
 						GL.glLineStipple(3, 61166);
 					}
-					GL.glBegin(1U);
-					float num1 = this._lac.VenueMdl.VenuePlanes[index1].P1F.X * this.UnitsCF - this.PanelScale.GraphMinX;
-					float num2 = this._lac.VenueMdl.VenuePlanes[index1].P2F.X * this.UnitsCF - this.PanelScale.GraphMinX;
-					float num3 = this._lac.VenueMdl.VenuePlanes[index1].P1F.Y * this.UnitsCF - this.PanelScale.GraphMinY;
-					float num4 = this._lac.VenueMdl.VenuePlanes[index1].P2F.Y * this.UnitsCF - this.PanelScale.GraphMinY;
-					GL.glVertex3f(num1, 0.0f, num3);
-					GL.glVertex3f(num2, 0.0f, num4);
+					GL.glBegin(GL.GL_LINES);
+					float x1 = this._lac.VenueMdl.VenuePlanes[iPl].P1F.X * this.UnitsCF - this.PanelScale.GraphMinX;
+					float x2 = this._lac.VenueMdl.VenuePlanes[iPl].P2F.X * this.UnitsCF - this.PanelScale.GraphMinX;
+					float z1 = this._lac.VenueMdl.VenuePlanes[iPl].P1F.Y * this.UnitsCF - this.PanelScale.GraphMinY;
+					float z2 = this._lac.VenueMdl.VenuePlanes[iPl].P2F.Y * this.UnitsCF - this.PanelScale.GraphMinY;
+					GL.glVertex3f(x1, 0.0f, z1);
+					GL.glVertex3f(x2, 0.0f, z2);
 					GL.glEnd();
-					if (!this._lac.VenueMdl.VenuePlanes[index1].IsArchitectural)
+					if (!this._lac.VenueMdl.VenuePlanes[iPl].IsArchitectural)
 					{
-						if (this._lac.VenueMdl.VenuePlanes[index1].IsVirtual)
+						if (this._lac.VenueMdl.VenuePlanes[iPl].IsVirtual)
 						{
-							GL.glDisable(2852U);
+							GL.glDisable(GL.GL_LINE_STIPPLE);
 						}
 						else
 						{
 							// For non-architectural planes, a second dotted line is drawn offset
 							// vertically by the listening height.
-							float num5 = num3 + this._lac.VenueVM.PlaneList[index1].ListeningOffset * this.UnitsCF;
-							float num6 = num4 + this._lac.VenueVM.PlaneList[index1].ListeningOffset * this.UnitsCF;
+							float z1Listen = z1 + this._lac.VenueVM.PlaneList[iPl].ListeningOffset * this.UnitsCF;
+							float z2Listen = z2 + this._lac.VenueVM.PlaneList[iPl].ListeningOffset * this.UnitsCF;
 							GL.glLineWidth(2f);
-							GL.glEnable(2852U);
+							GL.glEnable(GL.GL_LINE_STIPPLE);
 							GL.glLineStipple(4, 21845);
-							GL.glBegin(1U);
-							GL.glVertex3f(num1, 0.0f, num5);
-							GL.glVertex3f(num2, 0.0f, num6);
+							GL.glBegin(GL.GL_LINES);
+							GL.glVertex3f(x1, 0.0f, z1Listen);
+							GL.glVertex3f(x2, 0.0f, z2Listen);
 							GL.glEnd();
-							GL.glDisable(2852U);
+							GL.glDisable(GL.GL_LINE_STIPPLE);
 						}
 					}
 				}
 			}
-			GL.glDisable(3042U);
-			GL.glDisable(2848U);
+			GL.glDisable(GL.GL_BLEND);
+			GL.glDisable(GL.GL_LINE_SMOOTH);
 		}
 
 		private void DrawTheRestOfGLwin(Graphics g)
@@ -841,8 +841,8 @@ namespace ELRITRA
 			GL.glLineWidth(0.5f);
 			GL.glLineWidth(1f);
 			// When zoomed out, the grid is extended by 1/ZoomWin so it fills the enlarged view.
-			float num1 = (double)this.PanelScale.ZoomWin < 1.0 ? 1f / this.PanelScale.ZoomWin : 1f;
-			this.DrawGridGL(this.PanelScale.BoundingWidth * num1, this.PanelScale.BoundingHeight * num1);
+			float gridScale = (double)this.PanelScale.ZoomWin < 1.0 ? 1f / this.PanelScale.ZoomWin : 1f;
+			this.DrawGridGL(this.PanelScale.BoundingWidth * gridScale, this.PanelScale.BoundingHeight * gridScale);
 			if (this._lac.MappingVM.ShowRays)
 				this._lac.GL_DrawRays();
 			GL.glLineWidth(1f);
@@ -875,22 +875,22 @@ namespace ELRITRA
 			int gridSizeX = this.PanelScale.GridSizeX;
 			GL.glLineWidth(1f);
 			GL.glColor3f(0.5f, 0.5f, 0.5f);
-			GL.glBegin(1U);
+			GL.glBegin(GL.GL_LINES);
 			float x1 = RW;
 			if (this._lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer)
 			{
 				// The horizontal lines start at a whole grid multiple below -RH/2 so they line up
 				// with zero. dYgrid stores the leftover offset.
-				float num1 = RH / 2f;
-				int num2 = (int)((double)num1 / (double)gridSizeY);
-				this._lac.dYgrid = num1 - (float)gridSizeY * (float)num2;
+				float halfHeight = RH / 2f;
+				int stepsBelowZero = (int)((double)halfHeight / (double)gridSizeY);
+				this._lac.dYgrid = halfHeight - (float)gridSizeY * (float)stepsBelowZero;
 				for (int index = 0; ; ++index)
 				{
-					float num3 = (float)gridSizeY * ((float)index - (float)num2);
-					if ((double)num3 <= (double)RH)
+					float lineZ = (float)gridSizeY * ((float)index - (float)stepsBelowZero);
+					if ((double)lineZ <= (double)RH)
 					{
-						GL.glVertex3f(0.0f, 0.0f, num3);
-						GL.glVertex3f(x1, 0.0f, num3);
+						GL.glVertex3f(0.0f, 0.0f, lineZ);
+						GL.glVertex3f(x1, 0.0f, lineZ);
 					}
 					else
 						break;
@@ -900,27 +900,27 @@ namespace ELRITRA
 			{
 				for (int index = 0; ; ++index)
 				{
-					float num1 = (float)gridSizeY * (float)index;
-					if ((double)num1 <= (double)RH)
+					float lineZ = (float)gridSizeY * (float)index;
+					if ((double)lineZ <= (double)RH)
 					{
-						GL.glVertex3f(0.0f, 0.0f, num1);
-						GL.glVertex3f(x1, 0.0f, num1);
+						GL.glVertex3f(0.0f, 0.0f, lineZ);
+						GL.glVertex3f(x1, 0.0f, lineZ);
 					}
 					else
 						break;
 				}
 			}
-			float num = RH;
+			float lineTop = RH;
 			if (this._lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer)
-				num = RH / 2f;
+				lineTop = RH / 2f;
 			for (int index = 0; ; ++index)
 			{
 				float x2 = (float)gridSizeX * (float)index;
 				if ((double)x2 <= (double)RW)
 				{
-					float z = this._lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer ? -num : 0.0f;
+					float z = this._lac.ArrayMdl.ClusterType == ClusterType.DRADETIA_Two_3D_SubWoofer ? -lineTop : 0.0f;
 					GL.glVertex3f(x2, 0.0f, z);
-					GL.glVertex3f(x2, 0.0f, num);
+					GL.glVertex3f(x2, 0.0f, lineTop);
 				}
 				else
 					break;

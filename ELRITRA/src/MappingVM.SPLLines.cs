@@ -592,10 +592,10 @@ namespace ELRITRA
         /// </summary>
         private PointF DrawAttenLine(Graphics gr, Pen pen, PointF p1, PointF p2, float Xmin, float Ymin)
         {
-            PointF pointF = new PointF((p1.X * this.UnitsCF - Xmin) * this.PanelScale.Xint, (float)this.MappingPanel.PanelRoom.Height - (p1.Y * this.UnitsCF - Ymin) * this.PanelScale.Yint);
-            PointF pointF2 = new PointF((p2.X * this.UnitsCF - Xmin) * this.PanelScale.Xint, (float)this.MappingPanel.PanelRoom.Height - (p2.Y * this.UnitsCF - Ymin) * this.PanelScale.Yint);
-            gr.DrawLine(pen, pointF, pointF2);
-            return pointF;
+            PointF screenP1 = new PointF((p1.X * this.UnitsCF - Xmin) * this.PanelScale.Xint, (float)this.MappingPanel.PanelRoom.Height - (p1.Y * this.UnitsCF - Ymin) * this.PanelScale.Yint);
+            PointF screenP2 = new PointF((p2.X * this.UnitsCF - Xmin) * this.PanelScale.Xint, (float)this.MappingPanel.PanelRoom.Height - (p2.Y * this.UnitsCF - Ymin) * this.PanelScale.Yint);
+            gr.DrawLine(pen, screenP1, screenP2);
+            return screenP1;
         }
 
         public void DrawAtten(Graphics gr)
@@ -622,24 +622,25 @@ namespace ELRITRA
             // numPlanes is the index of the last plane. It picks the plane where a crossing point
             // follows rather than precedes the points.
             int numPlanes = this.VenueMdl.NumPlanes - 1;
-            int num = 0;
-            int num2 = 0;
-            // num ends as the plane with the largest nAngDrawE, and num2 as the one with the
-            // smallest nAngDrawS. DrawSPLline trims low-level trailing points on num and leading
-            // points on num2. With a single plane both stay 0.
+            int maxEndPlane = 0;
+            int minStartPlane = 0;
+            // maxEndPlane ends as the plane with the largest nAngDrawE, and minStartPlane as the
+            // one with the smallest nAngDrawS. DrawSPLline trims low-level trailing points on
+            // maxEndPlane (its StPlane) and leading points on minStartPlane (its EndPlane). With a
+            // single plane both stay 0.
             if (this.VenueMdl.NumPlanes > 1)
             {
                 for (int i = 0; i < this.VenueMdl.NumPlanes; i++)
                 {
                     if (this.nAngDrawS[i] != -1 && this.nAngDrawE[i] != -1 && !this.VenueMdl.VenuePlanes[i].IsHidden && !this.VenueMdl.VenuePlanes[i].IsVirtual)
                     {
-                        if (this.nAngDrawE[i] > this.nAngDrawE[num])
+                        if (this.nAngDrawE[i] > this.nAngDrawE[maxEndPlane])
                         {
-                            num = i;
+                            maxEndPlane = i;
                         }
-                        if (this.nAngDrawS[i] < this.nAngDrawS[num2])
+                        if (this.nAngDrawS[i] < this.nAngDrawS[minStartPlane])
                         {
-                            num2 = i;
+                            minStartPlane = i;
                         }
                     }
                 }
@@ -653,31 +654,31 @@ namespace ELRITRA
                     {
                         // This is the number of drawn angle points on the plane, including both
                         // ends. A plane with one point has no lines.
-                        int num3 = this.nAngDrawE[k] - this.nAngDrawS[k] + 1;
-                        if (num3 > 1)
+                        int pointCount = this.nAngDrawE[k] - this.nAngDrawS[k] + 1;
+                        if (pointCount > 1)
                         {
                             using (Pen pen = new Pen(this.AttenLineColor))
                             {
-                                PointF pointF = this.DrawAttenLine(gr, pen, this.Pnt3a[k], this.Pnt3b[k], gmin, gMinY);
+                                PointF labelPos = this.DrawAttenLine(gr, pen, this.Pnt3a[k], this.Pnt3b[k], gmin, gMinY);
                                 // The dB labels are written only on the plane selected by nHstPl,
                                 // so each label appears once.
                                 if (k == this._lac.nHstPl)
                                 {
-                                    gr.DrawString("-3dB", font, brush, pointF.X, pointF.Y - height);
+                                    gr.DrawString("-3dB", font, brush, labelPos.X, labelPos.Y - height);
                                 }
-                                pointF = this.DrawAttenLine(gr, pen, this.Pnt6a[k], this.Pnt6b[k], gmin, gMinY);
+                                labelPos = this.DrawAttenLine(gr, pen, this.Pnt6a[k], this.Pnt6b[k], gmin, gMinY);
                                 if (k == this._lac.nHstPl)
                                 {
-                                    gr.DrawString("-6dB", font, brush, pointF.X, pointF.Y - height);
+                                    gr.DrawString("-6dB", font, brush, labelPos.X, labelPos.Y - height);
                                 }
-                                pointF = this.DrawAttenLine(gr, pen, this.Pnt9a[k], this.Pnt9b[k], gmin, gMinY);
+                                labelPos = this.DrawAttenLine(gr, pen, this.Pnt9a[k], this.Pnt9b[k], gmin, gMinY);
                                 if (k == this._lac.nHstPl)
                                 {
-                                    gr.DrawString("-9dB", font, brush, pointF.X, pointF.Y - height);
+                                    gr.DrawString("-9dB", font, brush, labelPos.X, labelPos.Y - height);
                                 }
                             }
-                            num3 = this.nAngDrawE[k] - this.nAngDrawS[k] + 1;
-                            if (num3 > 1)
+                            pointCount = this.nAngDrawE[k] - this.nAngDrawS[k] + 1;
+                            if (pointCount > 1)
                             {
                                 bool bs = false;
                                 bool be = false;
@@ -690,12 +691,12 @@ namespace ELRITRA
                                 {
                                     if (this.bCr[0])
                                     {
-                                        this.pntsSPL = new PointF[num3 + 1];
+                                        this.pntsSPL = new PointF[pointCount + 1];
                                         bs = true;
                                     }
                                     else
                                     {
-                                        this.pntsSPL = new PointF[num3];
+                                        this.pntsSPL = new PointF[pointCount];
                                     }
                                 }
                                 else
@@ -704,33 +705,33 @@ namespace ELRITRA
                                     {
                                         if (this.bCr[numPlanes - 1])
                                         {
-                                            this.pntsSPL = new PointF[num3 + 1];
+                                            this.pntsSPL = new PointF[pointCount + 1];
                                             be = true;
                                         }
                                         else
                                         {
-                                            this.pntsSPL = new PointF[num3];
+                                            this.pntsSPL = new PointF[pointCount];
                                         }
                                     }
                                     else
                                     {
-                                        int num4 = num3;
+                                        int slotCount = pointCount;
                                         if (this.bCr[k - 1])
                                         {
-                                            num4++;
+                                            slotCount++;
                                             be = true;
                                         }
                                         if (this.bCr[k])
                                         {
-                                            num4++;
+                                            slotCount++;
                                             bs = true;
                                         }
-                                        this.pntsSPL = new PointF[num4];
+                                        this.pntsSPL = new PointF[slotCount];
                                     }
                                 }
                                 // Each frequency slot l pairs with its own point set PntsPl1..4.
                                 // The same l is passed as nFr to index PntsCr.
-                                PointF[][][] array = new PointF[][][]
+                                PointF[][][] pntsPlByFreq = new PointF[][][]
                                 {
                                     this.PntsPl1,
                                     this.PntsPl2,
@@ -745,7 +746,7 @@ namespace ELRITRA
                                         {
                                             pen.Width = 2f;
                                             pen.LineJoin = LineJoin.Bevel;
-                                            this.DrawSPLline(gr, pen, bs, k, num3, be, this.Frequencies[l].Index, l, array[l], num, num2);
+                                            this.DrawSPLline(gr, pen, bs, k, pointCount, be, this.Frequencies[l].Index, l, pntsPlByFreq[l], maxEndPlane, minStartPlane);
                                         }
                                     }
                                 }
@@ -776,10 +777,11 @@ namespace ELRITRA
             this.Freq1to4[1] = this.FrequencyCheckbox[1].Value;
             this.SPLODFreq1.Enabled = this.Freq1to4[0];
             this.SPLODFreq2.Enabled = this.Freq1to4[1];
-            // num and gmaxX start at the opposite extremes (max and min) so the loop narrows them
-            // to the span covered by audience planes. That span limits the reference lines.
-            float num = this.PanelScale.GraphMaxX;
-            float gmaxX = this.PanelScale.GraphMinX;
+            // planesMinX and planesMaxX start at the opposite extremes (max and min) so the loop
+            // narrows them to the span covered by audience planes. That span limits the reference
+            // lines.
+            float planesMinX = this.PanelScale.GraphMaxX;
+            float planesMaxX = this.PanelScale.GraphMinX;
             float maxSPL = this.GetMaxSPL();
             // Rounds the peak plus 2.5 dB down to a multiple of 5, then adds one 5-dB step. For
             // example, a peak of 101 gives (int)(103.5 / 5) = 20, so YmaxOD is 105 and YminOD is
@@ -792,21 +794,21 @@ namespace ELRITRA
                 VenuePlaneModel venuePlaneModel = this.VenueMdl.VenuePlanes[i];
                 if (!venuePlaneModel.IsArchitectural && !venuePlaneModel.IsHidden && !venuePlaneModel.IsVirtual)
                 {
-                    if (num > venuePlaneModel.P1F.X * this.UnitsCF)
+                    if (planesMinX > venuePlaneModel.P1F.X * this.UnitsCF)
                     {
-                        num = venuePlaneModel.P1F.X * this.UnitsCF;
+                        planesMinX = venuePlaneModel.P1F.X * this.UnitsCF;
                     }
-                    if (gmaxX < venuePlaneModel.P2F.X * this.UnitsCF)
+                    if (planesMaxX < venuePlaneModel.P2F.X * this.UnitsCF)
                     {
-                        gmaxX = venuePlaneModel.P2F.X * this.UnitsCF;
+                        planesMaxX = venuePlaneModel.P2F.X * this.UnitsCF;
                     }
                 }
             }
-            float num2 = (num - gmin) * this.PanelScale.Xint;
-            float num3 = (gmaxX - gmin) * this.PanelScale.Xint;
+            float lineStartX = (planesMinX - gmin) * this.PanelScale.Xint;
+            float lineEndX = (planesMaxX - gmin) * this.PanelScale.Xint;
             // The 0 dB line sits at the overall maximum level. The -3/-6/-9 lines are that many dB
             // lower on the 20-dB axis.
-            float num4 = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - this.YminOD) * this.YintOD;
+            float lineY = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - this.YminOD) * this.YintOD;
             if (this.ShowSPLODLegends.Value)
             {
                 // Reference lines are drawn without anti-aliasing so the thin 0.5-px lines stay
@@ -819,17 +821,17 @@ namespace ELRITRA
                     using (Pen pen = new Pen(this.AttenLineColor))
                     {
                         pen.Width = 0.5f;
-                        gr.DrawLine(pen, new PointF(num2, num4), new PointF(num3, num4));
-                        gr.DrawString("0dB", font, brush, num3, num4 - height);
-                        num4 = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 3f - this.YminOD) * this.YintOD;
-                        gr.DrawLine(pen, new PointF(num2, num4), new PointF(num3, num4));
-                        gr.DrawString("-3dB", font, brush, num3, num4 - height);
-                        num4 = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 6f - this.YminOD) * this.YintOD;
-                        gr.DrawLine(pen, new PointF(num2, num4), new PointF(num3, num4));
-                        gr.DrawString("-6dB", font, brush, num3, num4 - height);
-                        num4 = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 9f - this.YminOD) * this.YintOD;
-                        gr.DrawLine(pen, new PointF(num2, num4), new PointF(num3, num4));
-                        gr.DrawString("-9dB", font, brush, num3, num4 - height);
+                        gr.DrawLine(pen, new PointF(lineStartX, lineY), new PointF(lineEndX, lineY));
+                        gr.DrawString("0dB", font, brush, lineEndX, lineY - height);
+                        lineY = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 3f - this.YminOD) * this.YintOD;
+                        gr.DrawLine(pen, new PointF(lineStartX, lineY), new PointF(lineEndX, lineY));
+                        gr.DrawString("-3dB", font, brush, lineEndX, lineY - height);
+                        lineY = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 6f - this.YminOD) * this.YintOD;
+                        gr.DrawLine(pen, new PointF(lineStartX, lineY), new PointF(lineEndX, lineY));
+                        gr.DrawString("-6dB", font, brush, lineEndX, lineY - height);
+                        lineY = (float)this.MappingPanel.splOverDistancePanelRoom.Height - (maxSPL - 9f - this.YminOD) * this.YintOD;
+                        gr.DrawLine(pen, new PointF(lineStartX, lineY), new PointF(lineEndX, lineY));
+                        gr.DrawString("-9dB", font, brush, lineEndX, lineY - height);
                     }
                 }
                 gr.SmoothingMode = smoothingMode;
@@ -847,7 +849,7 @@ namespace ELRITRA
                         if (length > 1)
                         {
                             this.pntsSPL = new PointF[length];
-                            PointF[][][] array = new PointF[][][]
+                            PointF[][][] pntsPlByFreq = new PointF[][][]
                             {
                                 this.PntsPl1,
                                 this.PntsPl2,
@@ -867,7 +869,7 @@ namespace ELRITRA
                                     pen.LineJoin = LineJoin.Bevel;
                                     // Level index 14 is passed as Ind. DrawSPLline_OD does not use
                                     // Ind.
-                                    this.DrawSPLline_OD(gr, pen, i, length, 14, 0, array[0], this.delX_OD);
+                                    this.DrawSPLline_OD(gr, pen, i, length, 14, 0, pntsPlByFreq[0], this.delX_OD);
                                 }
                             }
                             else
@@ -892,7 +894,7 @@ namespace ELRITRA
                                                     2f
                                                 };
                                             }
-                                            this.DrawSPLline_OD(gr, pen, i, length, 14, j, array[j], this.delX_OD);
+                                            this.DrawSPLline_OD(gr, pen, i, length, 14, j, pntsPlByFreq[j], this.delX_OD);
                                         }
                                     }
                                 }
