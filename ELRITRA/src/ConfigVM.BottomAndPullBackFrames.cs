@@ -123,15 +123,15 @@ namespace ELRITRA
                 y2 = ybo - dx3 * ApaSin + dy4 * ApaCos;
                 // These marker points go through an inline copy of the PointConvert mapping,
                 // because AddDiamond and FillEllipse take scalar coordinates rather than a PointF.
-                var num = (x2 + Xoffs - _xminPl) * K + X0;
-                var num2 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                var markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                var markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
                 if (bPDF)
                 {
-                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(num - m, num2 - m, 2f * m, 2f * m));
+                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(markerX - m, markerY - m, 2f * m, 2f * m));
                 }
                 else
                 {
-                    this._frameVM.AddDiamond(num, num2, 3);
+                    this._frameVM.AddDiamond(markerX, markerY, 3);
                 }
 
                 dx3 -= m3;
@@ -223,29 +223,29 @@ namespace ELRITRA
                 var y5 = dyNegExt - 5f / dia;
                 x2 = xbo + x5 * ApaCos + y5 * ApaSin;
                 y2 = ybo - x5 * ApaSin + y5 * ApaCos;
-                var num3 = (x2 + Xoffs - _xminPl) * K + X0;
-                var num4 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                var markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                var markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
                 if (bPDF)
                 {
-                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(num3 - m, num4 - m, 2f * m, 2f * m));
+                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(markerX - m, markerY - m, 2f * m, 2f * m));
                 }
                 else
                 {
-                    this._frameVM.AddDiamond(num3, num4, 3);
+                    this._frameVM.AddDiamond(markerX, markerY, 3);
                 }
 
                 x5 = posExtension - 0.5f / dia;
                 x2 = xbo + x5 * ApaCos + y5 * ApaSin;
                 y2 = ybo - x5 * ApaSin + y5 * ApaCos;
-                num3 = (x2 + Xoffs - _xminPl) * K + X0;
-                num4 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
                 if (bPDF)
                 {
-                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(num3 - m, num4 - m, 2f * m, 2f * m));
+                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(markerX - m, markerY - m, 2f * m, 2f * m));
                 }
                 else
                 {
-                    this._frameVM.AddDiamond(num3, num4, 3);
+                    this._frameVM.AddDiamond(markerX, markerY, 3);
                 }
 
                 // Fixed plus markers sit 1.25 and 11.25 inches in from the frame start. The extra
@@ -255,16 +255,16 @@ namespace ELRITRA
                 x5 = dy - 1.25f / dia;
                 x2 = xbo + x5 * ApaCos + y5 * ApaSin;
                 y2 = ybo - x5 * ApaSin + y5 * ApaCos;
-                num3 = (x2 + Xoffs - _xminPl) * K + X0;
-                num4 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                this._frameVM.AddPlus(iType, num3, num4, iType2);
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                this._frameVM.AddPlus(iType, markerX, markerY, iType2);
 
                 x5 = dy - 11.25f / dia;
                 x2 = xbo + x5 * ApaCos + y5 * ApaSin;
                 y2 = ybo - x5 * ApaSin + y5 * ApaCos;
-                num3 = (x2 + Xoffs - _xminPl) * K + X0;
-                num4 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                this._frameVM.AddPlus(iType, num3, num4, iType2);
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                this._frameVM.AddPlus(iType, markerX, markerY, iType2);
 
                 // ExtBarPos of 6 or more draws no spare holes. Values below 1 would make m4 exceed
                 // 18 inches and add more than five spare holes.
@@ -275,9 +275,9 @@ namespace ELRITRA
                     {
                         x2 = xbo + x5 * ApaCos + y5 * ApaSin;
                         y2 = ybo - x5 * ApaSin + y5 * ApaCos;
-                        num3 = (x2 + Xoffs - _xminPl) * K + X0;
-                        num4 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                        this._frameVM.AddPlus(iType, num3, num4, iType2);
+                        markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                        markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                        this._frameVM.AddPlus(iType, markerX, markerY, iType2);
                         x5 -= 2.5f / dia;
                     }
                 }
@@ -348,45 +348,45 @@ namespace ELRITRA
                 y4 = dyNegExt - 5f / dia;
                 x2 = xbo + x3 * ApaCos + y4 * ApaSin;
                 y2 = ybo - x3 * ApaSin + y4 * ApaCos;
-                var num5 = (x2 + Xoffs - _xminPl) * K + X0;
-                var num6 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                var markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                var markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
                 if (bPDF)
                 {
-                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(num5 - m, num6 - m, 2f * m, 2f * m));
+                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(markerX - m, markerY - m, 2f * m, 2f * m));
                 }
                 else
                 {
-                    this._frameVM.AddDiamond(num5, num6, 3);
+                    this._frameVM.AddDiamond(markerX, markerY, 3);
                 }
 
                 x3 = negExtension + 0.5f / dia;
                 x2 = xbo + x3 * ApaCos + y4 * ApaSin;
                 y2 = ybo - x3 * ApaSin + y4 * ApaCos;
-                num5 = (x2 + Xoffs - _xminPl) * K + X0;
-                num6 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
                 if (bPDF)
                 {
-                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(num5 - m, num6 - m, 2f * m, 2f * m));
+                    this._frameVM.FillEllipse(GetBlackBrush(bPDF), new RectangleF(markerX - m, markerY - m, 2f * m, 2f * m));
                 }
                 else
                 {
-                    this._frameVM.AddDiamond(num5, num6, 3);
+                    this._frameVM.AddDiamond(markerX, markerY, 3);
                 }
 
                 y4 = dxEnd + 2f / dia;
                 x3 = dyEnd + 1.25f / dia;
                 x2 = xbo + x3 * ApaCos + y4 * ApaSin;
                 y2 = ybo - x3 * ApaSin + y4 * ApaCos;
-                num5 = (x2 + Xoffs - _xminPl) * K + X0;
-                num6 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                this._frameVM.AddPlus(iType, num5, num6, iType2);
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                this._frameVM.AddPlus(iType, markerX, markerY, iType2);
 
                 x3 = dyEnd + 11.25f / dia;
                 x2 = xbo + x3 * ApaCos + y4 * ApaSin;
                 y2 = ybo - x3 * ApaSin + y4 * ApaCos;
-                num5 = (x2 + Xoffs - _xminPl) * K + X0;
-                num6 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                this._frameVM.AddPlus(iType, num5, num6, iType2);
+                markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                this._frameVM.AddPlus(iType, markerX, markerY, iType2);
 
                 if (Model.ExtBarPos < 6)
                 {
@@ -395,75 +395,75 @@ namespace ELRITRA
                     {
                         x2 = xbo + x3 * ApaCos + y4 * ApaSin;
                         y2 = ybo - x3 * ApaSin + y4 * ApaCos;
-                        num5 = (x2 + Xoffs - _xminPl) * K + X0;
-                        num6 = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
-                        this._frameVM.AddPlus(iType, num5, num6, iType2);
+                        markerX = (x2 + Xoffs - _xminPl) * K + X0;
+                        markerY = (_ymaxPl - (y2 + Yoffs)) * K + Y0;
+                        this._frameVM.AddPlus(iType, markerX, markerY, iType2);
                         x3 += 2.5f / dia;
                     }
                 }
             }
 
             // Leg spacing and pivot position come from the data tables in model units and are
-            // scaled by UnitsCF. With an extension bar, num7 is instead computed in inches and
+            // scaled by UnitsCF. With an extension bar, legSpacing is instead computed in inches and
             // divided by dia, so both paths end in drawing units.
-            var num7 = this.Data.V25_DistLegsX12 * UnitsCF;
-            var num8 = this.Data.V25Pos_PivotPointX * UnitsCF;
-            var num9 = -0.189f * UnitsCF;
+            var legSpacing = this.Data.V25_DistLegsX12 * UnitsCF;
+            var frontPivotX = this.Data.V25Pos_PivotPointX * UnitsCF;
+            var legTopY = -0.189f * UnitsCF;
             if (posZpExt)
             {
-                num7 = (this.Data.V25_DistLegsX1 - (Model.ExtBarPos - 1) * 2.5f) / dia;
-                num9 = dyPosExt;
+                legSpacing = (this.Data.V25_DistLegsX1 - (Model.ExtBarPos - 1) * 2.5f) / dia;
+                legTopY = dyPosExt;
                 // The positive extension moves the front pivot outward by the same 2.5 inch steps
                 // as the bar.
-                num8 = 0.4206f * UnitsCF - (Model.ExtBarPos - 1) * 2.5f / dia;
+                frontPivotX = 0.4206f * UnitsCF - (Model.ExtBarPos - 1) * 2.5f / dia;
             }
             else if (negZpExt)
             {
-                num7 = (this.Data.V25_DistLegsX1 - (Model.ExtBarPos - 1) * 2.5f) / dia;
+                legSpacing = (this.Data.V25_DistLegsX1 - (Model.ExtBarPos - 1) * 2.5f) / dia;
             }
 
-            // Each leg is drawn as a strip num10 wide, centred on its pivot x.
-            var num10 = 0.019f * UnitsCF;
-            var num11 = num8 - num10 / 2f;
-            x = xbo + num11 * ApaCos + num9 * ApaSin;
-            y = ybo - num11 * ApaSin + num9 * ApaCos;
+            // Each leg is drawn as a strip legWidth wide, centred on its pivot x.
+            var legWidth = 0.019f * UnitsCF;
+            var legMinX = frontPivotX - legWidth / 2f;
+            x = xbo + legMinX * ApaCos + legTopY * ApaSin;
+            y = ybo - legMinX * ApaSin + legTopY * ApaCos;
             p[0] = PointConvert(x, y, X0, Y0);
-            var dx4 = num8 + num10 / 2f;
-            x = xbo + dx4 * ApaCos + num9 * ApaSin;
-            y = ybo - dx4 * ApaSin + num9 * ApaCos;
+            var dx4 = frontPivotX + legWidth / 2f;
+            x = xbo + dx4 * ApaCos + legTopY * ApaSin;
+            y = ybo - dx4 * ApaSin + legTopY * ApaCos;
             p[1] = PointConvert(x, y, X0, Y0);
-            var num12 = this.Data.V25_PivotPointY * UnitsCF;
-            var dy5 = num12;
+            var pivotY = this.Data.V25_PivotPointY * UnitsCF;
+            var dy5 = pivotY;
             // Only a downward tilt (negative angle) lengthens the front leg, by leg spacing ×
             // tan(|angle|). For example, a spacing of 1 with an angle of −10° adds about 0.176. A
             // positive angle lengthens the rear leg below instead.
             if (ArrayMdl.Angle < 0f)
             {
-                dy5 += (float)(num7 * Math.Tan(-ArrayMdl.Angle * DegToRad));
+                dy5 += (float)(legSpacing * Math.Tan(-ArrayMdl.Angle * DegToRad));
             }
 
             x = xbo + dx4 * ApaCos + dy5 * ApaSin;
             y = ybo - dx4 * ApaSin + dy5 * ApaCos;
             p[2] = PointConvert(x, y, X0, Y0);
-            x = xbo + num11 * ApaCos + dy5 * ApaSin;
-            y = ybo - num11 * ApaSin + dy5 * ApaCos;
+            x = xbo + legMinX * ApaCos + dy5 * ApaSin;
+            y = ybo - legMinX * ApaSin + dy5 * ApaCos;
             p[3] = PointConvert(x, y, X0, Y0);
             this._frameVM.AddPolygon(iType, p);
-            // A small pivot block, num13 wide and 2 × 0.005 tall, is centred on the foot of the
+            // A small pivot block, blockWidth wide and 2 × 0.005 tall, is centred on the foot of the
             // leg. In PDF and clipboard output it is filled black. On screen it is filled with a
             // transparent brush, so only the outline from other drawing shows.
-            var num13 = 0.076f * UnitsCF;
-            var num14 = num8;
-            x = xbo + num14 * ApaCos + dy5 * ApaSin;
-            y = ybo - num14 * ApaSin + dy5 * ApaCos;
-            var num15 = x - num13 / 2f;
-            var num16 = y + 0.005f * UnitsCF;
-            p[0] = PointConvert(num15, num16, X0, Y0);
-            var num17 = x + num13 / 2f;
-            p[1] = PointConvert(num17, num16, X0, Y0);
-            var num18 = y - 0.005f * UnitsCF;
-            p[2] = PointConvert(num17, num18, X0, Y0);
-            p[3] = PointConvert(num15, num18, X0, Y0);
+            var blockWidth = 0.076f * UnitsCF;
+            var blockCentreX = frontPivotX;
+            x = xbo + blockCentreX * ApaCos + dy5 * ApaSin;
+            y = ybo - blockCentreX * ApaSin + dy5 * ApaCos;
+            var blockLeft = x - blockWidth / 2f;
+            var blockTop = y + 0.005f * UnitsCF;
+            p[0] = PointConvert(blockLeft, blockTop, X0, Y0);
+            var blockRight = x + blockWidth / 2f;
+            p[1] = PointConvert(blockRight, blockTop, X0, Y0);
+            var blockBottom = y - 0.005f * UnitsCF;
+            p[2] = PointConvert(blockRight, blockBottom, X0, Y0);
+            p[3] = PointConvert(blockLeft, blockBottom, X0, Y0);
             if (bPDF || Lac.bClipboard)
             {
                 this._frameVM.AddFilledPolygon(GetBlackBrush(true), p);
@@ -477,15 +477,15 @@ namespace ELRITRA
             // of the default depth.
             if (negZpExt)
             {
-                num9 = dyPosExt;
+                legTopY = dyPosExt;
             }
 
             // Reset to the base pivot height before applying the opposite tilt, so the front leg's
             // correction does not carry over.
-            dy5 = num12;
+            dy5 = pivotY;
             if (ArrayMdl.Angle > 0f)
             {
-                dy5 += (float)(num7 * Math.Tan(ArrayMdl.Angle * DegToRad));
+                dy5 += (float)(legSpacing * Math.Tan(ArrayMdl.Angle * DegToRad));
             }
 
             // With a positive extension, the rear leg keeps the table's own negative pivot
@@ -493,48 +493,48 @@ namespace ELRITRA
             // front pivot.
             if (posZpExt)
             {
-                num11 = this.Data.V25Neg_PivotPointX * UnitsCF - num10 / 2f;
-                dx4 = this.Data.V25Neg_PivotPointX * UnitsCF + num10 / 2f;
-                num9 = -0.189f * UnitsCF;
+                legMinX = this.Data.V25Neg_PivotPointX * UnitsCF - legWidth / 2f;
+                dx4 = this.Data.V25Neg_PivotPointX * UnitsCF + legWidth / 2f;
+                legTopY = -0.189f * UnitsCF;
             }
             else
             {
-                num11 = this.Data.V25Pos_PivotPointX * UnitsCF - num7 - num10 / 2f;
-                dx4 = this.Data.V25Pos_PivotPointX * UnitsCF - num7 + num10 / 2f;
+                legMinX = this.Data.V25Pos_PivotPointX * UnitsCF - legSpacing - legWidth / 2f;
+                dx4 = this.Data.V25Pos_PivotPointX * UnitsCF - legSpacing + legWidth / 2f;
             }
 
-            x = xbo + num11 * ApaCos + num9 * ApaSin;
-            y = ybo - num11 * ApaSin + num9 * ApaCos;
+            x = xbo + legMinX * ApaCos + legTopY * ApaSin;
+            y = ybo - legMinX * ApaSin + legTopY * ApaCos;
             p[0] = PointConvert(x, y, X0, Y0);
-            x = xbo + dx4 * ApaCos + num9 * ApaSin;
-            y = ybo - dx4 * ApaSin + num9 * ApaCos;
+            x = xbo + dx4 * ApaCos + legTopY * ApaSin;
+            y = ybo - dx4 * ApaSin + legTopY * ApaCos;
             p[1] = PointConvert(x, y, X0, Y0);
             x = xbo + dx4 * ApaCos + dy5 * ApaSin;
             y = ybo - dx4 * ApaSin + dy5 * ApaCos;
             p[2] = PointConvert(x, y, X0, Y0);
-            x = xbo + num11 * ApaCos + dy5 * ApaSin;
-            y = ybo - num11 * ApaSin + dy5 * ApaCos;
+            x = xbo + legMinX * ApaCos + dy5 * ApaSin;
+            y = ybo - legMinX * ApaSin + dy5 * ApaCos;
             p[3] = PointConvert(x, y, X0, Y0);
             this._frameVM.AddPolygon(iType, p);
 
             // The rear pivot block follows the rear leg's x. This must match the branch that set
-            // num11 and dx4 above.
-            num14 -= num7;
+            // legMinX and dx4 above.
+            blockCentreX -= legSpacing;
             if (posZpExt)
             {
-                num14 = this.Data.V25Neg_PivotPointX * UnitsCF;
+                blockCentreX = this.Data.V25Neg_PivotPointX * UnitsCF;
             }
 
-            x = xbo + num14 * ApaCos + dy5 * ApaSin;
-            y = ybo - num14 * ApaSin + dy5 * ApaCos;
-            num15 = x - num13 / 2f;
-            num16 = y + 0.005f * UnitsCF;
-            p[0] = PointConvert(num15, num16, X0, Y0);
-            num17 = x + num13 / 2f;
-            p[1] = PointConvert(num17, num16, X0, Y0);
-            num18 = y - 0.005f * UnitsCF;
-            p[2] = PointConvert(num17, num18, X0, Y0);
-            p[3] = PointConvert(num15, num18, X0, Y0);
+            x = xbo + blockCentreX * ApaCos + dy5 * ApaSin;
+            y = ybo - blockCentreX * ApaSin + dy5 * ApaCos;
+            blockLeft = x - blockWidth / 2f;
+            blockTop = y + 0.005f * UnitsCF;
+            p[0] = PointConvert(blockLeft, blockTop, X0, Y0);
+            blockRight = x + blockWidth / 2f;
+            p[1] = PointConvert(blockRight, blockTop, X0, Y0);
+            blockBottom = y - 0.005f * UnitsCF;
+            p[2] = PointConvert(blockRight, blockBottom, X0, Y0);
+            p[3] = PointConvert(blockLeft, blockBottom, X0, Y0);
             if (bPDF || Lac.bClipboard)
             {
                 this._frameVM.AddFilledPolygon(GetBlackBrush(true), p);

@@ -243,7 +243,7 @@ namespace ELRITRA
 						if(ArrayMdl.Speakers[i].Accessory.Value == AccessoryType.None)
 						{
 							//ERROR
-							using(Font font1 = new Font("Arial", 10, FontStyle.Bold))
+							using(Font errorFont = new Font("Arial", 10, FontStyle.Bold))
 							{
 								// Set format of string.
 								drawFormat.Alignment = StringAlignment.Near;
@@ -259,7 +259,7 @@ namespace ELRITRA
 
 								if(Lac.ShowError)
 								{
-									gr.DrawString("ERROR!", font1, ColorUtility.Instance.GetDrawingBrush("RedColor"),
+									gr.DrawString("ERROR!", errorFont, ColorUtility.Instance.GetDrawingBrush("RedColor"),
 									new PointF(tempX + 5f, thisY + (y2 - thisY) / 2.0f),
 									drawFormat);
 								}
@@ -277,7 +277,7 @@ namespace ELRITRA
 						if(i < ArrayMdl.NumBoxes - 1 && ArrayMdl.Speakers[i + 1].Accessory.Value == AccessoryType.None)
 						{
 							//ERROR
-							using(Font font1 = new Font("Arial", 10, FontStyle.Bold))
+							using(Font errorFont = new Font("Arial", 10, FontStyle.Bold))
 							{
 								// Set format of string.
 								drawFormat.Alignment = StringAlignment.Near;
@@ -291,7 +291,7 @@ namespace ELRITRA
 
 								if(Lac.ShowError)
 								{
-									gr.DrawString("ERROR!", font1, ColorUtility.Instance.GetDrawingBrush("RedColor"),
+									gr.DrawString("ERROR!", errorFont, ColorUtility.Instance.GetDrawingBrush("RedColor"),
 									new PointF(tempX + 5f, thisY + (y2 - thisY) / 2.0f),
 									drawFormat);
 								}
@@ -575,7 +575,7 @@ namespace ELRITRA
 			if(ClusterType != ClusterType.Fixed)
 			{   // Draw top rigging points
 				// The half size of the diamond markers, in pixels.
-				int wreetty = 4;
+				int diamondSize = 4;
 				if(Model.RiggingTop > Rigging.Plate)
 				{
 					PointF pntThisRAP;
@@ -606,8 +606,8 @@ namespace ELRITRA
 
 							_frameVM.AddLine(ColorUtility.Instance.GetDrawingColor("BlueColor"), pntThisRAP, pntCentreRAP);
 
-							_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntThisRAP.X, pntThisRAP.Y, wreetty);
-							_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntCentreRAP.X, pntCentreRAP.Y, wreetty);
+							_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntThisRAP.X, pntThisRAP.Y, diamondSize);
+							_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntCentreRAP.X, pntCentreRAP.Y, diamondSize);
 						}
 					}
 					else
@@ -620,8 +620,8 @@ namespace ELRITRA
 							(FrontRigPointaxisX2 * UnitsCF - _xminPl) * scale + DeltaPtX,
 							DeltaPtY);
 						_frameVM.AddLine(ColorUtility.Instance.GetDrawingColor("BlueColor"), pntThisRAP, pntCentreRAP);
-						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntThisRAP.X, pntThisRAP.Y, wreetty);
-						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntCentreRAP.X, pntCentreRAP.Y, wreetty);
+						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntThisRAP.X, pntThisRAP.Y, diamondSize);
+						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntCentreRAP.X, pntCentreRAP.Y, diamondSize);
 
 						pntRearRAP = new PointF(
 						(RearRigPointaxisX1 * UnitsCF - _xminPl) * scale + DeltaPtX,
@@ -629,8 +629,8 @@ namespace ELRITRA
 						pntRearCentre = new PointF(
 							(RearRigPointaxisX2 * UnitsCF - _xminPl) * scale + DeltaPtX,
 							DeltaPtY);
-						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntRearRAP.X, pntRearRAP.Y, wreetty);
-						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntRearCentre.X, pntRearCentre.Y, wreetty);
+						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntRearRAP.X, pntRearRAP.Y, diamondSize);
+						_frameVM.AddDiamond(ColorUtility.Instance.GetDrawingBrush("BlueColor"), pntRearCentre.X, pntRearCentre.Y, diamondSize);
 						_frameVM.AddLine(ColorUtility.Instance.GetDrawingColor("BlueColor"), pntRearRAP, pntRearCentre);
 					}
 					if(Model.RiggingBot == Rigging.PB_V20_N ||
@@ -686,7 +686,7 @@ namespace ELRITRA
 			// printout so the text stays readable.
 			if(Model.bPBLoadError)
 			{
-				using(Font font1 = new Font("Arial", 8, FontStyle.Bold))
+				using(Font errorFont = new Font("Arial", 8, FontStyle.Bold))
 				{
 					// Set format of string.
 					drawFormat.Alignment = StringAlignment.Center;
@@ -694,7 +694,7 @@ namespace ELRITRA
 					// The type of the first box selects the wording of the message.
 					if(ArrayMdl.BoxZero.Type == BoxTypes.JRX)
 					{
-						gr.DrawString(Resources.ErrorMessage4a, font1,
+						gr.DrawString(Resources.ErrorMessage4a, errorFont,
 							ColorUtility.Instance.GetDrawingBrush("RedColor"),
 							new PointF((Lac.PrOut.pntPlotPrintout.X + (Lac.PrOut.panPlotPrintoutWidth / 2)),
 								((float)(Lac.PrOut.pntPlotPrintout.Y + 8))),
@@ -702,7 +702,7 @@ namespace ELRITRA
 					}
 					else
 					{
-						gr.DrawString(Resources.ErrorMessage4b, font1,
+						gr.DrawString(Resources.ErrorMessage4b, errorFont,
 							ColorUtility.Instance.GetDrawingBrush("RedColor"),
 							new PointF((Lac.PrOut.pntPlotPrintout.X + (Lac.PrOut.panPlotPrintoutWidth / 2)),
 								((float)(Lac.PrOut.pntPlotPrintout.Y + 8))),
@@ -712,12 +712,12 @@ namespace ELRITRA
 			}
 			else if(Model.bPushForce)
 			{
-				using(Font font1 = new Font("Arial", 8, FontStyle.Regular))
+				using(Font errorFont = new Font("Arial", 8, FontStyle.Regular))
 				{
 					// Set format of string.
 					drawFormat.Alignment = StringAlignment.Center;
 					gr.FillRectangle(ColorUtility.Instance.GetDrawingBrush("WhiteColor"), new Rectangle(Lac.PrOut.pntPlotPrintout.X + 6, Lac.PrOut.pntPlotPrintout.Y + 6, Lac.PrOut.panPlotPrintoutWidth - 12, Lac.PrOut.panPlotPrintoutHeight / 8));
-					gr.DrawString(Resources.ErrorMessage5, font1,
+					gr.DrawString(Resources.ErrorMessage5, errorFont,
 						ColorUtility.Instance.GetDrawingBrush("RedColor"),
 						new PointF((Lac.PrOut.pntPlotPrintout.X + (Lac.PrOut.panPlotPrintoutWidth / 2)),
 							((float)(Lac.PrOut.pntPlotPrintout.Y + 8))),

@@ -330,10 +330,10 @@ namespace ELRITRA
             // 1 * 3 + 2 = 5.
             for (int index = 0; index < MappingGSoEMdl.numSubStacks; ++index)
             {
-                for (int index2 = 0; index2 < MappingGSoEMdl.nSubsNum; ++index2)
+                for (int subIndex = 0; subIndex < MappingGSoEMdl.nSubsNum; ++subIndex)
                 {
-                    ArrayMdl.Speakers[index * MappingGSoEMdl.nSubsNum + index2].Del = 0.0f;
-                    ArrayVM.Speakers[index * MappingGSoEMdl.nSubsNum + index2].RefreshGroundSubDelay();
+                    ArrayMdl.Speakers[index * MappingGSoEMdl.nSubsNum + subIndex].Del = 0.0f;
+                    ArrayVM.Speakers[index * MappingGSoEMdl.nSubsNum + subIndex].RefreshGroundSubDelay();
                 }
             }
             // After clearing the delays the start button is enabled only if a delay calculation is

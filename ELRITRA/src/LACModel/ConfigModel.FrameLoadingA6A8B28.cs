@@ -323,10 +323,10 @@ namespace LACModel
                 // The sum runs from the current box to the last, so the first box carries the
                 // whole array. The top frame is left out, but the bottom frame's moment is added
                 // at line 294.
-                for (int index1 = index; (index1 < ArrayMdl.NumBoxes); index1++)
+                for (int hangingIndex = index; (hangingIndex < ArrayMdl.NumBoxes); hangingIndex++)
                 {
-                    weight = weight + ArrayMdl.Speakers[index1].XGravityX * RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[index1],Data);
-                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[index1],Data);
+                    weight = weight + ArrayMdl.Speakers[hangingIndex].XGravityX * RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[hangingIndex],Data);
+                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[hangingIndex],Data);
                 }
                 if (RiggingBot != Rigging.None)    // adjust xgravity CG for bottom half rigging
                 {
@@ -689,10 +689,10 @@ namespace LACModel
                 totalWt = 0.0f;
                 weight = 0.0f;
 
-                for (int index1 = index; (index1 < ArrayMdl.NumBoxes); index1++)
+                for (int hangingIndex = index; (hangingIndex < ArrayMdl.NumBoxes); hangingIndex++)
                 {
-                    weight = weight + ArrayMdl.Speakers[index1].XGravityX * RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[index1], Data);
-                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[index1], Data);
+                    weight = weight + ArrayMdl.Speakers[hangingIndex].XGravityX * RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[hangingIndex], Data);
+                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[hangingIndex], Data);
                 }
 
                 if (RiggingBot != Rigging.None)    // adjust xgravity CG for bottom half rigging
@@ -828,9 +828,9 @@ namespace LACModel
 
                 // The load on each box is the weight of that box and of all boxes below it,
                 // checked against the frame's centre limit.
-                for (int index1 = index; (index1 < ArrayMdl.NumBoxes); index1++)
+                for (int hangingIndex = index; (hangingIndex < ArrayMdl.NumBoxes); hangingIndex++)
                 {
-                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[index1], Data);
+                    totalWt = totalWt + RiggingSpeakerModel.BoxWeight(ArrayMdl.Speakers[hangingIndex], Data);
                 }
 
                 designFactorFrontB28 = Data.FrameB28Cntr_lim / totalWt;

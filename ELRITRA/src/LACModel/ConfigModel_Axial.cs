@@ -2260,21 +2260,21 @@ namespace LACModel
 						}
 						lowerHole = 14;
 					}
-					PointF pointF = new PointF(THX[upperHole], THY[upperHole]);
-					PointF pointF2 = new PointF(THX[0], THY[0]);
-					PointF pointF3 = new PointF(THX[lowerHole], THY[lowerHole]);
-					PointF pointF4 = new PointF(_cgXaxis1, 0f);
-					PointF pointF5 = new PointF(_cgXaxis1, -10f);
+					PointF upperHolePoint = new PointF(THX[upperHole], THY[upperHole]);
+					PointF hole0Point = new PointF(THX[0], THY[0]);
+					PointF lowerHolePoint = new PointF(THX[lowerHole], THY[lowerHole]);
+					PointF cgVerticalTop = new PointF(_cgXaxis1, 0f);
+					PointF cgVerticalBottom = new PointF(_cgXaxis1, -10f);
 					double fraction;
-					Util.LineSLineS(pointF, pointF2, pointF4, pointF5, out fraction);
+					Util.LineSLineS(upperHolePoint, hole0Point, cgVerticalTop, cgVerticalBottom, out fraction);
 					if (fraction > 0.0)
 					{
-						singleY = (float)(pointF.Y + fraction * (pointF2.Y - pointF.Y));
+						singleY = (float)(upperHolePoint.Y + fraction * (hole0Point.Y - upperHolePoint.Y));
 					}
 					else
 					{
-						Util.LineSLineS(pointF3, pointF, pointF4, pointF5, out fraction);
-						singleY = (float)(pointF3.Y + fraction * (pointF.Y - pointF3.Y));
+						Util.LineSLineS(lowerHolePoint, upperHolePoint, cgVerticalTop, cgVerticalBottom, out fraction);
+						singleY = (float)(lowerHolePoint.Y + fraction * (upperHolePoint.Y - lowerHolePoint.Y));
 					}
 				}
 				else
