@@ -699,7 +699,7 @@ namespace ELRITRA
 
         #endregion Format Functions
 
-        #region Sequel Functions
+        #region String Joining Functions
 
         private string FormString<T>(IEnumerable<T> data)
         {
@@ -721,7 +721,7 @@ namespace ELRITRA
             return DELIMITER;
         }
 
-        #endregion Sequel Functions
+        #endregion String Joining Functions
 
         #endregion QR Build Helper Functions
 

@@ -588,15 +588,15 @@ namespace ELRITRA
                         // because the sign change means the target is crossed inside that bracket.
                         // Otherwise FindArrAngle steps towards it.
                         float diff = (x3 - tempX);
-                        float difff = (x3 - tempXm);
-                        float diffp = (x3 - tempXp);
-                        bool break_heare = false;
-                        // For example, difff = 0.002 and diffp = -0.001 give a negative product,
+                        float diffMinus = (x3 - tempXm);
+                        float diffPlus = (x3 - tempXp);
+                        bool stopSearch = false;
+                        // For example, diffMinus = 0.002 and diffPlus = -0.001 give a negative product,
                         // so the search stops.
-                        if (difff * diffp < 0.0f || Math.Abs(diff) < 1e-3)
-                            break_heare = true;
+                        if (diffMinus * diffPlus < 0.0f || Math.Abs(diff) < 1e-3)
+                            stopSearch = true;
 
-                        if (!break_heare)
+                        if (!stopSearch)
                         {
                             FindArrAngle();
                         }
@@ -738,12 +738,12 @@ namespace ELRITRA
                     tempXp = Model.CalcB28CG(curAngle + 0.1f);
                 }
                 float diff = (x3 - tempX);
-                float difff = (x3 - tempXm);
-                float diffp = (x3 - tempXp);
-                bool break_heare = false;
-                if (difff * diffp < 0.0f || Math.Abs(diff) < 1e-3)
-                    break_heare = true;
-                if (break_heare) break;
+                float diffMinus = (x3 - tempXm);
+                float diffPlus = (x3 - tempXp);
+                bool stopSearch = false;
+                if (diffMinus * diffPlus < 0.0f || Math.Abs(diff) < 1e-3)
+                    stopSearch = true;
+                if (stopSearch) break;
 
             }
             // The final angle is applied and the boxes are rebuilt once more, so the model matches

@@ -212,16 +212,16 @@ namespace ELRITRA
                                 float es = 6.0f * (rcChannel.Height - rcThumb.Height) / 25f;
                                 // The marks are 6 by 2 pixels at x = 3, a fixed position that does
                                 // not follow the channel's horizontal place.
-                                Rectangle thm = new Rectangle(3, (int) (cs), 6, sc);
-                                Rectangle thmm = new Rectangle(3, (int) (cs + es), 6, sc);
-                                Rectangle thmmm = new Rectangle(3, (int) (cs + 2 * es), 6, sc);
-                                Rectangle thmmm1 = new Rectangle(3, (int) (cs + 3 * es), 6, sc);
-                                Rectangle thmmm2 = new Rectangle(3, (int) (cs + 4 * es), 6, sc);
-                                gr1.FillRectangle(Brushes.Black, thm);
-                                gr1.FillRectangle(Brushes.Black, thmm);
-                                gr1.FillRectangle(Brushes.Black, thmmm);
-                                gr1.FillRectangle(Brushes.Black, thmmm1);
-                                gr1.FillRectangle(Brushes.Black, thmmm2);
+                                Rectangle mark0 = new Rectangle(3, (int) (cs), 6, sc);
+                                Rectangle mark1 = new Rectangle(3, (int) (cs + es), 6, sc);
+                                Rectangle mark2 = new Rectangle(3, (int) (cs + 2 * es), 6, sc);
+                                Rectangle mark3 = new Rectangle(3, (int) (cs + 3 * es), 6, sc);
+                                Rectangle mark4 = new Rectangle(3, (int) (cs + 4 * es), 6, sc);
+                                gr1.FillRectangle(Brushes.Black, mark0);
+                                gr1.FillRectangle(Brushes.Black, mark1);
+                                gr1.FillRectangle(Brushes.Black, mark2);
+                                gr1.FillRectangle(Brushes.Black, mark3);
+                                gr1.FillRectangle(Brushes.Black, mark4);
 
                                 Rectangle rTx1 = new Rectangle(
                                     rcThumb.Left + 7,

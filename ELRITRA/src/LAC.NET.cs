@@ -431,43 +431,43 @@ namespace ELRITRA
           // The wheel moves the map zoom in steps of 5 above Fmin and steps of 2 at or below it.
           // It only steps down from 3 or more and only steps up from 90 or less; for example, 92
           // stays at 92 and 2 stays at 2.
-          float bosw = bVenueMode ? VenueVM.ZoomWinVenue : MappingVM.ZoomWinMapping;
+          float mapZoom = bVenueMode ? VenueVM.ZoomWinVenue : MappingVM.ZoomWinMapping;
 
           // Change the size of the UniformGrid based on the wheel delta. 
           if (e.Delta < 0)
           {
-            if (bosw >= 3)
+            if (mapZoom >= 3)
             {
-              if (bosw > Fmin) bosw -= 5;
-              else             bosw -= 2;
+              if (mapZoom > Fmin) mapZoom -= 5;
+              else             mapZoom -= 2;
             }
           }
           else
           { 
-            if (bosw <= 90)
+            if (mapZoom <= 90)
             {
-              if (bosw > Fmin) bosw += 5;
-              else             bosw += 2;
+              if (mapZoom > Fmin) mapZoom += 5;
+              else             mapZoom += 2;
             }
           }
 
           if (bVenueMode)
           {
-            SetVZoom(bosw);
+            SetVZoom(mapZoom);
             VenueVM.panelTextV.Refresh();
           }
           else
-            MappingVM.SetMappingZoom(bosw);
+            MappingVM.SetMappingZoom(mapZoom);
           return;
         }
       }
 
       // Config mode uses neutral values of 1. In config mode bMapping is never set, so these are
       // not used there.
-      float boszw = bConfigMode ? 1 : panScale.ZoomWin;
-      float boswp = bConfigMode ? 1 : panScale.BoundingWidth;
-      float boshp = bConfigMode ? 1 : panScale.BoundingHeight;
-      float boszw00 = boszw;
+      float zoomWin = bConfigMode ? 1 : panScale.ZoomWin;
+      float boundingWidth = bConfigMode ? 1 : panScale.BoundingWidth;
+      float boundingHeight = bConfigMode ? 1 : panScale.BoundingHeight;
+      float zoomWinBefore = zoomWin;
 
       if (bMapping)
       {
@@ -476,15 +476,15 @@ namespace ELRITRA
         { 
           // Each wheel notch zooms by a factor of 1.1, clamped to 0.5..5. Reaching the 0.5 floor
           // resets the pan offsets.
-          if (boszw > 0.55)
+          if (zoomWin > 0.55)
           {
-            boszw /= 1.1F;
+            zoomWin /= 1.1F;
             panScale.RwSh = panScale.Delw * HorShift;
             panScale.RhSh = panScale.Delh * VerShift;
           }
-          else if (boszw >= 0.5)
+          else if (zoomWin >= 0.5)
           {
-            boszw = 0.5F;
+            zoomWin = 0.5F;
             MappingVM.MappingPanel.hsbHorShift.Visible = false;
             MappingVM.MappingPanel.vsbVerShift.Visible = false;
             MappingVM.MappingPanel.hsbHorShift.Value = 50;
@@ -492,7 +492,7 @@ namespace ELRITRA
             panScale.RwSh = 0;
             panScale.RhSh = 0;
           }
-          if (boszw <= 1)
+          if (zoomWin <= 1)
           {
             if (MappingVM.MappingPanel.hsbHorShift.Visible)
             {
@@ -507,7 +507,7 @@ namespace ELRITRA
             // Zooming out below 1 in SPL mapping triggers a new colour-map calculation. It fires
             // only when the zoom moves off the 0.5 floor.
             if (PanelVM.CurPanelMode == PanelVM.PanelModes.Mapping && MappingVM.InSPLMode && 
-                boszw00 > 0.5 && boszw < 1)
+                zoomWinBefore > 0.5 && zoomWin < 1)
             {
               MappingVM.RestartWorker = true;
               DoRecalc = true;
@@ -515,13 +515,13 @@ namespace ELRITRA
             }
           }
         }
-        else if (boszw < 5) 
+        else if (zoomWin < 5) 
         { 
-          boszw *= 1.1F;
-          if (boszw > 5) boszw = 5;
+          zoomWin *= 1.1F;
+          if (zoomWin > 5) zoomWin = 5;
           // The shift scrollbars appear once zoomed past 1, and are brought to front so the panel
           // does not cover them.
-          if (boszw > 1 && !MappingVM.MappingPanel.hsbHorShift.Visible)
+          if (zoomWin > 1 && !MappingVM.MappingPanel.hsbHorShift.Visible)
           { 
             MappingVM.MappingPanel.hsbHorShift.Visible = true;
             MappingVM.MappingPanel.vsbVerShift.Visible = true;
@@ -532,9 +532,9 @@ namespace ELRITRA
           panScale.RhSh = panScale.Delh * VerShift;
         }
 
-        panScale.ZoomWin        = boszw;
-        panScale.BoundingWidth  = boswp;
-        panScale.BoundingHeight = boshp;
+        panScale.ZoomWin        = zoomWin;
+        panScale.BoundingWidth  = boundingWidth;
+        panScale.BoundingHeight = boundingHeight;
 
         // Tell the User Control to repaint itself / update./ refresh.
         if      (PanelVM.CurPanelMode == PanelVM.PanelModes.Mapping) MappingVM.MappingPanel.panelText.Refresh();

@@ -499,7 +499,7 @@ public void DrawTextM_OD(Graphics gr, float Xs, float Ys, DoubleBufferPanel pane
 
             // The current smoothing mode is saved so that the anti-aliasing switched on for the
             // curves can be undone afterwards.
-            SmoothingMode Smthng = gr2.SmoothingMode;
+            SmoothingMode savedSmoothingMode = gr2.SmoothingMode;
 
             // The first clip covers the whole label area, including the negative region left of
             // and above the room, so the grid and axis text are kept.
@@ -546,7 +546,7 @@ public void DrawTextM_OD(Graphics gr, float Xs, float Ys, DoubleBufferPanel pane
                 VenueVM.DrawVenueGraph(gr2);
             }
 
-            gr2.SmoothingMode = Smthng;
+            gr2.SmoothingMode = savedSmoothingMode;
 
 
             gr2.Dispose();

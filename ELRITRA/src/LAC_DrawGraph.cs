@@ -52,14 +52,14 @@ namespace ELRITRA
                 {
                     if (ArrayMdl.ClusterType == ClusterType.VerticalArray)
                     {
-                        float myty = -ps.BoundingHeight / 2.0f + ps.RhSh;
-                        int ygrd = (int)(myty / nGridSizeY);
+                        float viewMinY = -ps.BoundingHeight / 2.0f + ps.RhSh;
+                        int ygrd = (int)(viewMinY / nGridSizeY);
                         i = 0;
 
                         while (true)
                         {
 
-                            y = bgPan.Height - (ygrd * nGridSizeY + i * nGridSizeY - myty) * ps.Yint;
+                            y = bgPan.Height - (ygrd * nGridSizeY + i * nGridSizeY - viewMinY) * ps.Yint;
                             if (y < 0) break;
                             gr.DrawLine(penGrid, 0, y, x, y);
                             i++;
@@ -68,12 +68,12 @@ namespace ELRITRA
                     }
 
                     y = bgPan.Height;
-                    float mytx = ps.GraphMinX + ps.RwSh;
-                    float xgrd = (int)(mytx / nGridSizeX) * nGridSizeX;
+                    float viewMinX = ps.GraphMinX + ps.RwSh;
+                    float xgrd = (int)(viewMinX / nGridSizeX) * nGridSizeX;
                     i = 0;
                     while (true)
                     {
-                        x = (xgrd + nGridSizeX * i - mytx) * ps.Xint;
+                        x = (xgrd + nGridSizeX * i - viewMinX) * ps.Xint;
                         if (x >= 0)
                         {
                             if (x > bgPan.Width) break;
@@ -88,11 +88,11 @@ namespace ELRITRA
                 {
                     if (ArrayMdl.ClusterType == ClusterType.VerticalArray)
                     {
-                        float myty = -ps.BoundingHeight / 2.0f;
-                        if (ps.ZoomWin < 1.0f) myty /= ps.ZoomWin;
+                        float viewMinY = -ps.BoundingHeight / 2.0f;
+                        if (ps.ZoomWin < 1.0f) viewMinY /= ps.ZoomWin;
 
-                        int ygrd = (int)(myty / nGridSizeY);
-                        float rem = myty - nGridSizeY * ygrd;
+                        int ygrd = (int)(viewMinY / nGridSizeY);
+                        float rem = viewMinY - nGridSizeY * ygrd;
 
                         i = 0;
                         while (true)

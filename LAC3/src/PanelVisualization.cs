@@ -421,7 +421,7 @@ namespace LAC3
             // Otherwise the brush stays transparent.
             if(values != null && bool.TryParse(values[0].ToString(), out bool FrameSelectedBySeat))
             {
-                bool IsThumping = false;
+                bool IsFramePairMatch = false;
                 bool IsFrameNumber = false;
 
                 // Only with a second binding can the frame-pair highlight or the plain
@@ -434,7 +434,7 @@ namespace LAC3
                     {
                         if (values[1] is Tuple<int, int> FrameDataTuple)
                         {
-                            IsThumping = FrameDataTuple.Item1 == FrameNo || FrameDataTuple.Item2 == FrameNo;
+                            IsFramePairMatch = FrameDataTuple.Item1 == FrameNo || FrameDataTuple.Item2 == FrameNo;
                         }
                     }
                     else
@@ -443,7 +443,7 @@ namespace LAC3
 
                 // Precedence is pair match (orange), then frame selected by seat (magenta), then
                 // frame number.
-                if (IsThumping)
+                if (IsFramePairMatch)
                     RetVal = GetBrush(DRADETIAOrangeBrush);
                 else if (FrameSelectedBySeat)
                     RetVal = GetBrush(MagentaBrush);

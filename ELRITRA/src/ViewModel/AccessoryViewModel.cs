@@ -278,7 +278,7 @@ namespace ELRITRA.ViewModel
         }
         #endregion
 
-        #region GoodLifeStuff
+        #region Constructors and Events
         public AccessoryViewModel(LAC lac, int boxNumber, AccessoryModel model)
             : this(lac, boxNumber, model, null)
         {
