@@ -282,9 +282,8 @@ namespace ELRITRA
         public static int GetAngTMax(this ArrayModel ArrayMdl, int n)
         {
             BoxTypes bt = ArrayMdl.Speakers[n].Type;
-            // -1 is not a real box type: it marks that there is no previous box, where a V20 takes
-            // its full pin range.
-            BoxTypes btPrev = (BoxTypes)(-1);
+            // None marks that there is no previous box, where a V20 takes its full pin range.
+            BoxTypes btPrev = BoxTypes.None;
 
             if (ArrayMdl.ClusterType == ClusterType.Compact)
             {
@@ -300,7 +299,7 @@ namespace ELRITRA
             int AngTMax = 0;
             if (bt == BoxTypes.V20)
             {
-                if (btPrev == BoxTypes.V20 || btPrev == (BoxTypes)(-1))
+                if (btPrev == BoxTypes.V20 || btPrev == BoxTypes.None)
                     AngTMax = 12;
                 else if (btPrev == BoxTypes.T12)
                     AngTMax = 1;
@@ -354,7 +353,7 @@ namespace ELRITRA
         {
             int AngMax;
             BoxTypes bt = ArrayMdl.Speakers[n].Type;
-            BoxTypes btPrev = (BoxTypes)(-1);
+            BoxTypes btPrev = BoxTypes.None;
 
             if (n > 0)
                 btPrev = ArrayMdl.Speakers[n - 1].Type;
@@ -403,7 +402,7 @@ namespace ELRITRA
         public static float GetRAng(this ArrayModel ArrayMdl, int ang, int n, Rigging RiggingBot)
         {
             float rAng = (float)ang;
-            BoxTypes btPrev = (BoxTypes)(-1);
+            BoxTypes btPrev = BoxTypes.None;
             BoxTypes bt = ArrayMdl.Speakers[n].Type;
 
             float[] BishopRigFlownV12Offset = new float[]

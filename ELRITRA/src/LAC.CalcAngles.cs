@@ -550,7 +550,7 @@ namespace ELRITRA
                             BoxTypes ty1, ty2;
                             ty1 = ArrayMdl.Speakers[b1].Type;
                             ArrayModelLogic.SetAngPin(ArrayMdl, b1, (int)Math.Round(a));
-                            ty2 = (b1 == 0) ? (BoxTypes)(-1) : ArrayMdl.Speakers[b1 - 1].Type;
+                            ty2 = (b1 == 0) ? BoxTypes.None : ArrayMdl.Speakers[b1 - 1].Type;
                             SetAngle(b1, ty1, ty2, true);
                         }
                     }

@@ -385,14 +385,14 @@ namespace ELRITRA
 
         public void AddGroupToolStripMenuItem_Click(Object __ = null, EventArgs ___ = null)
         {
-            // -1 is no defined box type, so it marks that no selected box has been seen yet.
-            BoxTypes BTseed = (BoxTypes)(-1);
+            // None marks that no selected box has been seen yet.
+            BoxTypes BTseed = BoxTypes.None;
             bool bMix = true;
             for (int i = 0; i < ArrayMdl.NumBoxes; i++)
             {
                 if (bGrNum[i])
                 {
-                    if (BTseed == (BoxTypes)(-1))
+                    if (BTseed == BoxTypes.None)
                     {
                         BTseed = ArrayMdl.Speakers[i].Type;
                     }

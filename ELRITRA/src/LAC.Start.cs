@@ -796,7 +796,7 @@ namespace ELRITRA
         public void DrawGrid(Graphics gr, bool isVenue)
         {
             PanelScale ps = isVenue ? VenueVM.PanelScale : MappingVM.PanelScale;
-            Control room = isVenue ? (Control)VenueVM.panelRoomV : MappingVM.MappingPanel.PanelRoom;
+            Control room = isVenue ? VenueVM.panelRoomV : MappingVM.MappingPanel.PanelRoom;
             if (ps.Xint <= 0 || ps.Yint <= 0 || ps.GridSizeX <= 0 || ps.GridSizeY <= 0) return;
             using (var pen = new Pen(ColorUtility.Instance.GetDrawingColor("GraphGridLineColor"), 1))
             {

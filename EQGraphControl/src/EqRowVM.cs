@@ -140,10 +140,10 @@ namespace EQGraphControl
 			Batch(() =>
 			{
 				FilterType.Index = Math.Max(0, Array.IndexOf(_typeNames, f.type));
-				Freq.Value = (float)f.freq;
-				Gain.Value = (float)f.gain;
-				Q.Value = (float)f.q;
-				Slope.Value = (float)f.slope;
+				Freq.Value = f.freq;
+				Gain.Value = f.gain;
+				Q.Value = f.q;
+				Slope.Value = f.slope;
 				BtnEnable.Checked = f.enable;
 			});
 		}
