@@ -327,8 +327,8 @@ namespace ELRITRA
 			if (incrementable)
 			{
 				var greatestBox = _circuitInformation.Keys.Max();
-				// Only the largest key matters; CurrentCircuit + 1 may still be missing from the
-				// map when circuit numbers have gaps.
+				// Only the largest key matters: EvaluateCircuitsFilterInfo numbers the circuits
+				// 0 to Count - 1, so CurrentCircuit + 1 is in the map below it.
 				incrementable = CurrentCircuit != greatestBox;
 			}
 			return incrementable;

@@ -89,8 +89,8 @@ namespace ELRITRA
                         cloneSpeakerInArray(source + j, n1);
 
                         setArrayVMToMatchSpeakerType(n1, j == 0);
-                        // The last-box flag compares against the old count, which is still stored
-                        // at this point.
+                        // bRedrawBoxes is false, so the third argument (recalcRigging) is not used
+                        // here.
                         ConfigVM.SetBoxData(n1, false, j == MappingGSoEMdl.NumSubsPerContainer - 1);
                     }
 
