@@ -992,8 +992,8 @@ namespace ELRITRA
             }
 
             bool bRedraw = _bRedraw;                    // save
-            // Redraws are held off while the box change is applied and restored afterwards, except
-            // when neither room view is visible, where the method returns with them still off.
+            // Redraws are held off while the box change is applied and restored afterwards, also
+            // when neither room view is visible and the method returns early.
             _bRedraw = false;                           // stop interrim updates
             CBBoxChanged(boxNum); // <- here is the work
             if (ArrayMdl.ClusterType == ClusterType.GroundStacked)
@@ -1066,6 +1066,7 @@ namespace ELRITRA
             ConfigVM.CalcRiggingValues();
             if (!MappingVM.MappingPanel.PanelRoom.Visible && !MappingVM.MappingPanel.GLwin.Visible)
             {
+                _bRedraw = bRedraw;
                 return;
             }
             _bRedraw = bRedraw;

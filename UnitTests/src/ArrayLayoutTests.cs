@@ -27,7 +27,10 @@ namespace UnitTests
         [Test]
         public void A_new_cabinet_is_offered_the_system_boxes_and_takes_one()
         {
+            lac.MappingVM.MappingPanel.PanelRoom.Visible = false; // the Config panel is shown
             lac.ArrayVM.Speakers[3].BoxType.Value = "V20";
+            Assert.IsTrue(lac._bRedraw); // redraws come back on after the change
+            lac.MappingVM.MappingPanel.PanelRoom.Visible = true;
             lac.NumBoxes = 2; // as a shorter project read from a file leaves boxes 2 and 3
             lac.CheckNumCabsChg(4); // they join again as the box above them, not as they were
             Assert.AreEqual(BoxTypes.VTX_V25_II, lac.ArrayMdl.Speakers[3].Type);
