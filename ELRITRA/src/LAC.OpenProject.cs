@@ -590,15 +590,18 @@ namespace ELRITRA
                 FileName = fname;
             }
 
-            // The dialog's filter index chooses the format even when no dialog was shown this
-            // time; indexes 2 and 3 write GCF or UCF directly and return null.
-            if (saveFileDialog2.FilterIndex == 2)
+            // The dialog's filter index chooses the format when the dialog was shown; a plain save
+            // keeps the format that the file's extension names. GCF (index 2) and UCF (index 3)
+            // are written directly and return null.
+            bool dialogShown = fname == null || bSaveAs;
+            string extension = Path.GetExtension(FileName).ToLowerInvariant();
+            if (dialogShown ? saveFileDialog2.FilterIndex == 2 : extension == ".gcf")
             {
                 SaveGCF(FileName);
                 BusyOp = false;
                 return null;
             }
-            else if (saveFileDialog2.FilterIndex == 3)
+            else if (dialogShown ? saveFileDialog2.FilterIndex == 3 : extension == ".ucf")
             {
                 SaveUCF(FileName);
                 BusyOp = false;

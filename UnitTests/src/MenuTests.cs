@@ -28,6 +28,13 @@ namespace UnitTests
             var reopened = UnitTests.InitLac();
             Assert.IsTrue(reopened.OpenProject(path, true));
             Assert.AreEqual(7.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
+
+            lac.saveFileDialog2.FilterIndex = 2; // an earlier Save As exported the venue as GCF
+            lac.ArrayMdl.VerDistTop = 8.5f;
+            lac.MarkDirty(true);
+            lac.SaveToolStripButton_Click(); // Save_Click still writes the project
+            Assert.IsTrue(reopened.OpenProject(path, false));
+            Assert.AreEqual(8.5f, reopened.ArrayMdl.VerDistTop, 1e-3);
         }
 
         [Test]
