@@ -487,8 +487,8 @@ namespace ELRITRA
                     DialogResult dialogResult = BaseMessageBox.Show("Do you want to save the changes to \"Untitled\"", "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        // An untitled project that fails to save keeps the form open so the
-                        // changes are not lost; a named project closes even if its save fails.
+                        // A project that fails to save keeps the form open so the changes are
+                        // not lost.
                         if (!SaveProject(null, false))
                         {
                             e.Cancel = true;
@@ -506,7 +506,11 @@ namespace ELRITRA
                     DialogResult dialogResult = BaseMessageBox.Show("Do you want to save the changes to \"" + Path.GetFileName(FileName) + "\"", "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        SaveProject(FileName, false);
+                        if (!SaveProject(FileName, false))
+                        {
+                            e.Cancel = true;
+                            return;
+                        }
                     }
                     else if (dialogResult == DialogResult.Cancel)
                     {

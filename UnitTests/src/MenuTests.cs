@@ -38,6 +38,23 @@ namespace UnitTests
         }
 
         [Test]
+        public void Closing_keeps_the_project_open_when_its_save_fails()
+        {
+            var lac = UnitTests.InitLac();
+            lac.FileName = UnitTests.TestFile(Path.Combine("NoSuchFolder", "UnitTest.Close.lac3"));
+            lac.MarkDirty(true);
+            var handle = lac.Handle; // the engine's form is created, as MainWindow's host has it
+
+            lac.Close(); // MainWindow_Closing; the save prompt is answered Yes
+
+            Assert.IsFalse(lac.IsDisposed);
+            Assert.IsTrue(lac.FileChange);
+            lac.FileName = UnitTests.TestFile("UnitTest.Close.lac3");
+            lac.Close(); // saved, so the engine closes
+            Assert.IsTrue(lac.IsDisposed);
+        }
+
+        [Test]
         public void A_failed_open_says_why_and_Save_still_writes()
         {
             var lac = UnitTests.InitLac();
