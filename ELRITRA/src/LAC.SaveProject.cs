@@ -880,7 +880,8 @@ namespace ELRITRA
             {
                 bgWorker = this.MappingVM._bgWorkerAtten;
             }
-            if (bgWorker.IsBusy)
+            // Other graphs have no map calculation of these three to stop.
+            if (bgWorker != null && bgWorker.IsBusy)
             {
                 // Attenuation is running
                 bgWorker.CancelAsync();

@@ -192,5 +192,13 @@ namespace UnitTests
             Assert.AreEqual(4, lac.ColGroups.Count);
             Assert.AreEqual(4, lac.MappingVM.CircuitFilterInfo.Count);
         }
+
+        [Test]
+        public void Mapping_EscapeOnAGraphWithNoMapCalculationStopsNothing()
+        {
+            lac.MappingVM.MappingGraphType = MappingModel.GraphType.FrequencyRes;
+            var onKeyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.DoesNotThrow(() => onKeyDown.Invoke(lac, new object[] { new KeyEventArgs(Keys.Escape) })); // the form's KeyDown
+        }
     }
 }
