@@ -32,13 +32,13 @@ namespace ELRITRA
             }
             else
             {
-                // Full-range boxes shift together, with the step added to each box's own delay, so
-                // their relative offsets stay unchanged.
+                // Full-range boxes move together: each takes the selected box's new, clamped
+                // delay, as a delay typed on any of them does.
                 for (int i = 0; i < ArrayMdl.NumBoxes; i++)
                 {
                     if (!ArrayMdl.Speakers[i].IsSub)
                     {
-                        ArrayMdl.Speakers[i].Del += increment ? DelStep : -DelStep;
+                        ArrayMdl.Speakers[i].Del = del;
                         ArrayMdl.Speakers[i].DelDisp = ArrayMdl.Speakers[i].Del;
                     }
                 }
