@@ -668,9 +668,10 @@ namespace ELRITRA
 		}
 
 		/// <summary>
-		/// Smooths the overview levels along each plane. Row 0 and the last row are copied
-		/// unchanged, and the row next to each end uses at most 3 points. Setting 4 needs at least
-		/// 4 rows, and the source must have at least as many rows as SPLsm.
+		/// Smooths the overview levels along each plane in place, in SPLpl_OD, from a copy of the
+		/// plane's levels; the planes the overview skips are skipped. Row 0 and the last row are
+		/// copied unchanged, and the row next to each end uses at most 3 points. Setting 4 needs at
+		/// least 4 rows.
 		/// </summary>
 		private void SmoothSPLs_OD()
 		{
@@ -678,7 +679,9 @@ namespace ELRITRA
 			var smoothing = SPLODSmoothing.Number;
 			for (var pl = 0; pl < VenueMdl.NumPlanes; pl++)
 			{
-				var len = SPLsm[pl].GetLength(0);
+				if (VenueMdl.VenuePlanes[pl].IsArchitectural || VenueMdl.VenuePlanes[pl].IsHidden || VenueMdl.VenuePlanes[pl].IsVirtual)
+					continue;
+				var len = SPLpl_OD[pl].GetLength(0);
 				// Once the signal type is uncorrelated, two signal columns are smoothed, each only
 				// if its frequency is ticked.
 				if (SignalTypeCollection.ModelValue == SignalType.Uncorrelated)
@@ -688,8 +691,8 @@ namespace ELRITRA
 					if (SignalTypeCollection.ModelValue == SignalType.Uncorrelated && !Freq1to4[sig])
 						continue;
 
-					var src = SPLpl_OD[pl];
-					var dst = SPLsm[pl];
+					var src = (float[,])SPLpl_OD[pl].Clone();
+					var dst = SPLpl_OD[pl];
 					int last;
 					if (smoothing == 4)
 					{
