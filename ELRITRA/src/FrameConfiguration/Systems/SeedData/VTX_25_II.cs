@@ -84,6 +84,22 @@ namespace ELRITRA.FrameConfiguration.Systems.SeedData
                     f.Location.AddRange(new ExtensionBarLocationEnum[] { ExtensionBarLocationEnum.Rear, ExtensionBarLocationEnum.Front });
                     f.PullBackFrame.AddRange(new FrameCtrlType[] { FrameCtrlType.NoFrame, FrameCtrlType.VT25PB, FrameCtrlType.VT48SFFrame });
                 });
+            // The 2x extension-bar frame, the default of side-by-side and quad hangs, takes its
+            // bars like the single-width one.
+            FrameDetails.Add(FormKey(ModeEnum.Tension, SuspensionPointEnum.Dual_Side_By_Side, FrameCtrlType.V25EB2xFrame),
+                f =>
+                {
+                    f.Location.AddRange(new ExtensionBarLocationEnum[] { ExtensionBarLocationEnum.Rear, ExtensionBarLocationEnum.Front });
+                    f.Position.AddRange(Enumerable.Range(1, 6));
+                    f.PullBackFrame.AddRange(new FrameCtrlType[] { FrameCtrlType.NoFrame, FrameCtrlType.VT25PB, FrameCtrlType.VT48SFFrame });
+                });
+            FrameDetails.Add(FormKey(ModeEnum.Tension, SuspensionPointEnum.Quad, FrameCtrlType.V25EB2xFrame),
+                f =>
+                {
+                    f.Location.AddRange(new ExtensionBarLocationEnum[] { ExtensionBarLocationEnum.Rear, ExtensionBarLocationEnum.Front });
+                    f.Position.AddRange(Enumerable.Range(1, 6));
+                    f.PullBackFrame.AddRange(new FrameCtrlType[] { FrameCtrlType.NoFrame, FrameCtrlType.VT25PB, FrameCtrlType.VT48SFFrame });
+                });
         }
 
         /// <summary>
