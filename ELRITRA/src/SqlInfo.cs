@@ -459,9 +459,9 @@ namespace ELRITRA
 
     public bool DownloadSetup()
     {
-      string ftpHost = "vendor.example";
-      string ftpUser = "software";
-      string ftpPass = "YOUR_FTP_PASSWORD";
+      string ftpHost = Properties.Settings.Default.FtpHost;
+      string ftpUser = Properties.Settings.Default.FtpUser;
+      string ftpPass = Properties.Settings.Default.FtpPassword;
 
       filePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) +
                                                       "\\DRADETIA Professional\\LACII\\Updates";

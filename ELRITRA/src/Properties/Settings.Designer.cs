@@ -172,6 +172,37 @@ namespace ELRITRA.Properties {
         }
         
         /// <summary>
+        ///   The update server's FTP host and account, from which SqlInfo.DownloadSetup fetches the
+        ///   setup; set in the program's .config file.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("vendor.example")]
+        public string FtpHost {
+            get {
+                return ((string)(this["FtpHost"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("software")]
+        public string FtpUser {
+            get {
+                return ((string)(this["FtpUser"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("YOUR_FTP_PASSWORD")]
+        public string FtpPassword {
+            get {
+                return ((string)(this["FtpPassword"]));
+            }
+        }
+        
+        /// <summary>
         ///   A UserInterfaceTheme name.
         /// </summary>
         [global::System.Configuration.UserScopedSettingAttribute()]
