@@ -1068,12 +1068,11 @@ namespace ELRITRA
             CheckSubs();
 
             ConfigVM.CalcRiggingValues();
+            _bRedraw = bRedraw;
             if (!MappingVM.MappingPanel.PanelRoom.Visible && !MappingVM.MappingPanel.GLwin.Visible)
             {
-                _bRedraw = bRedraw;
                 return;
             }
-            _bRedraw = bRedraw;
             if (_bRedraw)
             {
                 MappingVM.MappingPanel.PanelRoom.Refresh();

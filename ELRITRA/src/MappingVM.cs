@@ -682,6 +682,8 @@ namespace ELRITRA
 				if (VenueMdl.VenuePlanes[pl].IsArchitectural || VenueMdl.VenuePlanes[pl].IsHidden || VenueMdl.VenuePlanes[pl].IsVirtual)
 					continue;
 				var len = SPLpl_OD[pl].GetLength(0);
+				var src = (float[,])SPLpl_OD[pl].Clone();
+				var dst = SPLpl_OD[pl];
 				// Once the signal type is uncorrelated, two signal columns are smoothed, each only
 				// if its frequency is ticked.
 				if (SignalTypeCollection.ModelValue == SignalType.Uncorrelated)
@@ -691,8 +693,6 @@ namespace ELRITRA
 					if (SignalTypeCollection.ModelValue == SignalType.Uncorrelated && !Freq1to4[sig])
 						continue;
 
-					var src = (float[,])SPLpl_OD[pl].Clone();
-					var dst = SPLpl_OD[pl];
 					int last;
 					if (smoothing == 4)
 					{
